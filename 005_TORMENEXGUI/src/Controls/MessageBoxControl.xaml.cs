@@ -1,0 +1,29 @@
+using System.Windows.Controls;
+using System.Windows;
+using System.Windows.Media.Imaging;
+using System;
+
+namespace TORMENEX.GUI.Controls
+{
+    public partial class MessageBoxControl : BaseControl
+    {
+        #region Properties
+
+        /// <summary>
+        /// Registered without metadata, so Text, TextDefault and Image all start as null. Each name
+        /// string must match the one screen layouts set.
+        /// </summary>
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(Localizator.Object), typeof(MessageBoxControl));
+
+        public static readonly DependencyProperty TextDefaultProperty = DependencyProperty.Register("TextDefault", typeof(string), typeof(MessageBoxControl));
+
+        public static readonly DependencyProperty ImageProperty = DependencyProperty.Register("Image", typeof(BitmapImage), typeof(MessageBoxControl));
+
+        #endregion
+        public MessageBoxControl()
+        {
+            // Builds innerImage from the layout; it must run before any code uses it.
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace TORMENEX.Model.DomainModels.Common
+{
+    /// <summary>
+    /// Null on VideoFileProcessingData.Status means processing never started.
+    /// </summary>
+    public enum ProcessingStatus
+    {
+        Started,
+        Paused,
+        Faulted,
+        Completed
+    }
+}

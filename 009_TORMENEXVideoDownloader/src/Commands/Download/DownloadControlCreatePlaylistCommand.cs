@@ -1,0 +1,38 @@
+using System.Windows;
+
+using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
+using TORMENEX.Common.Diagnostics;
+using TORMENEX.Common.Tremble;
+using TORMENEX.Common.IO;
+using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Download;
+using TORMENEX.Model.DomainModels.Common;
+using TORMENEX.VideoDownloader.Model.Download;
+using TORMENEX.VideoDownloader.Model.Alerting.Abstract;
+using TORMENEX.GUI.MessageBoxHelper;
+using TORMENEX.GUI;
+using TORMENEX.GUI.Layers.Infrastructure;
+using TORMENEX.VideoDownloader.Model;
+using TORMENEX.VideoDownloader.Resources;
+using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.GUI.Misc;
+using TORMENEX.GUI.ViewHandlers.Abstract;
+
+namespace TORMENEX.VideoDownloader.Commands.Download
+{
+	/// <summary>
+	/// Has no action yet. CanExecute is always true, but executing does nothing.
+	/// </summary>
+	public class DownloadControlCreatePlaylistCommand : DownloadControlCommand<DownloadViewModel>
+	{
+		public override bool CanExecute(object parameter)
+		{
+			return true;
+		}
+
+		public override void Execute(object parameter)
+		{
+		}
+	}
+}

@@ -1,0 +1,27 @@
+namespace TORMENEX.VideoDownloader.Commands.Settings
+{
+    using TORMENEX.GUI.ViewModels;
+    using TORMENEX.VideoDownloader.BLL.Settings.Connection;
+    using TORMENEX.VideoDownloader.BLL.Youtube;
+    using TORMENEX.VideoDownloader.Common;
+    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
+    using TORMENEX.VideoDownloader.Common.Providers;
+    using TORMENEX.VideoDownloader.Common.Providers.Dialogs;
+    using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+
+    /// <summary>
+    /// Delete-preset command. It is always enabled, and Execute takes no action and ignores its
+    /// parameter, so nothing is removed.
+    /// </summary>
+    public class DeletePresetCommand : BasePresetCommand
+    {
+        public override bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        public override void Execute(object parameter)
+        {
+        }
+    }
+}

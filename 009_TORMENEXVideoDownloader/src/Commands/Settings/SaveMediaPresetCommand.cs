@@ -1,0 +1,24 @@
+namespace TORMENEX.VideoDownloader.Commands.Settings
+{
+    using TORMENEX.VideoDownloader.Common;
+    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
+    using TORMENEX.VideoDownloader.Commands.Youtube;
+    using TORMENEX.VideoDownloader.Commands.SettingsMediaPreset.Abstract;
+
+    /// <summary>
+    /// Save-preset command. It is always enabled, and Execute takes no action and ignores its
+    /// parameter.
+    /// </summary>
+    public class SaveMediaPresetCommand : BaseMediaPresetCommand
+    {
+        public override bool CanExecute(object parameter)
+        {
+            return true;
+
+        }
+
+        public override void Execute(object parameter)
+        {
+        }
+    }
+}

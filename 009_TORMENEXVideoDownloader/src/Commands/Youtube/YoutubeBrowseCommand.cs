@@ -1,0 +1,48 @@
+using System;
+using System.Web;
+using System.Windows.Forms;
+using TORMENEX.GUI;
+using TORMENEX.GUI.TormenexControls;
+using TORMENEX.GUI.Wpf.UserControls.VideoDownloader;
+using TORMENEX.VideoDownloader.BLL.Services;
+using TORMENEX.VideoDownloader.BLL.Tasks;
+using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
+using TORMENEX.VideoDownloader.ViewModels.Youtube;
+using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
+
+namespace TORMENEX.VideoDownloader.Commands.Youtube
+{
+    public class YoutubeBrowseCommand : BaseYoutubeWatchControlCommand
+    {
+        #region Constructors
+
+        #endregion
+
+        #region Methods
+
+        #region Overrides
+
+        public override bool CanExecute(object parameter)
+        {
+            return true;
+        }
+
+        /// <summary>
+        /// Folder changes only on OK; a cancelled dialog leaves the previous folder.
+        /// </summary>
+        public override void Execute(object parameter)
+        {
+            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            DialogResult result = folderBrowserDialog.ShowDialog();
+            if (result.Equals(DialogResult.OK))
+            {
+                WatchViewModel.Folder = folderBrowserDialog.SelectedPath;
+            }
+        }
+
+        #endregion
+
+        #endregion
+
+    }
+}

@@ -1,0 +1,58 @@
+using Ninject;
+using Ninject.Modules;
+using TORMENEX.VideoDownloader.BLL.Modules;
+using System.Threading;
+
+namespace TORMENEX.VideoDownloader.BLL
+{
+    public class BusinessLogic : TORMENEX.BLL.Media.MediaBusinessLogic
+    {
+        #region Private Fields
+
+        private IKernel kernel;
+
+        #endregion
+        #region Public Properties
+
+        public SettingsModule SettingsModule { get; private set; }
+
+        public YoutubeModule YoutubeModule { get; private set; }
+
+        public ProcessingFileModule DownloadsModule { get; private set; }
+
+        #endregion
+
+        #region Construction
+
+        public BusinessLogic()
+            : base(null)
+        {
+        }
+
+        #endregion
+        #region Protected Methods
+
+        /// <summary>
+        /// Called on every heartbeat tick; passes false so subscribers hear only when something
+        /// changed.
+        /// </summary>
+        protected override void AppHeart_Heartbeat(CancellationToken cancellationToken)
+        {
+            DownloadsModule.PrepareProgressData(false);
+        }
+
+        /// <summary>
+        /// Builds the kernel once and caches it; a module passed on later calls is ignored.
+        /// </summary>
+        protected override IKernel GetKernel(NinjectModule module)
+        {
+            if (kernel == null)
+            {
+                // With no module given, DefaultNinjectModule supplies the bindings.
+                kernel = new StandardKernel(module == null ? new DefaultNinjectModule() : module);
+            }
+            return kernel;
+        }
+        #endregion
+    }
+}

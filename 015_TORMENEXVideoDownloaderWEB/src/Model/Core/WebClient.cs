@@ -1,0 +1,24 @@
+using System;
+using System.Net;
+
+namespace TORMENEX.VideoDownloader.WEB.Model.Core
+{
+    /// <summary>
+    /// Adds an optional per-request timeout in milliseconds to the standard web client.
+    /// </summary>
+    internal class WebClient : System.Net.WebClient
+    {
+        public int? Timeout { get; set; }
+
+        protected override WebRequest GetWebRequest(Uri uri)
+        {
+            WebRequest wr = base.GetWebRequest(uri);
+            if (Timeout.HasValue)
+            {
+                wr.Timeout = Timeout.Value;
+            }
+
+            return wr;
+        }
+    }
+}
