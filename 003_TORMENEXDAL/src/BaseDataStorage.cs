@@ -249,6 +249,7 @@ namespace TORMENEX.DAL
 
         private void CreateSessionFactory()
         {
+            LoggerProvider.SetLoggersFactory(new NLogFactory());
             globalSessionFactory = Fluently.Configure()
                 .Database((IPersistenceConfigurer)SQLiteConfiguration
                 .Standard.UsingFile(databaseFile).FormatSql())

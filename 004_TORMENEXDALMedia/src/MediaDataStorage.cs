@@ -85,7 +85,7 @@ namespace TORMENEX.DAL.Media
 			{
 				UpdateProcessingFile((model as IEnumerable<ProcessingFile>).First());
 			}
-			else if (typeof(T) == typeof(VideoFileProcessingData))
+			else if (typeof(VideoFileProcessingData).IsAssignableFrom(typeof(T)))
 			{
 				// Progress data is the one type written as a whole batch rather than a single
 				// item.
@@ -167,9 +167,10 @@ namespace TORMENEX.DAL.Media
 				Regex regex = new Regex(@"description[ ]*=[ ]*'(?<descriptionFilter>.+)'$");
 				if (regex.IsMatch(filter))
 				{
-					// Lower-casing matches the stored *LC columns, giving a case-insensitive
-					// contains search over folder, file name or description.
-					var descriptionFilterValue = regex.Match(filter).Groups["descriptionFilter"].Value.ToLower();
+					// Quotes the caller doubled are undone. Lower-casing matches the stored *LC
+					// columns, giving a case-insensitive contains search over folder, file name or
+					// description.
+					var descriptionFilterValue = regex.Match(filter).Groups["descriptionFilter"].Value.Replace("''", "'").ToLower();
 
 					processingFiles = processingFiles.Where(pf => (pf.TargetFileFolderLC != null && pf.TargetFileFolderLC != "" && pf.TargetFileFolderLC.Contains(descriptionFilterValue)) ||
 																	(pf.TargetFileNameLC != null && pf.TargetFileNameLC != "" && pf.TargetFileNameLC.Contains(descriptionFilterValue)) ||

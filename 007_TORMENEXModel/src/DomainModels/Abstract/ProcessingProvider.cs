@@ -1,6 +1,5 @@
 using TORMENEX.Common;
 using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.Model.DomainModels.Local;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.Model.Multithreading;
 using System;

@@ -221,9 +221,9 @@ namespace TORMENEX.Model.DomainModels.ProcessingFileParts
 
         public bool IsCompleted()
         {
-            // This assumes stages are numbered 1 to StagesCount. With 3 stages, stage 3 must be
-            // active and Completed.
-            return this.ActiveStage == (ProcessingFileStage)this.StagesCount && GetActiveProcessingData().Status == ProcessingStatus.Completed;
+            // The last stage must be active and Completed; stages need not be numbered 1 to
+            // StagesCount (download and encode are 1 and 3).
+            return this.ActiveStage == this.ProcessingDatas.Max(pd => pd.Stage) && GetActiveProcessingData().Status == ProcessingStatus.Completed;
         }
 
         public void Reset()

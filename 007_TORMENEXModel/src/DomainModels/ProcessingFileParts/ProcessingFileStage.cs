@@ -7,8 +7,8 @@ namespace TORMENEX.Model.DomainModels.ProcessingFileParts
     /// </summary>
     public enum ProcessingFileStage
     {
-        Downloading = 1,
-        Merging = 2,
-        Encoding = 3,
+        Download = 1,
+        Merge = 2,
+        Encode = 3,
     }
 }

@@ -1,0 +1,23 @@
+using System;
+
+namespace TORMENEX.Common
+{
+    public static class Utils
+    {
+        /// <summary>
+        /// Short text for a duration, for example "1 h 5 min", "3 min 20 s" or "45 s"; empty for null.
+        /// </summary>
+        public static string DurationToOptimalDescription(TimeSpan? duration)
+        {
+            if (duration == null)
+                return string.Empty;
+
+            var value = duration.Value;
+            if (value.TotalHours >= 1)
+                return string.Format("{0} h {1} min", (int)value.TotalHours, value.Minutes);
+            if (value.TotalMinutes >= 1)
+                return string.Format("{0} min {1} s", value.Minutes, value.Seconds);
+            return string.Format("{0} s", value.Seconds);
+        }
+    }
+}
