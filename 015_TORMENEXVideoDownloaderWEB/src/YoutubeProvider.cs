@@ -200,8 +200,7 @@ namespace TORMENEX.VideoDownloader.WEB
         {
             lock (loadWatchesHintsLocker)
             {
-                // The search text is inserted without escaping; if construction fails the URI is
-                // null, and that null is passed straight to the download.
+                // If construction fails the URI is null, and the download then gives no hints.
                 Uri watchesHintsUri = GenerateUriForWatchesHints(youtube);
 
                 DownloadedResult downloadedResult = this.watchesHintsDownloader.DownloadAsString(cookies, watchesHintsUri, cancellationToken);
@@ -230,7 +229,7 @@ namespace TORMENEX.VideoDownloader.WEB
             {
                 string normalizedText = String.Join("\r\n", urls);
                 result = new DownloadTaskSource(normalizedText, sourceType.Value);
-                if (result.SourceType == DownloadTaskSourceType.Video)
+                if (result.SourceType == DownloadTaskSourceType.URL)
                 {
                     VideoProvider provider = VideoProvider.DetectVideoProvider(normalizedText);
                     if (provider != null)
@@ -306,7 +305,7 @@ namespace TORMENEX.VideoDownloader.WEB
 
             try
             {
-                uri = new Uri(string.Format(watchesHintsUrlTemplate, languageCode, countryCode, text));
+                uri = new Uri(string.Format(watchesHintsUrlTemplate, languageCode, countryCode, Uri.EscapeDataString(text ?? string.Empty)));
             }
             catch (Exception ex)
             {
@@ -390,7 +389,7 @@ namespace TORMENEX.VideoDownloader.WEB
                 {
 
 
-                    uri = new Uri(string.Format("{0}{1}{2}{3}", youtubeUrl, channelCode, youtubeCategoryQuerySearchPath, textForSearch));
+                    uri = new Uri(string.Format("{0}{1}{2}{3}", youtubeUrl, channelCode, youtubeCategoryQuerySearchPath, Uri.EscapeDataString(textForSearch)));
                 }
                 else
                 {
@@ -439,7 +438,7 @@ namespace TORMENEX.VideoDownloader.WEB
         {
             return new Uri(string.Format("{0}{1}{2}{3}{4}{5}", youtubeUrl
                                         , string.IsNullOrEmpty(textForSearch) ? "" : youtubeSearchQueryPath
-                                        , textForSearch
+                                        , string.IsNullOrEmpty(textForSearch) ? "" : Uri.EscapeDataString(textForSearch)
                                         , string.IsNullOrEmpty(filter) || string.IsNullOrEmpty(textForSearch) ? "" : youtubeFilterQueryPath + filter
                                         , string.IsNullOrEmpty(sort) || string.IsNullOrEmpty(textForSearch) ? "" : youtubeSortQueryPath + sort
                                         , string.IsNullOrEmpty(textForSearch) || string.IsNullOrEmpty(page) ? "" : youtubePageQueryPath + page));
@@ -455,7 +454,7 @@ namespace TORMENEX.VideoDownloader.WEB
         {
             // Direct downloads and files go to other hosts, so the site preference cookie is left
             // off them.
-            if (textType == DownloadTaskSourceType.DirectDownnload || textType == DownloadTaskSourceType.File)
+            if (textType == DownloadTaskSourceType.DirectFileURL || textType == DownloadTaskSourceType.File)
                 return String.Empty;
             return GetCookies(youtube.GetCountryCode(), youtube.GetLanguageCode());
         }

@@ -18,6 +18,16 @@ namespace TORMENEX.Common
         }
 
         /// <summary>
+        /// ID from a given value: a Guid in any form becomes the form GenerateNewID gives, any other
+        /// text stays as it is, and null stays null.
+        /// </summary>
+        public static string Create(string value)
+        {
+            Guid guid;
+            return Guid.TryParse(value, out guid) ? guid.ToString("N") : value;
+        }
+
+        /// <summary>
         /// Case-insensitive; two null IDs are equal.
         /// </summary>
         public static bool IsEqual(string firstID, string secondID)

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 
 namespace TORMENEX.Common
 {
@@ -18,6 +20,22 @@ namespace TORMENEX.Common
             if (value.TotalMinutes >= 1)
                 return string.Format("{0} min {1} s", value.Minutes, value.Seconds);
             return string.Format("{0} s", value.Seconds);
+        }
+
+        /// <summary>
+        /// File name from a title or the end of an address: the query after '?' is cut, characters
+        /// that no file system takes are dropped, and a given extension is appended.
+        /// </summary>
+        public static string NormalizeFileName(string fileName, string extension)
+        {
+            string result = fileName ?? string.Empty;
+            int queryIndex = result.IndexOf('?');
+            if (queryIndex >= 0)
+                result = result.Substring(0, queryIndex);
+
+            char[] invalidChars = Path.GetInvalidFileNameChars().Concat("<>:\"/\\|?*").ToArray();
+            result = new string(result.Where(c => !invalidChars.Contains(c) && !char.IsControl(c)).ToArray()).Trim();
+            return result + extension;
         }
     }
 }

@@ -205,7 +205,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
 
                         foreach (var processingData in processingFile.ProcessingDatas)
                         {
-                            if (processingData.Stage == ProcessingFileStage.Load)
+                            if (processingData.Stage == ProcessingFileStage.Download)
                                 downloaderProvider.Remove(processingData.ID);
                             else if (processingData.Stage == ProcessingFileStage.Merge)
                                 mergerProvider.Remove(processingData.ID);
@@ -318,7 +318,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
                 {
                     // The first Load-stage data holds the source URL, which is opened with the
                     // shell.
-                    var downloadData = processingFile.ProcessingDatas.Where(pd => pd.Stage == ProcessingFileStage.Load).FirstOrDefault() as DownloadData;
+                    var downloadData = processingFile.ProcessingDatas.Where(pd => pd.Stage == ProcessingFileStage.Download).FirstOrDefault() as DownloadData;
                     if (downloadData != null)
                     {
                         Process.Start(downloadData.Url);
@@ -396,7 +396,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
                 
             if (processingData is MergeData)
             {
-                var previousProcessingData = processingFile.GetProcessingDataByStage<DownloadData>(ProcessingFileStage.Load);
+                var previousProcessingData = processingFile.GetProcessingDataByStage<DownloadData>(ProcessingFileStage.Download);
                 var mergeData = processingData as MergeData;
                 AssignPropertiesFromPreviousProcessingData(previousProcessingData, mergeData);
 

@@ -111,10 +111,10 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
 
             switch (sourceType)
             {
-                case DownloadTaskSourceType.YTBWatchLinks:
+                case DownloadTaskSourceType.BatchURLs:
                     normalizedText = string.Join("\r\n", textLines.Where(tl => httpRegex.IsMatch(tl)));
                     break;
-                case DownloadTaskSourceType.YTBWatchLink:
+                case DownloadTaskSourceType.URL:
                     normalizedText = textLines.Where(tl => httpRegex.IsMatch(tl)).FirstOrDefault();
                     break;
                 case DownloadTaskSourceType.YTBSearchPhrase:
@@ -123,10 +123,10 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
                 case DownloadTaskSourceType.Unknown:
                     normalizedText = textLines.Where(tl => httpRegex.IsMatch(tl)).FirstOrDefault();
                     break;
-                case DownloadTaskSourceType.YTBHostChannelLink:
+                case DownloadTaskSourceType.UserIDUploads:
                     normalizedText = textLines.FirstOrDefault();
                     break;
-                case DownloadTaskSourceType.YTPHostChannelName:
+                case DownloadTaskSourceType.UserIDFavorites:
                     normalizedText = textLines.FirstOrDefault();
                     break;
             }
@@ -137,7 +137,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
         /// <summary>
         /// Throws SourceValueIsNotCorrectException for null or empty text and also when the
         /// provider produces no URIs, so a non-empty array is always returned on success. The
-        /// YTBQuickAdd check comes before the provider call so that type never reaches it.
+        /// QuickAdd check comes before the provider call so that type never reaches it.
         /// </summary>
         public DownloadTaskUri[] GenerateUrisForTextAndValidateThem(string text, DownloadTaskSourceType textType, CancellationToken cancellationToken)
         {
@@ -146,7 +146,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
                 throw new SourceValueIsNotCorrectException(text);
             }
 
-            if (textType == DownloadTaskSourceType.YTBQuickAdd)
+            if (textType == DownloadTaskSourceType.QuickAdd)
             {
                 throw new Exception("QuickAdd type is denied");
             }

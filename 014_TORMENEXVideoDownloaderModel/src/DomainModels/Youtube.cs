@@ -114,7 +114,7 @@ namespace TORMENEX.VideoDownloader.Model.DomainModels
 
         /// <summary>
         /// Uses the selected country, otherwise the second part of the UI culture name, for example
-        /// "US" from "en-US"; "UA" is then replaced by "RU".
+        /// "US" from "en-US", or none for a culture without a region; "UA" is then replaced by "RU".
         /// </summary>
         public String GetCountryCode()
         {
@@ -123,9 +123,7 @@ namespace TORMENEX.VideoDownloader.Model.DomainModels
 
             if (String.IsNullOrEmpty(result))
             {
-                // A culture name with no '-' splits into one part, so culture[1] throws
-                // IndexOutOfRangeException here.
-                result = culture[1];
+                result = culture.Length > 1 ? culture[1] : string.Empty;
             }
 
             if (result == "UA")

@@ -6,13 +6,11 @@ using TORMENEX.Common;
 using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.Model.DomainModels;
 using TORMENEX.VideoDownloader.Model.DomainModels.Common;
-using TORMENEX.VideoDownloader.Model.DomainModels.ConverterSettingsParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
-using TORMENEX.VideoDownloader.Model.DomainModels.Exceptions;
+using TORMENEX.VideoDownloader.Model.Exceptions;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.WEB.Model.Dictionaries;
 using TORMENEX.VideoDownloader.WEB.Model.Dictionaries.Filters;
-using TORMENEX.VideoDownloader.WEB.Model.Holders;
 using TORMENEX.VideoDownloader.WEB.Model.Core;
 
 namespace TORMENEX.VideoDownloader.WEB.Abstract

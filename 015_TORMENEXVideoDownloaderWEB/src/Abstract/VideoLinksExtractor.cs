@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
-using TORMENEX.Model.Abstract;
 
 namespace TORMENEX.VideoDownloader.WEB.Abstract
 {

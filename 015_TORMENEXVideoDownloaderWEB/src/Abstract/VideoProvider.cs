@@ -9,14 +9,14 @@ using TORMENEX.VideoDownloader.WEB.Model.Core;
 using TORMENEX.VideoDownloader.WEB.Model.Dictionaries;
 using TORMENEX.VideoDownloader.WEB.Model.Dictionaries.Filters;
 using TORMENEX.VideoDownloader.WEB.Model.LinksExtractor.Youtube;
-using TORMENEX.VideoDownloader.WEB.Model.Providers;
 using System.ComponentModel;
 using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using TORMENEX.Model.Abstract;
-using TORMENEX.VideoDownloader.Model.DomainModels.Exceptions;
+using System.Net;
+using System.Text.RegularExpressions;
+using TORMENEX.VideoDownloader.Model.Exceptions;
 using TORMENEX.Model.DomainModels.Common;
 
 namespace TORMENEX.VideoDownloader.WEB.Abstract
@@ -32,9 +32,6 @@ namespace TORMENEX.VideoDownloader.WEB.Abstract
         /// yields a non-empty id for the URL.
         /// </summary>
         private static VideoProvider[] providers = new VideoProvider[] { new TORMENEX.VideoDownloader.WEB.Model.YoutubePageParser(),
-                                                                         new TORMENEX.VideoDownloader.WEB.Model.Providers.DailyMotionProvider(),
-                                                                         new TORMENEX.VideoDownloader.WEB.Model.Providers.VimeoProvider(),
-                                                                         new TORMENEX.VideoDownloader.WEB.Model.Providers.FacebookProvider()
                                                                         };
 
         protected abstract string GenerateThumbnailUrlFromWatchId(string watchThumbnailUrlID, VideoLinksExtractor linksExtractor, ProcessingFile processingFile);
@@ -66,6 +63,17 @@ namespace TORMENEX.VideoDownloader.WEB.Abstract
             {
                 throw new Exception(String.Format("web page for url '{0}' is empty", downloadData.Url));
             }
+        }
+
+        private static readonly Regex titleRegex = new Regex(@"<title>\s*(?<title>.*?)\s*</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+
+        /// <summary>
+        /// The watch page's title without the site's suffix; empty when the page has none.
+        /// </summary>
+        public string GetTitleFromWatchPage(string webPageOfWatch)
+        {
+            Match match = titleRegex.Match(webPageOfWatch ?? string.Empty);
+            return match.Success ? RemoveSuffixFromFileName(WebUtility.HtmlDecode(match.Groups["title"].Value)) : string.Empty;
         }
 
         public bool IsWatchIdUrl(string url)

@@ -1,17 +1,14 @@
 using TORMENEX.VideoDownloader.WEB.Model.Dictionaries.Filters;
-using TORMENEX.Model.Holders.CommonParts;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
 using TORMENEX.VideoDownloader.Model.DomainModels;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.Common;
-using TORMENEX.VideoDownloader.Model.DomainModels.Exceptions;
+using TORMENEX.VideoDownloader.Model.Exceptions;
 using TORMENEX.VideoDownloader.WEB.Model.Core;
 using TORMENEX.Common;
 using TORMENEX.VideoDownloader.WEB.Abstract;
 using TORMENEX.VideoDownloader.WEB.Model.LinksExtractor;
-using TORMENEX.VideoDownloader.WEB.Model.DownloadModels;
-using TORMENEX.VideoDownloader.WEB.Model.Holders;
 using TORMENEX.VideoDownloader.WEB.Model.LinksExtractor.Youtube;
 using TORMENEX.Model.DomainModels.Abstract;
 

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 namespace TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts
 {
     /// <summary>
-    /// Merge work for SourceFiles; it starts at the Speed stage with speed calculation turned off.
+    /// Merge work for SourceFiles; it starts at the Merge stage with speed calculation turned off.
     /// </summary>
     public class MergeData : VideoFileProcessingData
     {
@@ -38,7 +38,7 @@ namespace TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts
         public MergeData()
             : base()
         {
-            this.Stage = ProcessingFileStage.Speed;
+            this.Stage = ProcessingFileStage.Merge;
             this.UseSpeedCalculation = false;
         }
     }

@@ -11,7 +11,10 @@ namespace TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts
         PlaylistID = 3,
         UserIDUploads = 4,
         UserIDFavorites = 5,
-        QuickAdd = 6
+        QuickAdd = 6,
+        Unknown = 7,
+        File = 8,
+        YTBSearchPhrase = 9
     }
 
 }

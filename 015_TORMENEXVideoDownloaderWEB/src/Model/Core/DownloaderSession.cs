@@ -430,6 +430,13 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
             catch (Exception ex)
             {
                 Log.Error(ex);
+
+                // A download that can't start ends here, so its waiters are released.
+                DownloadedResult.Error = ex.Message;
+                if (!IsDisposed)
+                {
+                    downloadCompletedEvent.Set();
+                }
             }            
         }
 

@@ -58,6 +58,13 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
                         }
                         Thread.Sleep(500);
                     }
+
+                    // Items finished after the last poll are handed on too.
+                    var lastItems = GetDownloadedImages();
+                    if (lastItems.Length > 0 && !cancellationToken.IsCancellationRequested)
+                    {
+                        guiUpdater(lastItems, cancellationToken);
+                    }
                 });
             }
 
@@ -92,10 +99,11 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
                                     userToken.completedEvent = completedEvent;
                                     userToken.screenShot = screenShot;
                                     userToken.cancellationToken = cancellationToken;
-                                    wc.DownloadDataAsync(uri, userToken);
-                                    // The handler is attached after the request starts; the wait
-                                    // below also stops on cancellation and has no other timeout.
+                                    // The handler is attached before the request starts, so a
+                                    // quick answer is not missed; the wait below also stops on
+                                    // cancellation and has no other timeout.
                                     wc.DownloadDataCompleted += WebClient_DownloadDataCompleted;
+                                    wc.DownloadDataAsync(uri, userToken);
 
                                     while (!completedEvent.WaitOne(500, false))
                                     {

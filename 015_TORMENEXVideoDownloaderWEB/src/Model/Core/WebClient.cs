@@ -4,7 +4,8 @@ using System.Net;
 namespace TORMENEX.VideoDownloader.WEB.Model.Core
 {
     /// <summary>
-    /// Adds an optional per-request timeout in milliseconds to the standard web client.
+    /// Adds an optional per-request timeout in milliseconds to the standard web client, and sends
+    /// requests for the video sites where the site setting points (SiteAddress).
     /// </summary>
     internal class WebClient : System.Net.WebClient
     {
@@ -12,7 +13,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
 
         protected override WebRequest GetWebRequest(Uri uri)
         {
-            WebRequest wr = base.GetWebRequest(uri);
+            WebRequest wr = base.GetWebRequest(SiteAddress.Resolve(uri));
             if (Timeout.HasValue)
             {
                 wr.Timeout = Timeout.Value;

@@ -38,12 +38,12 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
             set { webClient.Encoding = value; }
         }
         /// <summary>
-        /// Applied only to file download requests. Null keeps the HttpWebRequest default.
+        /// Applied to every request. Null keeps the HttpWebRequest default.
         /// </summary>
         public int? Timeout
         {
-            get;
-            set;
+            get { return webClient.Timeout; }
+            set { webClient.Timeout = value; }
         }
         public event Action<object, DownloadProgressEventArgs> DownloadProgressChanged;
 
@@ -180,7 +180,9 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
                         resumableFileDownloadingParameter = null;
                     }
 
-                    var httpWebRequest = (HttpWebRequest)WebRequest.Create(uri);
+                    var httpWebRequest = (HttpWebRequest)WebRequest.Create(SiteAddress.Resolve(uri));
+                    // Carries the client's headers, such as its cookie, as string downloads do.
+                    httpWebRequest.Headers.Add(this.Headers);
                     if (this.Timeout.HasValue)
                     {
                         httpWebRequest.Timeout = this.Timeout.Value;
@@ -217,6 +219,13 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
 
                     using (var httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse())
                     {
+                        // A server that ignores the range answers 200 with the whole file, which is
+                        // then written from the start.
+                        if (resumableFileDownloadingParameter != null && httpWebResponse.StatusCode != HttpStatusCode.PartialContent)
+                        {
+                            resumableFileDownloadingParameter.From = 0;
+                        }
+
                         //In resuming downloading case - Content lenght is just differential - not whole
                         if (resumableFileDownloadingParameter != null)
                         {
@@ -229,12 +238,13 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
                         long downloadingContentLength = resumableFileDownloadingParameter == null ? httpWebResponse.ContentLength : resumableFileDownloadingParameter.From + httpWebResponse.ContentLength;
                         using (var responseStream = httpWebResponse.GetResponseStream())
                         {
-                            // OpenOrCreate keeps the existing bytes, and the position moves to
-                            // From so new data lands after them.
+                            // OpenOrCreate keeps the existing bytes up to From, and the position
+                            // moves there so new data lands after them.
                             using (var targetFileStream = new FileStream(targetFile, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                             {
                                 if (resumableFileDownloadingParameter != null)
                                 {
+                                    targetFileStream.SetLength(resumableFileDownloadingParameter.From);
                                     targetFileStream.Position = resumableFileDownloadingParameter.From;
                                 }
 
