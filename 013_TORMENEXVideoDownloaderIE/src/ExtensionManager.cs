@@ -67,9 +67,10 @@ namespace TORMENEX.VideoDownloader.IE
             bool? result = null;
             try
             {
-                using (var registryKey = Registry.LocalMachine.CreateSubKey(PreprocessLocalMachineKey(LOCAL_MACHINE_EXTENSIONS_KEY_NAME), RegistryKeyPermissionCheck.ReadSubTree))
+                // Opened read-only, so a user without write access to HKLM can read the state.
+                using (var registryKey = Registry.LocalMachine.OpenSubKey(PreprocessLocalMachineKey(LOCAL_MACHINE_EXTENSIONS_KEY_NAME)))
                 {
-                    var registryKey2 = registryKey.OpenSubKey(addinGuid);
+                    var registryKey2 = registryKey?.OpenSubKey(addinGuid);
                     if (registryKey2 != null)
                     {
                         result = true;

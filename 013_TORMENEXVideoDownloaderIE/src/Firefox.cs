@@ -35,10 +35,10 @@ namespace TORMENEX.VideoDownloader.IE
             bool? result = null;
             try
             {
-                // CreateSubKey creates the key if absent, so this check can write to the registry.
-                using (var registryKey = Registry.LocalMachine.CreateSubKey(ExtensionManager.PreprocessLocalMachineKey(LOCAL_MACHINE_EXTENSIONS_KEY_NAME), RegistryKeyPermissionCheck.ReadSubTree))
+                // Opened read-only, so a user without write access to HKLM can read the state.
+                using (var registryKey = Registry.LocalMachine.OpenSubKey(ExtensionManager.PreprocessLocalMachineKey(LOCAL_MACHINE_EXTENSIONS_KEY_NAME)))
                 {
-                    result = registryKey.GetValue(addinGuid) != null;
+                    result = registryKey?.GetValue(addinGuid) != null;
                 }
             }
             catch { }

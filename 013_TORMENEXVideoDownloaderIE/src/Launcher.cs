@@ -27,7 +27,7 @@ namespace TORMENEX.VideoDownloader.IE
         /// <summary>
         /// Wraps the address in quotes for the command line; null or empty is passed unquoted.
         /// </summary>
-        private static string QuoteArgument(string value)
+        public static string QuoteArgument(string value)
         {
             if (string.IsNullOrEmpty(value))
             {
