@@ -7,6 +7,7 @@ using Xunit;
 
 namespace TORMENEX.Tests
 {
+    [Collection("ProcessingProvider")]
     public class ProcessingTests
     {
         class StageData : VideoFileProcessingData

@@ -23,7 +23,7 @@ namespace TORMENEX.Media
 		/// </summary>
 		private const string encodingSuffix = ".encoding";
 
-		private readonly string pathToFFmpeg = Directory.GetCurrentDirectory();
+		private readonly string pathToFFmpeg = AppDomain.CurrentDomain.BaseDirectory;
 
 		/// <summary>
 		/// Initializes a new instance of the EncoderProvider class.
@@ -33,7 +33,7 @@ namespace TORMENEX.Media
 			// use different path for debugger attached and release state
 			if (Debugger.IsAttached)
 			{
-				// Under a debugger the working directory is the build output folder, so the
+				// Under a debugger the program folder is the build output folder, so the
 				// encoder folder is reached four levels up.
 				pathToFFmpeg = new DirectoryInfo(Path.Combine(pathToFFmpeg, @"..\..\..\..\Externals\ffmpeg")).FullName;
 			}

@@ -594,9 +594,9 @@ namespace TORMENEX.Media.Model
 							num = "1000";
 						}
 					}
-					// With num "1" a rate of 25 gives "25/1". The product is formatted with the
-					// current culture, so a fractional result may get a comma separator.
-					result = string.Format("{0}/{1}", rate * int.Parse(num), num);
+					// With num "1" a rate of 25 gives "25/1". The invariant culture keeps the dot
+					// of a fractional rate, which ffmpeg needs.
+					result = string.Format(CultureInfo.InvariantCulture, "{0}/{1}", rate * int.Parse(num), num);
 				}
 				else
 				{
