@@ -287,6 +287,28 @@ namespace TORMENEX.GUI
 		}
 		#endregion
 
+		/// <summary>
+		/// Text by key for callers that index an instance: GetInstance()["OK"] is
+		/// Localizate(CreateString("OK")).
+		/// </summary>
+		public static Strings GetInstance()
+		{
+			return strings;
+		}
+
+		public class Strings
+		{
+			internal Strings()
+			{}
+
+			public String this[String key]
+			{
+				get { return Localizate(CreateString(key)); }
+			}
+		}
+
+		private static readonly Strings strings = new Strings();
+
 		#region private methods
 		private static Uri CreateUri(String localLanguageName, String resourceFileName)
 		{

@@ -19,5 +19,15 @@ namespace TORMENEX.Common
                 return string.Format("{0} min {1} s", value.Minutes, value.Seconds);
             return string.Format("{0} s", value.Seconds);
         }
+
+        /// <summary>
+        /// True when text holds value, ignoring case; an empty or null value is found in any text.
+        /// </summary>
+        public static bool ContainsCaseInsensitive(this string text, string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return true;
+            return text != null && text.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
     }
 }

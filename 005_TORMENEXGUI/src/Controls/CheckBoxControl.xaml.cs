@@ -22,7 +22,7 @@ namespace TORMENEX.GUI.Controls
         #region Public Events
 
         /// <summary>
-		/// Occurs when the checkbox is checked.
+		/// Occurs when the user checks or unchecks the checkbox.
 		/// </summary>
 		public event EventHandler Click;
 
@@ -113,8 +113,7 @@ namespace TORMENEX.GUI.Controls
         {
             if (Click != null)
             {
-                // Raised only from the inner Checked event, so unchecking never raises Click; the
-                // event args are always null, so handlers must not read them.
+                // The event args are always null, so handlers must not read them.
                 Click(this, null);
             }
         }

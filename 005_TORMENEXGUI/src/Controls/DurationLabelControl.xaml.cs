@@ -38,7 +38,7 @@ namespace TORMENEX.GUI.Controls
             }));
 
         /// <summary>
-        /// Registered but never read here, so setting it changes nothing on the inner block.
+        /// The inner block's TextWrapping is bound to it.
         /// </summary>
         public static readonly DependencyProperty TextWrappingProperty = DependencyProperty.Register("TextWrapping", typeof(TextWrapping), typeof(DurationLabelControl),
             new UIPropertyMetadata(TextWrapping.NoWrap, null));
@@ -85,8 +85,7 @@ namespace TORMENEX.GUI.Controls
         #endregion
 
         /// <summary>
-        /// Setting the span rewrites the constant inside the current Text object; it does not call
-        /// Localizate itself.
+        /// Setting the span rewrites the constant inside the current Text object and shows it again.
         /// </summary>
         public TimeSpan TimeSpan
         {
@@ -98,6 +97,7 @@ namespace TORMENEX.GUI.Controls
                 // Days are dropped, so 1.02:00 shows "02:00", and the sign of a negative span is
                 // not shown.
                 text.ConstantValue = value.ToString(@"hh\:mm");
+                Text = text;
             }
         }
 

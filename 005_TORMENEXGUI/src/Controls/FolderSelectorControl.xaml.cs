@@ -56,6 +56,16 @@ namespace TORMENEX.GUI.Controls
             btnBrowse.Title = Localizator.CreateString("BrowseFolder");
             btnOpen.Title = Localizator.CreateString("Open");
             Folders = new ViewModelCollectionWithDataLoader(FoldersLoader);
+            innerComboBox.ItemsSource = Folders;
+        }
+
+        /// <summary>
+        /// Each change of the typed path reloads the suggestions for it.
+        /// </summary>
+        void innerComboBox_FilterChanged(BaseControl sender, string filter)
+        {
+            Folders.DataLoaderFilter = filter;
+            Folders.AsyncLoad();
         }
 
         #region Methods

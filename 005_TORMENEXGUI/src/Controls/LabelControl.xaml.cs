@@ -46,13 +46,13 @@ namespace TORMENEX.GUI.Controls
             }));
 
         /// <summary>
-        /// Registered but not applied to the inner block by this class.
+        /// The inner block's TextWrapping is bound to it.
         /// </summary>
         public static readonly DependencyProperty TextWrappingProperty = DependencyProperty.Register("TextWrapping", typeof(TextWrapping), typeof(LabelControl),
             new UIPropertyMetadata(TextWrapping.NoWrap, null));
 
         /// <summary>
-        /// Defaults to zero on all sides. This class does not pass it to innerLabel.
+        /// Defaults to zero on all sides; innerLabel's Margin is bound to it.
         /// </summary>
         public static readonly DependencyProperty InnerMarginProperty = DependencyProperty.Register("InnerMargin", typeof(Thickness), typeof(LabelControl),
             new UIPropertyMetadata(new Thickness(0, 0, 0, 0), null));

@@ -10,10 +10,11 @@ namespace TORMENEX.GUI.Controls
         #region Properties
 
         /// <summary>
-        /// Registered without metadata, so Text, TextDefault and Image all start as null. Each name
+        /// Text, TextDefault and Image all start as null; Text is localized into the text block. Each name
         /// string must match the one screen layouts set.
         /// </summary>
-        public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(Localizator.Object), typeof(MessageBoxControl));
+        public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(Localizator.Object), typeof(MessageBoxControl),
+            new PropertyMetadata((d, e) => Localizator.Localizate((d as MessageBoxControl).innerText, TextBlock.TextProperty, e.NewValue as Localizator.Object)));
 
         public static readonly DependencyProperty TextDefaultProperty = DependencyProperty.Register("TextDefault", typeof(string), typeof(MessageBoxControl));
 

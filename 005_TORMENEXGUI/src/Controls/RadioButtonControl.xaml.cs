@@ -19,8 +19,7 @@ namespace TORMENEX.GUI.Controls
         public event EventHandler OnClick;
 
         /// <summary>
-        /// The value is kept here only; the empty change callback does not pass it on to the inner
-        /// button, so writing it does not check or uncheck anything.
+        /// The inner button's IsChecked is bound to it both ways; the change callback adds nothing.
         /// </summary>
         public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register("IsChecked", typeof(bool?), typeof(RadioButtonControl),
             new UIPropertyMetadata(false, delegate(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -28,8 +27,7 @@ namespace TORMENEX.GUI.Controls
             }));
 
         /// <summary>
-        /// Stored only and never copied to the inner button, so grouping is not applied by this
-        /// class.
+        /// The inner button's GroupName is bound to it.
         /// </summary>
         public static readonly DependencyProperty GroupNameProperty = DependencyProperty.Register("GroupName", typeof(string), typeof(RadioButtonControl));
 

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using TORMENEX.GUI.Controls.Interfaces;
 using TORMENEX.GUI.Controls.Internal;
-using Threading;
 
 namespace TORMENEX.GUI.Controls
 {

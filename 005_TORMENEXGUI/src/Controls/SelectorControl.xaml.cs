@@ -15,9 +15,9 @@ namespace TORMENEX.GUI.Controls
     {
         #region IsCustomEnabledProperty
         public static readonly DependencyProperty IsCustomEnabledProperty = DependencyProperty.Register("IsCustomEnabled", typeof(bool), typeof(SelectorControl), new PropertyMetadata(true));
-        public int IsCustomEnabled
+        public bool IsCustomEnabled
         {
-            get { return (int)GetValue(IsCustomEnabledProperty); }
+            get { return (bool)GetValue(IsCustomEnabledProperty); }
             set { SetValue(IsCustomEnabledProperty, value); }
         }
         #endregion

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using TORMENEX.GUI.Controls.Interfaces;
-using Threading;
 
 namespace TORMENEX.GUI.Controls
 {
@@ -82,13 +81,20 @@ namespace TORMENEX.GUI.Controls
 
                 if (TabChanging != null)
                 {
-                    if (!string.IsNullOrEmpty(lastSelectedTabItemName))
+                    if (!string.IsNullOrEmpty(lastSelectedTabItemName) && lastSelectedTabItemName != tabItem.Name)
                     {
                         bool accept = false;
                         // Handlers receive the name of the tab being left, not the newly selected
                         // one.
                         TabChanging(this, lastSelectedTabItemName, ref accept); 
-                        e.Handled = !accept;
+                        if (!accept)
+                        {
+                            // A refused change selects the tab being left again; that nested
+                            // change asks nothing.
+                            e.Handled = true;
+                            innerTabControl.SelectedItem = e.RemovedItems[0];
+                            return;
+                        }
                     }
 
                     // This is updated only while TabChanging has subscribers.

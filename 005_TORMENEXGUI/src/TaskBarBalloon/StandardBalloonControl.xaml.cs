@@ -5,6 +5,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
+using H.NotifyIcon;
 
 namespace TORMENEX.GUI.TaskBarBalloon
 {

@@ -20,10 +20,10 @@ namespace TORMENEX.GUI.ViewModels
       public int              TileWidth   { get { if (!tileWidth.HasValue) { tileWidth = MultiplyValue(tileDefaultWidth);} return tileWidth.Value;} private set { tileWidth = value; RaisePropertyChanged("TileWidth");} }
       public int              TileHeight  { get { if (!tileHeight.HasValue) { tileHeight = MultiplyValue(tileDefaultHeight);} return tileHeight.Value;} private set { tileHeight = value; RaisePropertyChanged("TileHeight");} }
       /// <summary>
-      /// Height is recomputed before Width, so WidthChanged handlers already see the new Height but
-      /// still the old tile sizes. The setter applies no range check.
+      /// Width is recomputed last, so WidthChanged handlers already see the new Height and tile
+      /// sizes. The setter applies no range check.
       /// </summary>
-      public double           Multiplier  { get { return multiplier;} set { multiplier = value; RaisePropertyChanged("Multiplier"); Height = MultiplyValue(defaultHeight); Width = MultiplyValue(defaultWidth); TileHeight = MultiplyValue(tileDefaultHeight); TileWidth = MultiplyValue(tileDefaultWidth);} }
+      public double           Multiplier  { get { return multiplier;} set { multiplier = value; RaisePropertyChanged("Multiplier"); Height = MultiplyValue(defaultHeight); TileHeight = MultiplyValue(tileDefaultHeight); TileWidth = MultiplyValue(tileDefaultWidth); Width = MultiplyValue(defaultWidth);} }
 
       public event Action<int> WidthChanged;
 

@@ -152,7 +152,7 @@ namespace TORMENEX.GUI.ViewModels
             collectionView = CollectionViewSource.GetDefaultView(this);
             collectionView.Filter = OnIsItemContainsFilter;
 
-            base.CollectionChanged += ViewModelCollection_CollectionChanged;
+            this.CollectionChanged += ViewModelCollection_CollectionChanged;
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace TORMENEX.GUI.ViewModels
 
                 for (int i = currentIndex - 1; i >= 0; i--)
                 {
-                    if (i < lessIndex)
+                    if (i > lessIndex)
                     {
                         lessIndex = i;
                         break;

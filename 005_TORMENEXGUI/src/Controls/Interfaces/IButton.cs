@@ -1,4 +1,4 @@
-using Localizator;
+using static TORMENEX.GUI.Localizator;
 using System;
 using System.Windows.Input;
 

@@ -1,4 +1,4 @@
-using Localizator;
+using static TORMENEX.GUI.Localizator;
 using System;
 
 namespace TORMENEX.GUI.Controls.Interfaces

@@ -1,4 +1,4 @@
-using Localizator;
+using static TORMENEX.GUI.Localizator;
 using System.Collections;
 
 namespace TORMENEX.GUI.Controls.Interfaces

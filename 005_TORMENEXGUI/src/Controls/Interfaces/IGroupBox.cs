@@ -1,4 +1,4 @@
-using Localizator;
+using static TORMENEX.GUI.Localizator;
 
 namespace TORMENEX.GUI.Controls.Interfaces
 {

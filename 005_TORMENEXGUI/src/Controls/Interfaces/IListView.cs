@@ -1,4 +1,4 @@
-using Localizator;
+using static TORMENEX.GUI.Localizator;
 using System.Collections.Generic;
 using System.Windows;
 

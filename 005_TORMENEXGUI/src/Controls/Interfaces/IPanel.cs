@@ -1,0 +1,7 @@
+namespace TORMENEX.GUI.Controls.Interfaces
+{
+    public interface IPanel : IBaseControl
+    {
+        void AddChildControl(object control);
+    }
+}

@@ -1,0 +1,6 @@
+namespace TORMENEX.GUI.Controls.Interfaces
+{
+    public interface IRibbonRadioButton : IRadioButton, IRibbonItem
+    {
+    }
+}

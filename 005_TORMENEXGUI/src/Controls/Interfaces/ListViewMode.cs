@@ -1,0 +1,8 @@
+namespace TORMENEX.GUI.Controls.Interfaces
+{
+    public enum ListViewMode
+    {
+        GridView,
+        TileView
+    }
+}

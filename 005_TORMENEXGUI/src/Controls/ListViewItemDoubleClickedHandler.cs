@@ -1,0 +1,6 @@
+using System.Windows.Controls;
+
+namespace TORMENEX.GUI.Controls
+{
+    public delegate void ListViewItemDoubleClickedHandler(ListViewItem item);
+}

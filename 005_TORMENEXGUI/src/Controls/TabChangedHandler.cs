@@ -1,0 +1,4 @@
+namespace TORMENEX.GUI.Controls
+{
+    public delegate void TabChangedHandler(object sender, string tabName);
+}
