@@ -37,5 +37,15 @@ namespace TORMENEX.Common
             result = new string(result.Where(c => !invalidChars.Contains(c) && !char.IsControl(c)).ToArray()).Trim();
             return result + extension;
         }
+
+        /// <summary>
+        /// True when text holds value, ignoring case; an empty or null value is found in any text.
+        /// </summary>
+        public static bool ContainsCaseInsensitive(this string text, string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return true;
+            return text != null && text.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
     }
 }
