@@ -147,16 +147,55 @@ namespace TORMENEX.Tests
         }
 
         [Fact]
-        public void YoutubeLinkDownloadsTheVideoAndAudioStreamsOfTheWantedQuality()
+        public void YoutubeLinkDownloadsTheVideoAndAudioStreamsOfTheWantedQualityWhichMergeIntoOneFile()
         {
-            ProcessingFile file;
-            DownloadData data = Download("https://www.youtube.com/watch?v=gTrLsn01aAa", VideoQuality.p1080, out file);
+            var data = new DownloadData { Url = "https://www.youtube.com/watch?v=gTrLsn01aAa", VideoQuality = VideoQuality.p1080 };
+            var merge = new MergeData();
+            var file = new ProcessingFile(data, merge) { TargetFileFolder = folder };
+            new DownloaderProvider().Push(file, data);
+            WaitUntil(() => !data.IsProcessing);
 
             Assert.Equal(ProcessingStatus.Completed, data.Status);
             Assert.Equal("Guitar basics first chords_(1080).mp4", file.TargetFileName);
             Assert.Equal(TimeSpan.FromSeconds(245), file.FileDuration);
             Assert.NotEmpty(file.ScreenShot.ImagesBytes);
             Assert.Equal(new[] { "video 1080", "audio" }, data.DownloadedResults.Select(r => Probe(r.Result)));
+
+            // As after a restart, the merge takes its inputs from the stored download.
+            var stored = new DownloadData { DownloadedResultsJson = data.DownloadedResultsJson };
+            merge.SourceFiles = stored.DownloadedResults.Select(r => r.Result).ToArray();
+            new MergerProvider().Push(file, merge);
+            WaitUntil(() => !merge.IsProcessing);
+
+            Assert.Equal(ProcessingStatus.Completed, merge.Status);
+            Assert.Equal("video 1080;audio", Probe(file.GetTargetFile()));
+            Assert.False(File.Exists(merge.SourceFiles[0]));
+        }
+
+        [Fact]
+        public void EachSiteGivesTheStreamNearestTheWantedQuality()
+        {
+            ProcessingFile file;
+            Download("http://www.dailymotion.com/video/x2kq7fd_street-food-tour", VideoQuality.p1080, out file);
+            Assert.Equal("Street food tour of Lyon_(720).mp4", file.TargetFileName);
+            Assert.Equal("video 720;audio", Probe(file.GetTargetFile()));
+
+            Download("https://vimeo.com/76979871", VideoQuality.p480, out file);
+            Assert.Equal("Time-lapse of a winter night_(360).mp4", file.TargetFileName);
+            Assert.Equal(TimeSpan.FromSeconds(125), file.FileDuration);
+            Assert.Equal("video 360;audio", Probe(file.GetTargetFile()));
+
+            DownloadData data = Download("https://www.facebook.com/video.php?v=10153231379946729", VideoQuality.p1080, out file);
+            Assert.Equal("Our cat meets the snow.mp4", file.TargetFileName);
+            Assert.Equal(TimeSpan.FromSeconds(12.5), file.FileDuration);
+            Assert.Equal("video 480;audio", Probe(file.GetTargetFile()));
+            Assert.Null(data.VideoQuality);
+
+            // Run again, the item goes on without the quality that its site left unset.
+            data.Reset();
+            new DownloaderProvider().Push(file, data);
+            WaitUntil(() => !data.IsProcessing);
+            Assert.Equal(ProcessingStatus.Completed, data.Status);
         }
 
         [Fact]
@@ -238,6 +277,9 @@ namespace TORMENEX.Tests
             DownloadTaskSource video = detect(" https://youtu.be/gTrLsn01aAa ");
             Assert.Equal(DownloadTaskSourceType.URL, video.SourceType);
             Assert.Equal("https://www.youtube.com/watch?v=gTrLsn01aAa", video.SourceText);
+            Assert.True(video.DoesSupportQualitySelector);
+            Assert.False(detect("https://www.facebook.com/video.php?v=10153231379946729").DoesSupportQualitySelector);
+            Assert.Equal(DownloadTaskSourceType.URL, detect("https://vimeo.com/76979871").SourceType);
             Assert.Equal(DownloadTaskSourceType.BatchURLs, detect("https://www.youtube.com/watch?v=gTrLsn01aAa\r\nhttp://example.org/a.mp4").SourceType);
             Assert.Equal(DownloadTaskSourceType.DirectFileURL, detect("http://example.org/a.mp4").SourceType);
             Assert.Equal(DownloadTaskSourceType.PlaylistID, detect("https://www.youtube.com/playlist?list=PLgUitArFoRbEgInNeRs01").SourceType);

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 
 namespace TORMENEX.Common
 {
@@ -46,6 +47,14 @@ namespace TORMENEX.Common
             if (string.IsNullOrEmpty(value))
                 return true;
             return text != null && text.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0;
+        }
+
+        /// <summary>
+        /// Text with its HTML entities, such as "&amp;amp;", turned back into characters.
+        /// </summary>
+        public static string HtmlDecode(this string text)
+        {
+            return WebUtility.HtmlDecode(text);
         }
     }
 }

@@ -26,6 +26,17 @@ namespace VideoSites
         public string Description;
     }
 
+    /// <summary>
+    /// A video of DailyMotion, Vimeo or Facebook, with the heights of the streams it has.
+    /// </summary>
+    internal sealed class SiteVideo
+    {
+        public string Id;
+        public string Title;
+        public double Seconds;
+        public int[] Heights;
+    }
+
     internal sealed class Playlist
     {
         public string Id;
@@ -70,6 +81,28 @@ namespace VideoSites
             new Playlist { Id = "PLgUitArFoRbEgInNeRs01", Title = "Guitar for beginners", VideoIds = new[] { "gTrLsn01aAa", "gTrLsn03cCc", "gTrLsn05eEe" } },
             new Playlist { Id = "PLsPaCeAnDnAtUrE000002", Title = "Space and nature", VideoIds = new[] { "spcSci01jJj", "ntrTls02nNn" } }
         };
+
+        public static readonly SiteVideo[] DailyMotionVideos =
+        {
+            new SiteVideo { Id = "x2kq7fd", Title = "Street food tour of Lyon", Seconds = 312, Heights = new[] { 240, 480, 720 } },
+            new SiteVideo { Id = "x1pgl4a", Title = "Paragliding over the Alps", Seconds = 95, Heights = new[] { 240, 480, 720, 1080 } }
+        };
+
+        public static readonly SiteVideo[] VimeoVideos =
+        {
+            new SiteVideo { Id = "76979871", Title = "Time-lapse of a winter night", Seconds = 125, Heights = new[] { 1080, 720, 360 } },
+            new SiteVideo { Id = "22439234", Title = "A short film about paper", Seconds = 240, Heights = new[] { 720, 360 } }
+        };
+
+        public static readonly SiteVideo[] FacebookVideos =
+        {
+            new SiteVideo { Id = "10153231379946729", Title = "Our cat meets the snow", Seconds = 12.5, Heights = new[] { 480 } }
+        };
+
+        public static SiteVideo Find(SiteVideo[] videos, string id)
+        {
+            return videos.FirstOrDefault(v => v.Id == id);
+        }
 
         public static Video FindVideo(string id)
         {

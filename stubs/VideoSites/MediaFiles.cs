@@ -17,8 +17,11 @@ namespace VideoSites
 
         private static readonly string[][] files =
         {
+            new[] { "full-240.mp4", Video(240) + Sound + H264 + "-c:a aac -shortest" },
             new[] { "full-360.mp4", Video(360) + Sound + H264 + "-c:a aac -shortest" },
+            new[] { "full-480.mp4", Video(480) + Sound + H264 + "-c:a aac -shortest" },
             new[] { "full-720.mp4", Video(720) + Sound + H264 + "-c:a aac -shortest" },
+            new[] { "full-1080.mp4", Video(1080) + Sound + H264 + "-c:a aac -shortest" },
             new[] { "video-240.mp4", Video(240) + H264 },
             new[] { "video-480.mp4", Video(480) + H264 },
             new[] { "video-1080.mp4", Video(1080) + H264 },

@@ -1,6 +1,8 @@
 // Stand-in for the video sites that TORMENEX VideoDownloader reads and that can't be reached
 // from here: YouTube (landing, search, channel, playlist and watch pages), its thumbnail host and
-// its search-suggestion service. It answers on http://127.0.0.1:PORT/, where the program's
+// its search-suggestion service; DailyMotion (pages, JSON API, streams, thumbnails); Vimeo (pages
+// and the player configuration); Facebook (pages and the Graph API's video fields). It answers on
+// http://127.0.0.1:PORT/, where the program's
 // TORMENEX_SITES_URL setting sends the requests for those hosts as /{host}/{path}, in the forms the
 // program reads; every answer is computed from the request and the small catalogue in
 // Catalogue.cs, and the media it serves are made by ffmpeg when it starts (MediaFiles.cs).

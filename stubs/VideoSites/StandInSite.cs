@@ -30,6 +30,11 @@ namespace VideoSites
             sites.Add("youtube.com", youtube.AnswerPage);
             sites.Add("i.ytimg.com", youtube.AnswerThumbnail);
             sites.Add("clients1.google.com", youtube.AnswerSuggestions);
+            sites.Add("dailymotion.com", OtherSites.AnswerDailyMotion);
+            sites.Add("vimeo.com", OtherSites.AnswerVimeoPage);
+            sites.Add("player.vimeo.com", OtherSites.AnswerVimeoConfig);
+            sites.Add("facebook.com", OtherSites.AnswerFacebookPage);
+            sites.Add("graph.facebook.com", OtherSites.AnswerGraph);
             sites.Add("media", exchange => exchange.SendFile(Path.Combine(exchange.MediaFolder, Path.GetFileName(exchange.Path))));
         }
 

@@ -9,6 +9,7 @@ using TORMENEX.VideoDownloader.WEB.Model.Core;
 using TORMENEX.VideoDownloader.WEB.Model.Dictionaries;
 using TORMENEX.VideoDownloader.WEB.Model.Dictionaries.Filters;
 using TORMENEX.VideoDownloader.WEB.Model.LinksExtractor.Youtube;
+using TORMENEX.VideoDownloader.WEB.Model.Providers;
 using System.ComponentModel;
 using System;
 using System.IO;
@@ -32,6 +33,9 @@ namespace TORMENEX.VideoDownloader.WEB.Abstract
         /// yields a non-empty id for the URL.
         /// </summary>
         private static VideoProvider[] providers = new VideoProvider[] { new TORMENEX.VideoDownloader.WEB.Model.YoutubePageParser(),
+                                                                         new TORMENEX.VideoDownloader.WEB.Model.Providers.DailyMotionProvider(),
+                                                                         new TORMENEX.VideoDownloader.WEB.Model.Providers.VimeoProvider(),
+                                                                         new TORMENEX.VideoDownloader.WEB.Model.Providers.FacebookProvider()
                                                                         };
 
         protected abstract string GenerateThumbnailUrlFromWatchId(string watchThumbnailUrlID, VideoLinksExtractor linksExtractor, ProcessingFile processingFile);
@@ -84,12 +88,11 @@ namespace TORMENEX.VideoDownloader.WEB.Abstract
         protected void FillDownloadUrlAndTargetFileName(VideoLinksExtractor linksExtractor, DownloadData downloadData, ProcessingFile processingFile, string webPageOfWatch, CancellationToken cancellationToken)
         {
             string watchId = GetWatchIdFromUrl(downloadData.Url);
-            // VideoQuality.Value throws if no quality was set, so callers must set it first.
             VideoLink[] downloadLinks = linksExtractor.ResolveDownloadLinkByQuantity(watchId, 
                                                                                      downloadData.Description, 
                                                                                      downloadData.Cookies,
                                                                                      webPageOfWatch,
-                                                                                     downloadData.VideoQuality.Value, cancellationToken).ToArray();
+                                                                                     downloadData.VideoQuality, cancellationToken).ToArray();
 
             // Throws if the extractor returns no links. One link is a combined stream. With two or
             // more, the first is video and the second audio, and any later links are ignored.

@@ -13,5 +13,14 @@ namespace TORMENEX.Common.Json
         {
             return JsonConvert.DeserializeObject<T>(json);
         }
+
+        /// <summary>
+        /// JSON of any shape, read through dynamic members: an object's values by name, and an
+        /// object's properties (Name, Value) or an array's items when enumerated.
+        /// </summary>
+        public static dynamic Deserialize(string json)
+        {
+            return JsonConvert.DeserializeObject(json);
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace TORMENEX.VideoDownloader.DAL.Mapping.Parts
 			Map(x => x.Url);
 			Map(x => x.VideoQuality);
 			Map(x => x.DownloadUrlJson);
+			Map(x => x.DownloadedResultsJson);
 		}
 	}
 }

@@ -48,6 +48,26 @@ namespace TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts
         /// </summary>
         public List<DownloadedResult> DownloadedResults { get; private set; }
 
+        /// <summary>
+        /// JSON form of DownloadedResults for storage, so that a merge waiting across a restart
+        /// still finds the downloaded parts; an empty or null value leaves the list empty.
+        /// </summary>
+        public virtual String DownloadedResultsJson
+        {
+            get
+            {
+                return JsonSerializator.Serialize(this.DownloadedResults);
+            }
+            set
+            {
+                this.DownloadedResults.Clear();
+                if (String.IsNullOrEmpty(value) == false)
+                {
+                    this.DownloadedResults.AddRange(JsonSerializator.Deserialize<List<DownloadedResult>>(value));
+                }
+            }
+        }
+
 
 
         public DownloadData()

@@ -27,8 +27,6 @@ namespace TORMENEX.VideoDownloader.WEB.Model.LinksExtractor
                 var linksUrl = string.Format(linksUrlTemplate, watchId);
                 var json = client.DownloadString(linksUrl);
                 var matches = jsonParserRegex.Matches(json);
-                // Reading Value requires a quality; a null one throws here.
-                var qualityToFind = quality.Value;
                 var resultList = new List<VideoLink>(10);
                 foreach (Match item in matches)
                 {
@@ -61,8 +59,8 @@ namespace TORMENEX.VideoDownloader.WEB.Model.LinksExtractor
 
                     if (linkResolution.HasValue)
                     {
-                        VideoLink resultVideoLink = new DailyMotionLink(url, (int)linkResolution, title, extension);
-                        resultList.Add(resultVideoLink);
+                        VideoLink videoLink = new DailyMotionLink(url, (int)linkResolution, title, extension);
+                        resultList.Add(videoLink);
                     }
                 }
                 // Picks the one link nearest the requested quality, so at most one link is
