@@ -124,7 +124,7 @@ namespace TORMENEX.Tests
             WaitWhile(() => encodeData.ProcessedSize == null);
             Assert.True(provider.Remove(encodeData.ID));
             WaitWhile(() => encodeData.IsProcessing);
-            Assert.Equal(ProcessingStatus.Paused, encodeData.Status);
+            Assert.Equal(ProcessingStatus.Stopped, encodeData.Status);
             Assert.Equal(new[] { clip }, Directory.GetFiles(Path.GetDirectoryName(clip)));
 
             File.Delete(clip);

@@ -1,40 +1,19 @@
 using System;
-using System.IO;
 using System.Linq;
-using FluentNHibernate.Cfg;
-using FluentNHibernate.Mapping;
-using TORMENEX.DAL.Media;
-using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.Media;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.Model.Media.DomainModels.EncodeParts;
+using TORMENEX.VideoDownloader.DAL;
 using Xunit;
 
 namespace TORMENEX.Tests
 {
     public class StorageTests
     {
-        class Storage : MediaDataStorage
-        {
-            public Storage() : base(null) { }
-
-            protected override FluentMappingsContainer AddFluentConfiguration(FluentMappingsContainer config)
-            {
-                return base.AddFluentConfiguration(config).AddFromAssemblyOf<Storage>();
-            }
-        }
-
-        public class EncodeDataMap : SubclassMap<EncodeData>
-        {
-            public EncodeDataMap()
-            {
-                Map(x => x.EncoderSettingsJson);
-            }
-        }
-
         [Fact]
         public void ProcessingFileIsCreatedReadFoundUpdatedAndDeleted()
         {
-            using (var storage = new Storage())
+            using (var storage = new DataStorage(new MediaPresetsLoader()))
             {
                 var encodeData = new EncodeData();
                 encodeData.EncoderSettings.BasedOnFormatID = "fMP4.mp4";

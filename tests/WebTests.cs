@@ -46,7 +46,17 @@ namespace TORMENEX.Tests
         }
     }
 
-    public class WebTests : IClassFixture<SitesFixture>, IDisposable
+    /// <summary>
+    /// Tests that push jobs share the stand-in sites and the static degree of parallelism, so
+    /// they run one after another.
+    /// </summary>
+    [CollectionDefinition("ProcessingProvider")]
+    public class ProcessingProviderCollection : ICollectionFixture<SitesFixture>
+    {
+    }
+
+    [Collection("ProcessingProvider")]
+    public class WebTests : IDisposable
     {
         private readonly SitesFixture sites;
         private readonly string folder = Path.Combine(Path.GetTempPath(), "tormenex-web-" + Guid.NewGuid().ToString("N"));
@@ -63,7 +73,7 @@ namespace TORMENEX.Tests
             Directory.Delete(folder, true);
         }
 
-        static void WaitUntil(Func<bool> condition)
+        internal static void WaitUntil(Func<bool> condition)
         {
             var watch = Stopwatch.StartNew();
             while (!condition())
@@ -89,7 +99,7 @@ namespace TORMENEX.Tests
         /// <summary>
         /// Streams of a media file as ffprobe reads them, e.g. "video 1080;audio".
         /// </summary>
-        static string Probe(string file)
+        internal static string Probe(string file)
         {
             var startInfo = new ProcessStartInfo("ffprobe", "-v error -show_entries stream=codec_type,height -of csv=p=0 \"" + file + "\"")
             {

@@ -19,12 +19,13 @@ namespace TORMENEX.BLL
 
         /// <summary>
         /// The derived class supplies the kernel; the data store is resolved once here, during
-        /// construction.
+        /// construction, and the heartbeat hook is joined to AppHeart.
         /// </summary>
         public BaseBusinessLogic(NinjectModule module)
         {
             IKernel kernel = GetKernel(module);           
             dataStorage = kernel.Get<IDataStorage>();
+            AppHeart.Heartbeat += AppHeart_Heartbeat;
         }
 
         protected abstract IKernel GetKernel(NinjectModule module);

@@ -1,5 +1,8 @@
 using Ninject;
 using Ninject.Modules;
+using TORMENEX.Model;
+using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.BLL.Modules;
 using System.Threading;
 
@@ -27,6 +30,16 @@ namespace TORMENEX.VideoDownloader.BLL
         public BusinessLogic()
             : base(null)
         {
+            ThreadsManager.Configure();
+            SettingsModule = kernel.Get<SettingsModule>();
+            YoutubeModule = kernel.Get<YoutubeModule>();
+            DownloadsModule = kernel.Get<ProcessingFileModule>();
+
+            // The providers and the web clients read the current settings on every use.
+            ProcessingProvider.DegreeOfParallelismResolver = () => SettingsModule.Settings.MaximumNumberOfSimultaneousDownloads;
+            InternetProxy.InternetProxyResolver = () => SettingsModule.Settings.ManualProxyConfiguration
+                ? new InternetProxy(SettingsModule.Settings.ProxyServer, SettingsModule.Settings.ProxyPort, SettingsModule.Settings.ProxyUser, SettingsModule.Settings.ProxyPassword)
+                : null;
         }
 
         #endregion

@@ -4,7 +4,6 @@ using TORMENEX.VideoDownloader.DAL;
 using TORMENEX.Model.DomainModels;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
-using TORMENEX.VideoDownloader.DAL.Mediator;
 using TORMENEX.VideoDownloader.WEB.Abstract;
 using TORMENEX.VideoDownloader.WEB;
 using TORMENEX.VideoDownloader.WEB.Model;
@@ -26,10 +25,13 @@ namespace TORMENEX.VideoDownloader.BLL
     /// Default bindings: one shared instance of the storage and of each provider for the whole
     /// kernel.
     /// </summary>
-    class DefaultNinjectModule : NinjectModule
+    class DefaultNinjectModule : TORMENEX.BLL.Media.BLLMediaNinjectModule
     {
         public override void Load()
         {
+            // The encode stage's provider is bound by the media module.
+            base.Load();
+
             // Cast keeps the bound constant typed as IDataStorage.
             Bind<IDataStorage>().ToConstant(new DataStorage(new MediaPresetsLoader()) as IDataStorage).InSingletonScope();
 
@@ -40,8 +42,6 @@ namespace TORMENEX.VideoDownloader.BLL
             Bind<ProcessingProvider<DownloadData>>().ToConstant(new DownloaderProvider()).InSingletonScope();
 
             Bind<ProcessingProvider<MergeData>>().ToConstant(new MergerProvider()).InSingletonScope();
-
-            Bind<ProcessingProvider<EncodeData>>().ToConstant(new EncoderProvider()).InSingletonScope();  
         }       
     }
 }

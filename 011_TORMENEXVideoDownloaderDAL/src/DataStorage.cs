@@ -103,7 +103,7 @@ namespace TORMENEX.VideoDownloader.DAL
 			}
 			else if (typeof(T) == typeof(MediaFormatsAndPresets) ||
 			         typeof(T) == typeof(ProcessingFile) ||
-			         typeof(T) == typeof(TORMENEX.Model.DomainModels.Abstract.VideoFileProcessingData))
+			         typeof(TORMENEX.Model.DomainModels.Abstract.VideoFileProcessingData).IsAssignableFrom(typeof(T)))
 			{
 				base.Update(model);
 			}

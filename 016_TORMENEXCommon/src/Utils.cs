@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Net;
+using TORMENEX.Common.Json;
 
 namespace TORMENEX.Common
 {
@@ -55,6 +57,36 @@ namespace TORMENEX.Common
         public static string HtmlDecode(this string text)
         {
             return WebUtility.HtmlDecode(text);
+        }
+    
+        /// <summary>
+        /// Reads an object saved as JSON in the user's isolated storage; null when the file is
+        /// missing or unreadable.
+        /// </summary>
+        public static T LoadObjectFromIsolatedStorage<T>(string fileName) where T : class
+        {
+            try
+            {
+                using (var storage = IsolatedStorageFile.GetUserStoreForAssembly())
+                {
+                    if (!storage.FileExists(fileName))
+                        return null;
+                    using (var reader = new StreamReader(storage.OpenFile(fileName, FileMode.Open, FileAccess.Read)))
+                        return JsonSerializator.Deserialize<T>(reader.ReadToEnd());
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex);
+                return null;
+            }
+        }
+
+        public static void SaveObjectInIsolatedStorage(string fileName, object value)
+        {
+            using (var storage = IsolatedStorageFile.GetUserStoreForAssembly())
+            using (var writer = new StreamWriter(storage.OpenFile(fileName, FileMode.Create, FileAccess.Write)))
+                writer.Write(JsonSerializator.Serialize(value));
         }
     }
 }

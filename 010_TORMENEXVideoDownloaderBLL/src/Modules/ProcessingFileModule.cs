@@ -6,6 +6,7 @@ using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.Common;
+using TORMENEX.VideoDownloader.Model.DomainModels;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
 using TORMENEX.Model.DomainModels;
 using TORMENEX.Model.Media.DomainModels.EncodeParts;
@@ -164,7 +165,8 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
         {
             lock (processingItemsLocker)
             {
-                var processingFile = FindByIDInProviders(processingFileID);
+                // A finished file has left the providers, so storage is asked next.
+                var processingFile = FindByIDInProviders(processingFileID) ?? FindByIDInDataStorage(processingFileID);
                 return processingFile != null && processingFile.IsCompleted();
             }
         }
@@ -222,6 +224,8 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
                     {
                         dataStorage.Delete<ProcessingFile>(processingFileID);
                         loadedProcessingFilesCount--;
+                        foreach (var processingData in processingFile.ProcessingDatas)
+                            progressBag.Remove(processingData);
                     }
                 }
             }
@@ -362,13 +366,14 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
 
                 var currentData = processingFile.GetActiveProcessingData();
 
-                // A file that is not running is only dequeued and kept from auto-starting; encode
-                // data has no pending-queue removal here.
+                // A file that is not running is only dequeued and kept from auto-starting.
                 processingFile.ShouldStartImmediately = false;
                 if (currentData is DownloadData)
                     downloaderProvider.RemoveFromPendingQueue(currentData.ID);
                 else if (currentData is MergeData)
                     mergerProvider.RemoveFromPendingQueue(currentData.ID);
+                else if (currentData is EncodeData)
+                    encoderProvider.RemoveFromPendingQueue(currentData.ID);
             }
         }
 
@@ -387,7 +392,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
             {
                 if (string.IsNullOrEmpty(processingFile.TargetFileFolder))
                 {
-                    processingFile.TargetFileFolder = processingFile.TargetFileFolder;    
+                    processingFile.TargetFileFolder = dataStorage.Read<Settings>(string.Empty).First().DefaultFolderToSaveDownloads;
                 }
 
                 downloaderProvider.Push(processingFile, processingData as DownloadData);
@@ -408,7 +413,9 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
 
             if (processingData is EncodeData)
             {
-                var previousProcessingData = processingFile.GetProcessingDataByStage<MergeData>(ProcessingFileStage.Merge);
+                // A file downloaded as one stream has no merge stage before its encode.
+                var previousProcessingData = processingFile.GetProcessingDataByStage<MergeData>(ProcessingFileStage.Merge) ??
+                    (VideoFileProcessingData)processingFile.GetProcessingDataByStage<DownloadData>(ProcessingFileStage.Download);
                 var encodeData = processingData as EncodeData;
                 AssignPropertiesFromPreviousProcessingData(previousProcessingData, encodeData);
 

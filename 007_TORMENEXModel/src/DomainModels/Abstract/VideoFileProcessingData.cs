@@ -17,7 +17,8 @@ namespace TORMENEX.Model.DomainModels.Abstract
         public virtual long? ProcessedSize { get; set; }
         /// <summary>
         /// Error wins over all; then running gives Started; after a start, Completed needs stop
-        /// time and Size equal to ProcessedSize, else Paused; null if never started.
+        /// time and Size equal to ProcessedSize, a stop time alone is Stopped and none (a run cut
+        /// off without a stop) Paused; null if never started.
         /// </summary>
         public ProcessingStatus? Status
         {
@@ -35,6 +36,8 @@ namespace TORMENEX.Model.DomainModels.Abstract
                     {
                         if (StopTimeUTC != null && Size != null && Size == ProcessedSize)
                             status = ProcessingStatus.Completed;
+                        else if (StopTimeUTC != null)
+                            status = ProcessingStatus.Stopped;
                         else
                             status = ProcessingStatus.Paused;
                     }

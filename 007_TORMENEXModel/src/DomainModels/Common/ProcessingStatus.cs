@@ -8,6 +8,7 @@ namespace TORMENEX.Model.DomainModels.Common
         Started,
         Paused,
         Faulted,
-        Completed
+        Completed,
+        Stopped
     }
 }

@@ -9,17 +9,18 @@ namespace TORMENEX.Model.DomainModels.Common
 {
     /// <summary>
     /// Keeps the last reported state per item and passes on only entries whose hash changed.
+    /// Items are keyed by ID, since their hash changes with their progress.
     /// </summary>
-    public class ProgressBag<T>
+    public class ProgressBag<T> where T : BaseDomainModel
     {
         /// <summary>
         /// Last reported entry per item, compared against new hashes to drop repeats.
         /// </summary>
-        private Dictionary<T, ProgressBagItem<T>> lastChangedItems = new Dictionary<T, ProgressBagItem<T>>();
+        private Dictionary<string, ProgressBagItem<T>> lastChangedItems = new Dictionary<string, ProgressBagItem<T>>();
         /// <summary>
         /// Entries waiting for the next PopChangedItems call; one per item, newest wins.
         /// </summary>
-        private Dictionary<T, ProgressBagItem<T>> changedItems = new Dictionary<T, ProgressBagItem<T>>();
+        private Dictionary<string, ProgressBagItem<T>> changedItems = new Dictionary<string, ProgressBagItem<T>>();
 
         public ProgressBag()
         {
@@ -35,22 +36,16 @@ namespace TORMENEX.Model.DomainModels.Common
                 processingFile.TargetFileName, processingFile.ScreenShot, processingFile.FileDuration, shouldRemove);
 
             // Equal hash means nothing changed since the last report, so nothing is queued.
-            if (lastChangedItems.ContainsKey(item))
+            if (lastChangedItems.ContainsKey(item.ID))
             {
-                if (lastChangedItems[item].ProcessingDataHash == itemHash)
+                if (lastChangedItems[item.ID].ProcessingDataHash == itemHash)
                     return;
             }
-            else
-            {
-                // The first sighting of an item is recorded and always queued.
-                lastChangedItems.Add(item, bagItem);
-            }
-            
-            // Drops an unpopped older entry so only the newest state per item is passed on.
-            if (changedItems.ContainsKey(item))
-                changedItems.Remove(item);
 
-            changedItems.Add(item, bagItem);
+            // The first sighting and every change are recorded and queued; an unpopped older
+            // entry is replaced, so only the newest state per item is passed on.
+            lastChangedItems[item.ID] = bagItem;
+            changedItems[item.ID] = bagItem;
         }
 
         /// <summary>
@@ -58,11 +53,8 @@ namespace TORMENEX.Model.DomainModels.Common
         /// </summary>
         public void Remove(T item)
         {
-            if (lastChangedItems.ContainsKey(item))
-                lastChangedItems.Remove(item);
-
-            if (changedItems.ContainsKey(item))
-                changedItems.Remove(item);
+            lastChangedItems.Remove(item.ID);
+            changedItems.Remove(item.ID);
         }
 
         /// <summary>
