@@ -2,33 +2,36 @@ using System;
 using System.IO;
 using System.Threading;
 using Microsoft.Win32;
+using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.IE;
 using Xunit;
 
 namespace TORMENEX.Tests
 {
+    [Collection("ProcessingProvider")]
     public class IETests
     {
-        static readonly string machineRegistry = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-
-        public IETests()
-        {
-            // Mono keeps HKEY_LOCAL_MACHINE where this points.
-            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", machineRegistry);
-        }
-
         [Fact]
-        public void IEAndFirefoxIntegrationIsRegisteredAndUnregistered()
+        public void BrowserIntegrationFollowsTheSavedSettingsAndIsReadBack()
         {
-            ExtensionManager.Register();
-            Firefox.Register();
+            var settings = new BusinessLogic().SettingsModule;
+            settings.Load();
+            settings.Settings.EnableIEExtension = settings.Settings.EnableFirefoxExtension = true;
+            settings.Save();
             Assert.True(ExtensionManager.IsRegistered());
             Assert.True(Firefox.IsRegistered());
 
-            ExtensionManager.UnRegister();
-            Firefox.UnRegister();
+            settings.Settings.EnableIEExtension = settings.Settings.EnableFirefoxExtension = false;
+            settings.Save();
             Assert.False(ExtensionManager.IsRegistered());
             Assert.False(Firefox.IsRegistered());
+
+            // The registry, not the stored settings, tells the settings screen what is on.
+            ExtensionManager.Register();
+            settings.Load();
+            Assert.True(settings.Settings.EnableIEExtension);
+            Assert.False(settings.Settings.EnableFirefoxExtension);
+            ExtensionManager.UnRegister();
         }
 
         [Fact]

@@ -47,11 +47,22 @@ namespace TORMENEX.Tests
     }
 
     /// <summary>
-    /// Tests that push jobs share the stand-in sites and the static degree of parallelism, so
-    /// they run one after another.
+    /// Points Mono's HKEY_LOCAL_MACHINE at a new temporary folder, before anything reads it.
+    /// </summary>
+    public sealed class MachineRegistryFixture
+    {
+        public MachineRegistryFixture()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName);
+        }
+    }
+
+    /// <summary>
+    /// Tests that push jobs share the stand-in sites and the static degree of parallelism, and
+    /// those that reach the registry share its folder, so they run one after another.
     /// </summary>
     [CollectionDefinition("ProcessingProvider")]
-    public class ProcessingProviderCollection : ICollectionFixture<SitesFixture>
+    public class ProcessingProviderCollection : ICollectionFixture<SitesFixture>, ICollectionFixture<MachineRegistryFixture>
     {
     }
 

@@ -3,6 +3,7 @@ using TORMENEX.Model.Media.DomainModels.SettingsParts;
 using TORMENEX.DAL.Abstract;
 using TORMENEX.VideoDownloader.Model.DomainModels;
 using TORMENEX.Model.Media.DomainModels;
+using TORMENEX.VideoDownloader.IE;
 
 namespace TORMENEX.VideoDownloader.BLL.Modules
 {
@@ -41,11 +42,27 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
         {
             // First throws when storage returns no Settings record.
             this.Settings = dataStorage.Read<Settings>(string.Empty).First();
+            // The browser integration is as the registry says, where it can be read.
+            this.Settings.EnableIEExtension = ExtensionManager.IsRegistered() ?? this.Settings.EnableIEExtension;
+            this.Settings.EnableFirefoxExtension = Firefox.IsRegistered() ?? this.Settings.EnableFirefoxExtension;
         }
 
+        /// <summary>
+        /// Stores the settings and turns the browser integration on or off as they say.
+        /// </summary>
         public void Save()
         {
             dataStorage.Update(Settings);
+
+            if (Settings.EnableIEExtension)
+                ExtensionManager.Register();
+            else
+                ExtensionManager.UnRegister();
+
+            if (Settings.EnableFirefoxExtension)
+                Firefox.Register();
+            else
+                Firefox.UnRegister();
         } 
 
         public void LoadMediaFormatsAndSettings()
