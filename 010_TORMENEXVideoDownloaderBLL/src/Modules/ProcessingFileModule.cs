@@ -320,7 +320,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
             {
                 try
                 {
-                    // The first Load-stage data holds the source URL, which is opened with the
+                    // The first Download-stage data holds the source URL, which is opened with the
                     // shell.
                     var downloadData = processingFile.ProcessingDatas.Where(pd => pd.Stage == ProcessingFileStage.Download).FirstOrDefault() as DownloadData;
                     if (downloadData != null)
