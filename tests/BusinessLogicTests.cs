@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using TORMENEX.Common.Json;
 using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
-using TORMENEX.Model.Media.DomainModels.EncodeParts;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
@@ -50,16 +48,9 @@ namespace TORMENEX.Tests
             if (presetID != null)
             {
                 logic.SettingsModule.LoadMediaFormatsAndSettings();
-                var formats = logic.SettingsModule.MediaFormatsAndPresets;
-                var preset = formats.FindPresetByID(presetID);
-                var format = formats.GetAllFormats().Single(f => f.Presets.Items.Contains(preset));
-                var encodeData = new EncodeData { EncoderSettingsJson = JsonSerializator.Serialize(preset) };
-                encodeData.EncoderSettings.BasedOnFormatID = format.ID;
-                encodeData.EncoderSettings.BasedOnFormatFileExtension = format.Extension;
-                encodeData.EncoderSettings.BasedOnPresetID = preset.ID;
                 if (merge)
                     stages.Add(new MergeData());
-                stages.Add(encodeData);
+                stages.Add(MediaTests.EncodeDataFor(logic.SettingsModule.MediaFormatsAndPresets, presetID));
             }
             var file = new ProcessingFile(stages.ToArray()) { TargetFileFolder = targetFolder, ShouldStartImmediately = true };
             logic.DownloadsModule.SaveOrUpdate(file);

@@ -54,27 +54,28 @@ namespace TORMENEX.Tests
         }
 
         /// <summary>
-        /// Pushes the clip's encode stage into the preset, as the program does once a download ends.
+        /// The encode stage into a preset of the catalogue, as a job asks for it.
         /// </summary>
-        static EncodeData Push(ProcessingProvider<EncodeData> provider, string clip, string presetID, out ProcessingFile file)
+        internal static EncodeData EncodeDataFor(MediaFormatsAndPresets formats, string presetID)
         {
-            var preset = catalogue.FindPresetByID(presetID);
-            var format = catalogue.GetAllFormats().Single(f => f.Presets.Items.Contains(preset));
+            var preset = formats.FindPresetByID(presetID);
+            var format = formats.GetAllFormats().Single(f => f.Presets.Items.Contains(preset));
             var encodeData = new EncodeData { EncoderSettingsJson = JsonSerializator.Serialize(preset) };
             encodeData.EncoderSettings.BasedOnFormatID = format.ID;
             encodeData.EncoderSettings.BasedOnFormatFileExtension = format.Extension;
             encodeData.EncoderSettings.BasedOnPresetID = preset.ID;
-            file = new ProcessingFile(encodeData) { TargetFileFolder = Path.GetDirectoryName(clip), TargetFileName = Path.GetFileName(clip) };
-            provider.Push(file, encodeData);
             return encodeData;
         }
 
-        static void WaitWhile(Func<bool> condition)
+        /// <summary>
+        /// Pushes the clip's encode stage into the preset, as the program does once a download ends.
+        /// </summary>
+        static EncodeData Push(ProcessingProvider<EncodeData> provider, string clip, string presetID, out ProcessingFile file)
         {
-            var timeout = DateTime.UtcNow.AddMinutes(2);
-            while (condition() && DateTime.UtcNow < timeout)
-                Thread.Sleep(50);
-            Assert.False(condition());
+            var encodeData = EncodeDataFor(catalogue, presetID);
+            file = new ProcessingFile(encodeData) { TargetFileFolder = Path.GetDirectoryName(clip), TargetFileName = Path.GetFileName(clip) };
+            provider.Push(file, encodeData);
+            return encodeData;
         }
 
         /// <summary>
@@ -82,7 +83,7 @@ namespace TORMENEX.Tests
         /// </summary>
         static void WaitForEnd(ProcessingProvider<EncodeData> provider, EncodeData encodeData)
         {
-            WaitWhile(() => encodeData.IsProcessing);
+            WebTests.WaitUntil(() => !encodeData.IsProcessing);
             provider.Remove(encodeData.ID);
         }
 
@@ -121,9 +122,9 @@ namespace TORMENEX.Tests
             ProcessingFile file;
 
             var encodeData = Push(provider, clip, "mp4_720p", out file);
-            WaitWhile(() => encodeData.ProcessedSize == null);
+            WebTests.WaitUntil(() => encodeData.ProcessedSize != null);
             Assert.True(provider.Remove(encodeData.ID));
-            WaitWhile(() => encodeData.IsProcessing);
+            WebTests.WaitUntil(() => !encodeData.IsProcessing);
             Assert.Equal(ProcessingStatus.Stopped, encodeData.Status);
             Assert.Equal(new[] { clip }, Directory.GetFiles(Path.GetDirectoryName(clip)));
 
