@@ -1,3 +1,4 @@
+// Part of the stand-in for the video sites (see Program.cs): its videos, channels and playlists.
 using System.Linq;
 
 namespace VideoSites

@@ -1,3 +1,4 @@
+// Part of the stand-in for the video sites (see Program.cs): the media it serves, made by ffmpeg.
 using System;
 using System.Diagnostics;
 using System.IO;

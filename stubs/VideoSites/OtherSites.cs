@@ -1,3 +1,4 @@
+// Part of the stand-in for the video sites (see Program.cs): DailyMotion, Vimeo and Facebook.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

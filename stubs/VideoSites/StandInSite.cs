@@ -1,3 +1,4 @@
+// Part of the stand-in for the video sites (see Program.cs): its HTTP listener and answers.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

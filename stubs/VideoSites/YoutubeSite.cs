@@ -1,3 +1,4 @@
+// Part of the stand-in for the video sites (see Program.cs): YouTube and its suggestion service.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

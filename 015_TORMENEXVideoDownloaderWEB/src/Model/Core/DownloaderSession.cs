@@ -93,8 +93,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
             }
             else
             {
-                // Runs on a dedicated thread so the caller returns at once; exceptions there are
-                // only logged.
+                // Runs on a dedicated thread so the caller returns at once.
                 Task.Factory.StartNew(StartDownload, TaskCreationOptions.LongRunning);
             }
 
