@@ -14,18 +14,18 @@ namespace TORMENEX.GUI.Controls
     /// A list in grid or tile mode under a filter box. Grid columns come from Columns through
     /// CreateColumns, or from a View set in markup.
     /// </summary>
-    public partial class ListViewControl : BaseControl, IListView, IFilterable
+    public partial class ListViewControl : FilterableControl, IListView
     {
         public static readonly DependencyProperty ItemsSourceProperty =
             DependencyProperty.Register("ItemsSource", typeof(IEnumerable), typeof(ListViewControl));
 
-        public event FilterChangedHandler FilterChanged;
         public event FilterKeyPressedHandler FilterConfirmKeyPressed;
         public event ListViewItemDoubleClickedHandler ListViewItemDoubleClicked;
 
         public ListViewControl()
         {
             InitializeComponent();
+            FilterBox = filterBox;
             Columns = new List<IListViewColumn>();
             TileView = new TileView();
         }
@@ -136,40 +136,6 @@ namespace TORMENEX.GUI.Controls
             var header = new TextBlock();
             Localizator.Localizate(header, TextBlock.TextProperty, title);
             column.Header = header;
-        }
-
-        #region IFilterable
-
-        public Localizator.Object SearchFilterTitle
-        {
-            get { return filterBox.SearchFilterTitle; }
-            set { filterBox.SearchFilterTitle = value; }
-        }
-
-        public Localizator.Object SearchFilterCancelTitle
-        {
-            get { return filterBox.SearchFilterCancelTitle; }
-            set { filterBox.SearchFilterCancelTitle = value; }
-        }
-
-        public IEnumerable FilterItemsSource
-        {
-            get { return filterBox.FilterItemsSource; }
-            set { filterBox.FilterItemsSource = value; }
-        }
-
-        public bool? IsEmptyFilter
-        {
-            get { return filterBox.IsEmptyFilter; }
-            set { filterBox.IsEmptyFilter = value; }
-        }
-
-        #endregion
-
-        private void filterBox_FilterChanged(BaseControl sender, string filter)
-        {
-            if (FilterChanged != null)
-                FilterChanged(this, filter);
         }
 
         private void filterBox_FilterConfirmKeyPressed(BaseControl sender, Key key, string filter)
