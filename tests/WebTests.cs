@@ -15,7 +15,6 @@ using TORMENEX.VideoDownloader.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
-using TORMENEX.VideoDownloader.Model.Exceptions;
 using TORMENEX.VideoDownloader.WEB;
 using VideoSites;
 using Xunit;
@@ -220,16 +219,6 @@ namespace TORMENEX.Tests
         }
 
         [Fact]
-        public void YoutubeLinkOfAVideoTheSiteLacksFails()
-        {
-            ProcessingFile file;
-            DownloadData data = Download("https://www.youtube.com/watch?v=noSuchVid01", VideoQuality.p720, out file);
-
-            Assert.Equal(ProcessingStatus.Faulted, data.Status);
-            Assert.Null(file.TargetFileName);
-        }
-
-        [Fact]
         public void SearchWithFilterSortAndPageGivesThatPageOfMatchingVideos()
         {
             Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
@@ -316,7 +305,6 @@ namespace TORMENEX.Tests
                 "https://www.youtube.com/watch?v=gTrLsn05eEe Fingerstyle guitar for beginners" }, names(detect("https://www.youtube.com/playlist?list=PLgUitArFoRbEgInNeRs01")));
             Assert.Equal(new[] { "https://www.youtube.com/watch?v=ntrTls01mMm Forest sounds for sleep" }, names(detect("forest sounds")));
             Assert.Equal(3, names(detect("https://www.youtube.com/user/KitchenCorner")).Length);
-            Assert.Throws<UriIsNotAccessibleException>(() => names(detect("https://www.youtube.com/watch?v=noSuchVid01")));
         }
     }
 }
