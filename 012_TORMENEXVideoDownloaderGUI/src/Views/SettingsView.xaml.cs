@@ -15,6 +15,7 @@ namespace TORMENEX.VideoDownloader.GUI.Views
         private SettingsNetworkControl settingsNetworkControl;
         private SettingsSearchControl settingsSearchControl;
         private SettingsUpdateControl settingsUpdateControl;
+        private SettingsHistoryControl settingsHistoryControl;
         private SettingsAboutControl aboutControl;
         private SettingsMediaFormatsAndPresetsControl settingsMediaFormatsAndPresetsControl;
 
@@ -41,10 +42,12 @@ namespace TORMENEX.VideoDownloader.GUI.Views
             tabControl.AddTab("tbSettingsVideoAudioFormats", Localizator.CreateString("Formats"), settingsMediaFormatsAndPresetsControl);
             // Keeps the formats tab 110 units shorter than the view, leaving room for the tab
             // headers and the OK/Cancel row. For example, at a view height of 600 the tab gets
-            // 490. A view shorter than 110 would yield a negative height.
-            this.SizeChanged += (s, e) => settingsMediaFormatsAndPresetsControl.Height = ActualHeight - 110;
+            // 490; a view shorter than 110 gives it no height.
+            this.SizeChanged += (s, e) => settingsMediaFormatsAndPresetsControl.Height = System.Math.Max(0, ActualHeight - 110);
             settingsUpdateControl = new SettingsUpdateControl();
             tabControl.AddTab("tbUpdate", Localizator.CreateString("Update"), settingsUpdateControl);
+            settingsHistoryControl = new SettingsHistoryControl();
+            tabControl.AddTab("tbHistory", Localizator.CreateString("History"), settingsHistoryControl);
             aboutControl = new SettingsAboutControl();
             tabControl.AddTab("tbAbout", Localizator.CreateString("About"), aboutControl);
         }
@@ -62,6 +65,7 @@ namespace TORMENEX.VideoDownloader.GUI.Views
                 settingsNetworkControl.DataContext = value;
                 settingsSearchControl.DataContext = value;
                 settingsUpdateControl.DataContext = value;
+                settingsHistoryControl.DataContext = value;
                 settingsMediaFormatsAndPresetsControl.DataContext = value;
                 // The About tab binds to the view model's About member, resolved at run time. A
                 // view model without About throws here, and setting null throws as well.

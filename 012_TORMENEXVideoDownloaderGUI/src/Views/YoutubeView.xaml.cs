@@ -35,6 +35,16 @@ namespace TORMENEX.VideoDownloader.GUI.Views
         }
 
         /// <summary>
+        /// A link that a browser or a second copy hands in goes into the search text, which the
+        /// view model takes as typed.
+        /// </summary>
+        public string IEBrowserURL
+        {
+            get { return this.webBrowserControl.yfcWatch.Text; }
+            set { this.webBrowserControl.yfcWatch.Text = value; }
+        }
+
+        /// <summary>
         /// The item passed in is not used, so the view model command decides what to act on and
         /// runs with a null parameter.
         /// </summary>

@@ -1,8 +1,6 @@
 using System.Windows.Controls;
 using TORMENEX.GUI;
 using TORMENEX.GUI.Controls;
-using TORMENEX.VideoDownloader.Entities;
-using TORMENEX.VideoDownloader.Resources.Keys;
 
 namespace TORMENEX.VideoDownloader.GUI.Controls.Settings
 {

@@ -2,15 +2,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using TORMENEX.Common;
-using TORMENEX.Common.Enums;
 using TORMENEX.GUI;
 using TORMENEX.GUI.Controls;
 using TORMENEX.GUI.Controls.Interfaces;
-using TORMENEX.GUI.Interfaces;
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.VideoDownloader.Entities;
-using TORMENEX.GUI.Entities;
-using TORMENEX.Common.Extensions;
 
 namespace TORMENEX.VideoDownloader.GUI.Controls.Settings
 {

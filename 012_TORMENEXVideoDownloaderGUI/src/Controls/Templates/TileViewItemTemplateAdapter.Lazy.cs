@@ -8,10 +8,6 @@ using System.Windows.Controls;
 using TORMENEX.Common;
 using TORMENEX.Common.Tremble;
 using TORMENEX.GUI;
-using TORMENEX.Common.Extensions;
-using TORMENEX.VideoDownloader.Resources;
-using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Interfaces;
 
 namespace TORMENEX.VideoDownloader.GUI.Controls.Templates
 {
@@ -52,12 +48,15 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Templates
         }
 
         /// <summary>
-        /// This disposes the shared static delayer, so any one adapter's disposal stops batching
-        /// for every adapter.
+        /// Takes this adapter out of the queue, so it gets no content; the shared delayer goes on
+        /// serving the other adapters.
         /// </summary>
         public void Dispose()
         {
-            delayer.Dispose();
+            lock (locker)
+            {
+                createdAdapters.Remove(this);
+            }
         }
 
         /// <summary>
@@ -82,7 +81,7 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Templates
                 else if (step > 20) step = 20;
                 Stopwatch stopwatch = new Stopwatch();
                 stopwatch.Start();
-                Log.Debug("AttachAll. adapters.Count = {0}. Start!".Frmt(adapters.Count));
+                Log.Debug(string.Format("AttachAll. adapters.Count = {0}. Start!", adapters.Count));
                 for (int i = 0; i < adapters.Count; i += step)
                 {
                     GUIUtils.InvokeInMainThread(() =>
@@ -94,7 +93,7 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Templates
                     Thread.Sleep(50);
                 }
                 stopwatch.Stop();
-                Log.Debug("AttachAll. adapters.Count = {0}. Stop. Elapsed = {1}".Frmt(adapters.Count, stopwatch.Elapsed));
+                Log.Debug(string.Format("AttachAll. adapters.Count = {0}. Stop. Elapsed = {1}", adapters.Count, stopwatch.Elapsed));
             }));
         }
 

@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.GUI;
 
 namespace TORMENEX.VideoDownloader.GUI.Controls.Templates

@@ -1,12 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using TORMENEX.VideoDownloader.ViewModels.Interfaces;
-using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.Common.Reflection;
-using TORMENEX.Common.Extensions;
 using TORMENEX.Common;
-using TORMENEX.VideoDownloader.Resources;
-using TORMENEX.VideoDownloader.Resources.Keys;
 using TORMENEX.GUI;
 
 namespace TORMENEX.VideoDownloader.GUI.Controls.Templates

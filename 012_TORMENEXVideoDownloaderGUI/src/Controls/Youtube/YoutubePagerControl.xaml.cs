@@ -10,7 +10,7 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Youtube
             // The label field exists only after InitializeComponent has loaded the XAML.
             InitializeComponent();
 
-            // The pager only shows a fixed localized caption; no paging state is kept here.
+            // The page list and the chosen page are the view model's Pages and ActivePage.
             this.lblPager.Text = Localizator.CreateString("Pager");
         }
     }
