@@ -18,7 +18,11 @@ namespace TORMENEX.GUI
 		public static String LocalizationAssembliesFolder { get; set; }
 		public static String AppNamespace { get; set; }
 
-		public static ResourceDictionary AppResources { get; set; }
+		public static ResourceDictionary AppResources
+		{
+			get { return Dictionaries.App; }
+			set { Dictionaries.App = value; }
+		}
 
 		public static void ApplyLanguageAndCulture(String languageName)
 		{
@@ -64,11 +68,11 @@ namespace TORMENEX.GUI
 				return localResourceDictionary;
 			};
 
-			resourceDictionary = addResourceDictionary(CreateUri(languageName, "ResourceDictionary.xaml"), resourceDictionary);
+			Dictionaries.Texts = addResourceDictionary(CreateUri(languageName, "ResourceDictionary.xaml"), Dictionaries.Texts);
 			// Images are loaded once, from the English assembly, and shared by every language.
-			if (resourceDictionaryImages == null)
-				resourceDictionaryImages = addResourceDictionary(CreateUri(Language.English, "ResourceDictionaryImages.xaml"),
-					resourceDictionaryImages);
+			if (Dictionaries.Images == null)
+				Dictionaries.Images = addResourceDictionary(CreateUri(Language.English, "ResourceDictionaryImages.xaml"),
+					Dictionaries.Images);
 
 			if (ApplyLanguageAndCultureChanged != null)
 				ApplyLanguageAndCultureChanged(null, null);
@@ -317,7 +321,13 @@ namespace TORMENEX.GUI
 		}
 		#endregion
 
-		private static ResourceDictionary resourceDictionaryImages;
-		private static ResourceDictionary resourceDictionary;
+		/// <summary>
+		/// The dictionaries' type is PresentationFramework's; kept apart, Localizator loads without
+		/// it for constant strings.
+		/// </summary>
+		private static class Dictionaries
+		{
+			internal static ResourceDictionary App, Texts, Images;
+		}
 	}
 }

@@ -11,3 +11,4 @@ using System.Windows.Media.Animation;
 [assembly: System.Reflection.AssemblyProductAttribute("TORMENEX.VideoDownloader")]
 [assembly: System.Reflection.AssemblyTitleAttribute("TORMENEX.VideoDownloader")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
+[assembly: InternalsVisibleTo("TORMENEX.Tests")]

@@ -23,6 +23,14 @@ namespace TORMENEX.VideoDownloader.BLL
 
         public ProcessingFileModule DownloadsModule { get; private set; }
 
+        /// <summary>
+        /// The one kernel of the program; the GUI binds its presenters and view models into it.
+        /// </summary>
+        public IKernel Kernel
+        {
+            get { return kernel; }
+        }
+
         #endregion
 
         #region Construction

@@ -71,10 +71,20 @@ namespace TORMENEX.GUI.ViewModels
             }
         }
 
+        /// <summary>
+        /// Made on first use: the default view's type is PresentationFramework's.
+        /// </summary>
         private ICollectionView collectionView
         {
-            get;
-            set;
+            get
+            {
+                if (defaultView == null)
+                {
+                    defaultView = CollectionViewSource.GetDefaultView(this);
+                    defaultView.Filter = OnIsItemContainsFilter;
+                }
+                return defaultView;
+            }
         }
 
         public bool IsLoading
@@ -148,9 +158,6 @@ namespace TORMENEX.GUI.ViewModels
             ID = ObjectID.GenerateNewID();
 
             ShouldSubscribeItemsOnChangedEvent = true;
-
-            collectionView = CollectionViewSource.GetDefaultView(this);
-            collectionView.Filter = OnIsItemContainsFilter;
 
             this.CollectionChanged += ViewModelCollection_CollectionChanged;
         }
@@ -267,6 +274,22 @@ namespace TORMENEX.GUI.ViewModels
             }
         }
 
+        /// <summary>
+        /// Changes made until EndUpdate reach the listeners as one Reset.
+        /// </summary>
+        public void BeginUpdate()
+        {
+            itemsBeforeUpdate = new List<ViewModelCollectionItem>(Items);
+            LockNotifyPropertyChanged = true;
+        }
+
+        public void EndUpdate()
+        {
+            LockNotifyPropertyChanged = false;
+            SubscribeItemsOnChangedEvent(null, itemsBeforeUpdate);
+            NotifyAboutChangesOfItemsCountInCollection(Items as IList, null);
+        }
+
         public void NotifyAboutChangesOfFilteredItemsCountInCollection()
         {
             isCountOfFilteredItemsInvalidated = true;
@@ -369,7 +392,7 @@ namespace TORMENEX.GUI.ViewModels
                     // Application, handlers are called directly.
                     DispatcherObject dispatcherObject = nextHandler.Target as DispatcherObject;
 
-                    if ((Application.Current != null) && (dispatcherObject != null) && (!dispatcherObject.CheckAccess()))
+                    if ((dispatcherObject != null) && (!dispatcherObject.CheckAccess()) && IsApplicationRunning())
                     {
                         Stopwatch makeNotifyChangedEventStopwatch = new Stopwatch();
                         makeNotifyChangedEventStopwatch.Start();
@@ -384,6 +407,14 @@ namespace TORMENEX.GUI.ViewModels
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Apart from OnCollectionChanged, which so runs without PresentationFramework.
+        /// </summary>
+        private static bool IsApplicationRunning()
+        {
+            return Application.Current != null;
         }
 
         private void ViewModelCollection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
@@ -470,5 +501,7 @@ namespace TORMENEX.GUI.ViewModels
       
         private bool   isChanged;
         private string filter;
+        private ICollectionView defaultView;
+        private List<ViewModelCollectionItem> itemsBeforeUpdate;
     }
 }

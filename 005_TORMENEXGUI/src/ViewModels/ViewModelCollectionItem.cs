@@ -31,7 +31,30 @@ namespace TORMENEX.GUI.ViewModels
 
         #endregion
 
+        /// <summary>
+        /// The model the item shows, such as a domain model or its ID.
+        /// </summary>
+        public object Value { get; set; }
+
+        public string ValueType { get; set; }
+
+        public bool IsSelected
+        {
+            get { return isSelected; }
+            set
+            {
+                isSelected = value;
+                RaisePropertyChanged("IsSelected");
+            }
+        }
+
+        private bool isSelected;
+
         #region Constructors
+
+        public ViewModelCollectionItem()
+        {
+        }
 
         /// <summary>
         /// The cast picks the Localizator.Object overload; a bare null would be ambiguous with the

@@ -1,19 +1,12 @@
+using Ninject;
 using System;
 using System.Linq;
-using TORMENEX.Common;
 using TORMENEX.GUI.Abstract;
-using TORMENEX.GUI.Common;
-using TORMENEX.GUI.ViewModels.Abstract;
 using TORMENEX.Model.DomainModels.Abstract;
-using TORMENEX.VideoDownloader.API;
-using TORMENEX.VideoDownloader.API.Common;
 using TORMENEX.VideoDownloader.BLL;
-using TORMENEX.VideoDownloader.GUI;
+using TORMENEX.VideoDownloader.BLL.Modules;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.Validations;
-using TORMENEX.VideoDownloader.Model.Entities.Common;
-using TORMENEX.VideoDownloader.Common;
 
 namespace TORMENEX.VideoDownloader.Abstract
 {
@@ -22,14 +15,46 @@ namespace TORMENEX.VideoDownloader.Abstract
         protected BusinessLogic businessLogic { get; private set; }
         public IView View { get; protected set; }
 
+        /// <summary>
+        /// The program's one kernel, which holds the single view models and presenters.
+        /// </summary>
+        protected IKernel serviceReceiver
+        {
+            get { return Connector.Kernel; }
+        }
+
+        protected ProcessingFileModule downloadsModule
+        {
+            get { return businessLogic.DownloadsModule; }
+        }
+
+        protected SettingsModule settingsModule
+        {
+            get { return businessLogic.SettingsModule; }
+        }
+
+        private readonly IViewsFactory viewsFactory;
+
         #region Constructors
 
         public BasePresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
         {
             this.businessLogic = businessLogic;
+            this.viewsFactory = viewsFactory;
         }
 
         #endregion
+
+        /// <summary>
+        /// Builds the named view over the view model; the view reads the model's commands when it
+        /// is given the model, so they are set before this.
+        /// </summary>
+        protected IView CreateView(string viewName, IViewModel viewModel)
+        {
+            View = viewsFactory.CreateView(viewName);
+            View.ViewModel = viewModel;
+            return View;
+        }
 
         #region Static Methods
 
@@ -50,13 +75,13 @@ namespace TORMENEX.VideoDownloader.Abstract
             viewModelCollection.BeginUpdate();
             try
             {
-                foreach (var id in modelIDCollection)
+                foreach (var id in modelIDCollection.IDs)
                 {
-                    BaseDomainModelCollectionItem item = modelIDHash[id];
+                    BaseDomainModelCollectionItem item = modelIDHash.GetModelByID(id);
 
                     // This matches the last entry with the ID, while
                     // FindViewModelCollectionItemByID returns the first.
-                    ViewModelCollectionItem viewItem = viewModelCollection.LastOrDefault(i => i.Value.ID == id);
+                    ViewModelCollectionItem viewItem = viewModelCollection.LastOrDefault(i => ValueID(i) == id);
 
                     //update or add new item
                     if (viewItem != null)
@@ -73,22 +98,22 @@ namespace TORMENEX.VideoDownloader.Abstract
 
                     // Without a converter the caption is the raw ID.
                     if (descriptionConverter != null)
-                        viewItem.Description = descriptionConverter(viewItem.Value.ID);
+                        viewItem.Description = descriptionConverter(ValueID(viewItem));
                     else
-                        viewItem.Description = viewItem.Value.ID;
+                        viewItem.Description = ValueID(viewItem);
                 }
 
                 //Repeat if viewlist has more then models in modelIDCollection
-                if (viewModelCollection.Count > modelIDCollection.Count)
+                if (viewModelCollection.Count > modelIDCollection.IDs.Count)
                 {
                     // The size matches the number of stale entries only when each ID appears once
                     // in both lists, since every model ID has a view entry after the loop above.
-                    var intarray = new int[viewModelCollection.Count - modelIDCollection.Count];
+                    var intarray = new int[viewModelCollection.Count - modelIDCollection.IDs.Count];
                     int i = 0;
 
                     for (var index = 0; index < viewModelCollection.Count; index++)
                     {
-                        if (modelIDCollection.Contains(viewModelCollection[index].Value.ID)) continue;
+                        if (modelIDCollection.Contains(ValueID(viewModelCollection[index]))) continue;
                         intarray[i] = index;
                         i++;
                     }
@@ -116,47 +141,26 @@ namespace TORMENEX.VideoDownloader.Abstract
 
         public static ViewModelCollectionItem FindViewModelCollectionItemByID(ViewModelCollection viewModelCollection, string itemID)
         {
-            return viewModelCollection.FirstOrDefault(i => i.Value.ID == itemID);
+            return viewModelCollection.FirstOrDefault(i => ValueID(i) == itemID);
         }
 
         /// <summary>
-        /// The checks run in order and the first match wins; unmatched items are tagged with their
-        /// runtime type name.
+        /// Items are tagged with the runtime type name of their model.
         /// </summary>
         public static ViewModelCollectionItem CreateViewModelCollectionItem(BaseDomainModelCollectionItem item)
         {
-            string valueType;
-
-            if (item is IDownloadControlInfo)
-            {
-                valueType = StaticValuesGUI.TypeDownloadFile;
-            }
-            else if (item is BrowserCookiePackageH9)    
-            {
-                valueType = StaticValuesGUI.TypeBrowserCookiePackage;
-            }
-            else if (item is BrowserCookieTypeH2)
-            {
-                valueType = StaticValuesGUI.TypeBrowserCookieType;
-            }
-            else if(item is ProcessingFileStructureCodeH4)
-            {
-                valueType = StaticValuesGUI.TypeFileStructure;
-            }
-            else if (item is WebPageViewModeH7)
-            {
-                valueType = StaticValuesGUI.TypeBrowserCookieViewMode;
-            }
-            else
-            {
-                valueType = item.GetType().Name;
-            }
+            string valueType = item.GetType().Name;
 
             return new ViewModelCollectionItem
             {
                 Value = item,
                 ValueType = valueType
             };
+        }
+
+        private static string ValueID(ViewModelCollectionItem viewItem)
+        {
+            return ((BaseDomainModel)viewItem.Value).ID;
         }
         #endregion
     } 

@@ -14,22 +14,21 @@ namespace TORMENEX.VideoDownloader.RemoteControl
     /// </summary>
     static class RemoteController
     {
-        const string baseAddress = "net.pipe://localhost/TORMENEX.VideoDownloader/RemoteControl/";
+        internal const string baseAddress = "net.pipe://localhost/TORMENEX.VideoDownloader/RemoteControl/";
 
         private static ServiceHost host;
 
         public static string PassedUrl { get; private set; }
         /// <summary>
         /// Index 1 is taken as the URL, so at least two arguments are needed; returns true once it
-        /// has been forwarded to the running copy.
+        /// has been forwarded to the running copy. With no copy running, PassedUrl keeps it.
         /// </summary>
         public static bool ProcessingCmdArguments(string[] cmdArguments)
         {
             if (cmdArguments != null && cmdArguments.Length >= 2)
             {
                 PassedUrl = cmdArguments[1];
-                ExternalCommandsProxy.CallCommand(RemoteControlCommands.QuickAdd, cmdArguments[1]);
-                return true;
+                return ExternalCommandsProxy.CallCommand(RemoteControlCommands.QuickAdd, cmdArguments[1]);
             }
             return false;
         }

@@ -11,8 +11,13 @@ namespace TORMENEX.VideoDownloader.Commands.MainWindow
             return true;
         }
 
+        /// <summary>
+        /// Closes the window and ends the program, which stops and saves on its way out.
+        /// </summary>
         public override void Execute(object parameter)
         {
+            window.Close();
+            System.Windows.Application.Current.Shutdown();
         }
     }
 }

@@ -11,8 +11,19 @@ namespace TORMENEX.VideoDownloader.Commands.MainWindow
             return true;
         }
 
+        /// <summary>
+        /// Hides a shown window; shows, restores and activates a hidden or minimized one.
+        /// </summary>
         public override void Execute(object parameter)
         {
+            if (window.IsVisible && window.WindowState != System.Windows.WindowState.Minimized)
+            {
+                window.Hide();
+                return;
+            }
+            window.Show();
+            window.WindowState = System.Windows.WindowState.Normal;
+            window.Activate();
         }
     }
 }

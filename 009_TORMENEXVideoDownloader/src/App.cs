@@ -1,0 +1,65 @@
+using Ninject;
+using System;
+using System.Windows;
+using TORMENEX.GUI;
+using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.Commands.MainWindow;
+using TORMENEX.VideoDownloader.RemoteControl;
+using TORMENEX.VideoDownloader.ViewModels;
+
+namespace TORMENEX.VideoDownloader
+{
+    /// <summary>
+    /// The program. A link on the command line goes to the running copy when there is one, and
+    /// this copy ends; otherwise this copy hosts the remote control and shows the main window.
+    /// </summary>
+    public class App : Application
+    {
+        public static App Instance { get; private set; }
+
+        [STAThread]
+        public static void Main()
+        {
+            if (RemoteController.ProcessingCmdArguments(Environment.GetCommandLineArgs()))
+                return;
+            RemoteController.RunWCFService();
+
+            Instance = new App();
+            Instance.Run();
+        }
+
+        /// <summary>
+        /// The business logic configures the threads and the proxy its web clients use; its one
+        /// kernel holds the presenters and view models.
+        /// </summary>
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            Localizator.LocalizationAssembliesFolder = AppDomain.CurrentDomain.BaseDirectory;
+            Localizator.AppNamespace = typeof(App).Namespace;
+            Localizator.AppResources = Resources;
+            Localizator.ApplyLanguageAndCulture(Localizator.Language.English);
+
+            var businessLogic = new BusinessLogic();
+            IKernel kernel = Connector.Connect(businessLogic);
+            businessLogic.SettingsModule.Load();
+            businessLogic.SettingsModule.LoadMediaFormatsAndSettings();
+
+            var mainWindowViewModel = kernel.Get<MainWindowViewModel>();
+            mainWindowViewModel.AboutWindowCommand = new AboutWindowCommand();
+            mainWindowViewModel.ShowHideWindowCommand = new ShowHideWindowCommand();
+            mainWindowViewModel.ExitWindowCommand = new ExitWindowCommand();
+
+            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, null, null);
+            MainWindow.Show();
+            if (RemoteController.PassedUrl != null)
+                YouTubeDownloaderWindow.Instance.SearchPage.IEBrowserURL = RemoteController.PassedUrl;
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            RemoteController.StopWCFService();
+            base.OnExit(e);
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using Ninject.Modules;
+using TORMENEX.GUI.Abstract;
+using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.GUI.Views;
+using TORMENEX.VideoDownloader.ViewModels;
+
+namespace TORMENEX.VideoDownloader
+{
+    /// <summary>
+    /// The GUI's bindings: the views factory, and one instance of each presenter and screen view
+    /// model, so presenters that fetch the same view model share it.
+    /// </summary>
+    class GUINinjectModule : NinjectModule
+    {
+        private readonly BusinessLogic businessLogic;
+
+        public GUINinjectModule(BusinessLogic businessLogic)
+        {
+            this.businessLogic = businessLogic;
+        }
+
+        public override void Load()
+        {
+            Bind<BusinessLogic>().ToConstant(businessLogic);
+            Bind<IViewsFactory>().To<ViewsFactory>().InSingletonScope();
+
+            // Main window.
+            Bind<MainWindowViewModel>().ToSelf().InSingletonScope();
+
+            // Downloads screen.
+
+            // Settings dialog.
+
+            // YouTube screen.
+        }
+    }
+}
