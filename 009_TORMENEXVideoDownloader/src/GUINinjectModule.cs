@@ -32,6 +32,8 @@ namespace TORMENEX.VideoDownloader
             // Settings dialog.
 
             // YouTube screen.
+            Bind<YoutubeViewModel>().ToSelf().InSingletonScope();
+            Bind<Presenters.YoutubePresenter>().ToSelf().InSingletonScope();
         }
     }
 }

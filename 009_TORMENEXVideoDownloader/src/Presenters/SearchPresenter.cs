@@ -1,9 +1,6 @@
 using TORMENEX.GUI.Abstract;
-using TORMENEX.GUI.Localizator;
 using TORMENEX.VideoDownloader.Abstract;
-using TORMENEX.VideoDownloader.BLL.DownloadModules.Abstract;
-using TORMENEX.VideoDownloader.Common.Commands;
-using TORMENEX.VideoDownloader.Model.Enums;
+using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.ViewModels;
 using System.Windows;
 using System.Windows.Forms;
@@ -15,6 +12,9 @@ namespace TORMENEX.VideoDownloader.Presenters
     /// </summary>
     public class SearchPresenter : BasePresenter
     {
-        
+        public SearchPresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
+            : base(businessLogic, viewsFactory)
+        {
+        }
     }
 }

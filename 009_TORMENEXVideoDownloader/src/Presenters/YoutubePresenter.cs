@@ -1,21 +1,19 @@
+using Ninject;
+using TORMENEX.Common;
 using TORMENEX.GUI.Abstract;
-using TORMENEX.GUI.Localizator;
+using TORMENEX.GUI.ViewModels;
 using TORMENEX.VideoDownloader.Abstract;
-using TORMENEX.VideoDownloader.BLL.Abstract;
-using TORMENEX.VideoDownloader.Common.Commands;
-using TORMENEX.VideoDownloader.Model.Enums;
+using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.Commands.Youtube;
+using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Settings;
+using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using System;
-using System.Windows.Forms;
+using System.Collections.Generic;
+using System.Linq;
+using System.Collections.Specialized;
 using System.ComponentModel;
-using TORMENEX.Model.Media.DomainModels.YoutubeParts;
-using TORMENEX.VideoDownloader.Helpers;
 using System.Threading.Tasks;
-using TORMENEX.GUI.Interfaces;
-using TORMENEX.VideoDownloader.Common.Exceptions;
-using TORMENEX.VideoDownloader.Common.Security;
-using TORMENEX.VideoDownloader.ViewModels.YouTubeHelper;
 
 namespace TORMENEX.VideoDownloader.Presenters
 {
@@ -23,9 +21,59 @@ namespace TORMENEX.VideoDownloader.Presenters
     {
         private YoutubeViewModel youtubeViewModel = null;
 
+        /// <summary>
+        /// The media info of the links typed so far, by their text.
+        /// </summary>
+        private readonly Dictionary<string, MediaInfoForDownloading> mediaInfoForDownloadingCollection = new Dictionary<string, MediaInfoForDownloading>();
+
+        public YoutubePresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
+            : base(businessLogic, viewsFactory)
+        {
+        }
+
+        /// <summary>
+        /// Fills the view model's commands (it searches and pages itself), those of each result it
+        /// lists, and the format lists of a typed link's download; listens to the search text for
+        /// a typed link.
+        /// </summary>
         public void Init()
         {
-            youtubeViewModel = serviceReceiver.GetService<YoutubeViewModel>();
+            youtubeViewModel = serviceReceiver.Get<YoutubeViewModel>();
+
+            youtubeViewModel.YoutubeClearCommand = new YoutubeClearCommand();
+            youtubeViewModel.YoutubeDownloadCommand = new YoutubeDownloadCommand();
+            youtubeViewModel.YoutubePreviewCommand = new YoutubePreviewCommand();
+            youtubeViewModel.YoutubeDoubleClickCommand = new YoutubeDoubleClickCommand();
+            youtubeViewModel.Watches.CollectionChanged += Watches_CollectionChanged;
+
+            var mediaFormats = settingsModule.MediaFormatsAndPresets.GetAllFormats().ToList();
+            FillFormats(youtubeViewModel.MediaInfoSourceHelperForDownloading.AudioFormatCollection, mediaFormats.Where(f => f.VideoFormatCodecIDs.IDs.Count == 0));
+            FillFormats(youtubeViewModel.MediaInfoSourceHelperForDownloading.VideoFormatCollection, mediaFormats.Where(f => f.VideoFormatCodecIDs.IDs.Count > 0));
+
+            youtubeViewModel.ActiveWatchHint.PropertyChanged += ActiveEntityPropertyTextOrSelectedItemChanged;
+            youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
+        }
+
+        /// <summary>
+        /// The search screen over the view model, for the main window's tab.
+        /// </summary>
+        public IView CreateView()
+        {
+            return CreateView("Youtube", youtubeViewModel);
+        }
+
+        /// <summary>
+        /// Each result gets the commands of its own buttons: choose its folder, download it,
+        /// preview it.
+        /// </summary>
+        private void Watches_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var watchViewModel in (e.NewItems ?? new object[0]).OfType<YoutubeWatchViewModel>())
+            {
+                watchViewModel.YoutubeBrowseCommand = new YoutubeBrowseCommand { WatchViewModel = watchViewModel };
+                watchViewModel.YoutubeDownloadCommand = new YoutubeDownloadCommand { WatchViewModel = watchViewModel };
+                watchViewModel.YoutubePreviewCommand = new YoutubePreviewCommand { WatchViewModel = watchViewModel };
+            }
         }
 
         public void LoadUserSettings()
@@ -39,73 +87,61 @@ namespace TORMENEX.VideoDownloader.Presenters
 
         #region Entity of youtubeViewModel active property callbacks
         /// <summary>
-        /// Reacts only to Text changes, and only when both a combo item is selected and the text is
-        /// non-empty. Info already cached under the selected name is reused; otherwise it is
-        /// extracted.
+        /// Reacts only to Text changes, and only when the text is a link. Info already cached
+        /// under the text is reused; otherwise it is extracted.
         /// </summary>
         private void ActiveEntityPropertyTextOrSelectedItemChanged(object sender, PropertyChangedEventArgs e)
         {
             if(e.PropertyName == "Text")
             {
-                var searchTextControlViewModel = (SearchTextControlViewModel)sender;
+                var searchTextControlViewModel = (YoutubeSearchTextViewModel)sender;
+                string normalizedText;
 
-                if (String.IsNullOrEmpty(((SearchComboTextBoxControlViewModel)searchTextControlViewModel.ParentViewModel).SelectedItem) == false && String.IsNullOrEmpty(searchTextControlViewModel.Text) == false)
+                if (String.IsNullOrEmpty(searchTextControlViewModel.Text) == false && IsLink(businessLogic.YoutubeModule.DetectDownloadTaskSourceForText(searchTextControlViewModel.Text, out normalizedText)))
                 {
-                    if (PrepareMediaInfoForDownloading.GetInstance().mediaInfoForDownloadingCollection.ContainsKeyByConcreteNameProperty(((SearchComboTextBoxControlViewModel)((SearchTextControlViewModel)sender).ParentViewModel).SelectedItem))
+                    if (mediaInfoForDownloadingCollection.ContainsKey(searchTextControlViewModel.Text))
                     {
-                        youtubeViewModel.MediaInfoSourceHelperForDownloading.Update(PrepareMediaInfoForDownloading.GetInstance().mediaInfoForDownloadingCollection[((SearchComboTextBoxControlViewModel)((SearchTextControlViewModel)sender).ParentViewModel).SelectedItem]);
+                        youtubeViewModel.MediaInfoSourceHelperForDownloading.Update(mediaInfoForDownloadingCollection[searchTextControlViewModel.Text]);
                         youtubeViewModel.ActiveMediaInfo = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo;
 
                         // The media type enum is stored through GetHashCode, which for an enum
                         // gives its underlying integer value.
                         youtubeViewModel.MediaInfoSourceHelperForDownloading.MediaTypeForDownloadingCode = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.MediaType.GetHashCode();
-
-                        // The handler is added again on every cache hit and every successful
-                        // extraction, so the same helper can collect duplicate subscriptions.
-                        youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
                         return;
                     }
 
 
                     youtubeViewModel.IsMediaInfoSourceExtracting = true;
-                    youtubeViewModel.MediaInfoSourceHelper.IsMediaInfoSourceExtracted = false;
+                    youtubeViewModel.MediaInfoSourceHelperForDownloading.IsMediaInfoSourceExtracted = false;
 
                     #region Async
                     var mediaInfoForDownloading = youtubeViewModel.MediaInfoSourceHelperForDownloading;
+                    var text = searchTextControlViewModel.Text;
 
                     Task extractingTask = null;
-                    // Scheduled on the current synchronization context, so the extraction runs on
-                    // the UI thread and blocks it while it works.
+                    // The extraction runs off the caller's thread.
                     extractingTask = Task.Factory.StartNew(() =>
                     {
-                        var m = ExtractMediaInfo.GetInstance().Extract(searchTextControlViewModel.Text);
+                        var m = ExtractMediaInfo(text);
 
                         mediaInfoForDownloading.Update(m);
                         mediaInfoForDownloading.IsMediaInfoSourceExtracted = true;
-                    },
-                     System.Threading.CancellationToken.None,
-                     TaskCreationOptions.None,
-                     TaskScheduler.FromCurrentSynchronizationContext()
+                    }
                     ).ContinueWith((t) =>
                     {
                         youtubeViewModel.IsMediaInfoSourceExtracting = false;
                         youtubeViewModel.ActiveMediaInfo = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo;
                         if (t.Exception == null)
                         {
-                            ((SearchComboTextBoxControlViewModel)((SearchTextControlViewModel)sender).ParentViewModel).ComboBoxItems.Add(new PickItem<PrepareMediaInfoForDownloadingModel>(youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.Name, youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.Name));
-                            PrepareMediaInfoForDownloading.GetInstance().mediaInfoForDownloadingCollection.Add(youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo);
+                            mediaInfoForDownloadingCollection[text] = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo;
 
                             youtubeViewModel.MediaInfoSourceHelperForDownloading.MediaTypeForDownloadingCode = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.MediaType.GetHashCode();
 
 
-                            youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
-
                             youtubeViewModel.ActiveMediaInfo = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo;
                             return;
                         }
-                        // Assumes the inner exception is an AsyncMediaInfoExtractionException; any
-                        // other type makes this cast throw.
-                        AsyncExceptionHandler.GetInstance().HandleAsyncException((AsyncMediaInfoExtractionException)t.Exception.InnerException, extractingTask);
+                        Log.Error(t.Exception.InnerException);
                     }
                     );
                     #endregion
@@ -119,10 +155,10 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         private void ActiveEntityPropertySelectedItemChanged(object sender, PropertyChangedEventArgs e)
         {
-            if(e.PropertyName == "MediaTypeCode")
+            if(e.PropertyName == "MediaTypeForDownloadingCode")
             {
-                if (((MediaFormatViewModel)youtubeViewModel.MediaForDownloadingFormatViewModel.Content).AudioFormatCollection.Count==0 &&
-                    ((MediaFormatViewModel)youtubeViewModel.MediaForDownloadingFormatViewModel.Content).VideoFormatCollection.Count==0)
+                if (youtubeViewModel.MediaInfoSourceHelperForDownloading.AudioFormatCollection.Count==0 &&
+                    youtubeViewModel.MediaInfoSourceHelperForDownloading.VideoFormatCollection.Count==0)
                 {
                     return;
                 }
@@ -130,18 +166,61 @@ namespace TORMENEX.VideoDownloader.Presenters
                 var mediaTypeForDownloading = ((MediaType)((MediaInfoSourceHelperForDownloading)sender).MediaTypeForDownloadingCode);
                 if (mediaTypeForDownloading == MediaType.Audio)
                 {
-                    ((MediaFormatViewModel)youtubeViewModel.MediaForDownloadingFormatViewModel.Content).AudioFormatCollection.Update(youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.AudioFormats);
-                    ((MediaFormatViewModel)youtubeViewModel.MediaForDownloadingFormatViewModel.Content).SelectedAudioFormat = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.TargetAudioFormat;
+                    FillFormats(youtubeViewModel.MediaInfoSourceHelperForDownloading.AudioFormatCollection, youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.AudioFormats);
+                    youtubeViewModel.MediaInfoSourceHelperForDownloading.SelectedAudioFormat = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.TargetAudioFormat;
                     return;
                 }
                 if (mediaTypeForDownloading == MediaType.Video)
                 {
-                    ((MediaFormatViewModel)youtubeViewModel.MediaForDownloadingFormatViewModel.Content).VideoFormatCollection.Update(youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.VideoFormats);
-                    ((MediaFormatViewModel)youtubeViewModel.MediaForDownloadingFormatViewModel.Content).SelectedVideoFormat = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.TargetVideoFormat;
+                    FillFormats(youtubeViewModel.MediaInfoSourceHelperForDownloading.VideoFormatCollection, youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.VideoFormats);
+                    youtubeViewModel.MediaInfoSourceHelperForDownloading.SelectedVideoFormat = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.TargetVideoFormat;
                     return;
                 }
             }
         }
         #endregion
+
+        /// <summary>
+        /// A text that the module reads as a link of something to download.
+        /// </summary>
+        private static bool IsLink(DownloadTaskSource source)
+        {
+            return source.SourceType != DownloadTaskSourceType.YTBSearchPhrase && source.SourceType != DownloadTaskSourceType.Unknown;
+        }
+
+        /// <summary>
+        /// The link as the module reads it, and the settings' formats to download it to: the audio
+        /// ones (those without a video codec) and the video ones, each with its first active one
+        /// as the target. A link to a file of an audio format's extension is audio, any other
+        /// video.
+        /// </summary>
+        private MediaInfoForDownloading ExtractMediaInfo(string text)
+        {
+            string normalizedText;
+            var source = businessLogic.YoutubeModule.DetectDownloadTaskSourceForText(text, out normalizedText);
+            var mediaFormats = settingsModule.MediaFormatsAndPresets.GetAllFormats().ToList();
+            var audioFormats = mediaFormats.Where(f => f.VideoFormatCodecIDs.IDs.Count == 0).ToList();
+            var videoFormats = mediaFormats.Where(f => f.VideoFormatCodecIDs.IDs.Count > 0).ToList();
+
+            return new MediaInfoForDownloading
+            {
+                Name = normalizedText,
+                Source = source,
+                MediaType = audioFormats.Any(f => normalizedText.EndsWith(f.Extension, StringComparison.OrdinalIgnoreCase)) ? MediaType.Audio : MediaType.Video,
+                AudioFormats = audioFormats,
+                VideoFormats = videoFormats,
+                TargetAudioFormat = audioFormats.Where(f => f.IsActive).Select(f => f.ID).FirstOrDefault(),
+                TargetVideoFormat = videoFormats.Where(f => f.IsActive).Select(f => f.ID).FirstOrDefault()
+            };
+        }
+
+        private static void FillFormats(ViewModelCollection formatCollection, IEnumerable<TORMENEX.Model.Media.DomainModels.SettingsParts.MediaFormat> mediaFormats)
+        {
+            formatCollection.Clear();
+            foreach (var mediaFormat in mediaFormats)
+            {
+                formatCollection.Add(new ViewModelCollectionItem { Value = mediaFormat.ID, Description = mediaFormat.Description });
+            }
+        }
     }
 }

@@ -8,16 +8,17 @@ using TORMENEX.Common;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.Model;
-using TORMENEX.Model.Media;
+using System.Collections.Generic;
+using System.Threading;
+using TORMENEX.GUI.Commands;
+using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.Abstract;
-using TORMENEX.VideoDownloader.IE.Extensions;
-using TORMENEX.VideoDownloader.Model.Extensions;
-using TORMENEX.VideoDownloader.Model.Media;
-using TORMENEX.VideoDownloader.Model.Sites;
-using TORMENEX.VideoDownloader.Model.Static;
-using TORMENEX.VideoDownloader.Model.Youtube;
+using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.BLL.Modules;
+using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
+using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
-using YouTubeService = TORMENEX.VideoDownloader.Model.Sites.Youtube.YouTubeService;
 
 namespace TORMENEX.VideoDownloader.ViewModels
 {
@@ -30,6 +31,10 @@ namespace TORMENEX.VideoDownloader.ViewModels
     {
         private string loadWatchesProgress;
         private bool doesSupportPagingForTheSelectedFilters;
+        private readonly YoutubeModule youtubeModule;
+        private CancellationTokenSource searchCancellation = new CancellationTokenSource();
+        private MediaInfoForDownloading activeMediaInfo;
+        private bool isMediaInfoSourceExtracting;
 
         //---------------------------------------------------------------------
         #region  Properties 
@@ -105,13 +110,17 @@ namespace TORMENEX.VideoDownloader.ViewModels
             private set;
         }
 
-        public ViewModelCollection ChannelsHintList
+        /// <summary>
+        /// The hints for the text typed in the channel box and in the search box, which their
+        /// loaders read from the site in the background.
+        /// </summary>
+        public ViewModelCollectionWithDataLoader ChannelsHintList
         {
             get;
             private set;
         }
 
-        public ViewModelCollection WatchesHintList
+        public ViewModelCollectionWithDataLoader WatchesHintList
         {
             get;
             private set;
@@ -251,14 +260,75 @@ namespace TORMENEX.VideoDownloader.ViewModels
             get;
             set;
         }
+
+        /// <summary>
+        /// True while a search runs.
+        /// </summary>
+        public bool IsSearching
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// There is something to search for: text in the search box, or a channel.
+        /// </summary>
+        public bool SearchParameters
+        {
+            get { return !String.IsNullOrWhiteSpace(ActiveWatchHint.Text) || !String.IsNullOrEmpty(ActiveChannel.SelectedItemIDValue); }
+        }
+
+        /// <summary>
+        /// Taken by a search when it starts and when it ends.
+        /// </summary>
+        public object SyncRoot
+        {
+            get;
+            private set;
+        }
+
+        /// <summary>
+        /// The media of the link typed in the search box, and its download's media type and format.
+        /// </summary>
+        public MediaInfoSourceHelperForDownloading MediaInfoSourceHelperForDownloading
+        {
+            get;
+            private set;
+        }
+
+        public MediaInfoForDownloading ActiveMediaInfo
+        {
+            get { return activeMediaInfo; }
+            set { activeMediaInfo = value; OnPropertyChanged(); }
+        }
+
+        /// <summary>
+        /// True while the typed link's media info is read.
+        /// </summary>
+        public bool IsMediaInfoSourceExtracting
+        {
+            get { return isMediaInfoSourceExtracting; }
+            set { isMediaInfoSourceExtracting = value; OnPropertyChanged(); }
+        }
         #endregion Properties 
 
         
         //---------------------------------------------------------------------
-        public YoutubeViewModel()
+        /// <summary>
+        /// The filter lists are those of the business layer's YouTube module, which searches with
+        /// their items' codes. The Clear, Download, Preview and double-click commands are the
+        /// presenter's.
+        /// </summary>
+        public YoutubeViewModel(BusinessLogic businessLogic)
         {
-            // Clear and Search are enabled only while SearchParameters is true.
-            YoutubeClearCommand = new DelegateCommand(() => Clear(), () => SearchParameters);
+            youtubeModule = businessLogic.YoutubeModule;
+            youtubeModule.ThumbnailsGUIUpdater = ThumbnailsGUIUpdater;
+            var youtube = youtubeModule.Youtube;
+            Settings = new YoutubeSettingsViewModel();
+            SyncRoot = new object();
+            MediaInfoSourceHelperForDownloading = new MediaInfoSourceHelperForDownloading();
+
+            // Search is enabled only while SearchParameters is true.
             YoutubeSearchCommand = new DelegateCommand(
                 () =>
                 {
@@ -272,76 +342,51 @@ namespace TORMENEX.VideoDownloader.ViewModels
             YoutubeBrowseCommand = new DelegateCommand(
                 () => ResumeBrowse(),
                 () => ActivePage != null);
-            
-            // Download is enabled when each of the two selections is either unset or carries a
-            // Watch. A plain text entry with no Watch behind it disables the command.
-            YoutubeDownloadCommand = new DelegateCommand(
-                () => DownloadWatch(),
-                () => (ActiveWatchHint == null || ActiveWatchHint.Watch != null) &&
-                      (ActiveWatch == null || ActiveWatch.Watch != null));
 
 
-            WatchesHintList = new ViewModelCollection();
-            // Hints are seeded with the response resolutions before the service is initialised.
-            // This call only reads the static table.
-            YouTubeService.ResponseResolutions.ToList().ForEach(rr => WatchesHintList.Add(new YoutubeSearchTextViewModel(rr.Value.ToString())));
-            YouTubeService.Init(ApplicationHelper.ApplicationIdNumber);
+            WatchesHintList = new ViewModelCollectionWithDataLoader(LoadWatchesHints);
 
             
 
             Countries = new ViewModelCollection();
             // The parameterless item goes first in every filter list, ahead of the real choices.
             Countries.Add(new YoutubeSearchTextCollectionItemViewModel());
-            YouTubeService.GetCountries().ForEach(c => Countries.Add(new YoutubeSearchTextCollectionItemViewModel(c.Name)));
+            Fill(Countries, youtube.Countries);
             ActiveCountry = new YoutubeSearchTextViewModel();
             
             Languages = new ViewModelCollection();
             Languages.Add(new YoutubeSearchTextCollectionItemViewModel());
-            YouTubeService.GetLanguages().ForEach(l => Languages.Add(new YoutubeSearchTextCollectionItemViewModel(l.Name)));
+            Fill(Languages, youtube.Languages);
             ActiveLanguage = new YoutubeSearchTextViewModel();
 
             Uploads = new ViewModelCollection();
             Uploads.Add(new YoutubeSearchTextCollectionItemViewModel());
+            Fill(Uploads, youtube.Uploads);
             ActiveUpload = new YoutubeSearchTextViewModel();
             
             ResultTypes = new ViewModelCollection();
             ResultTypes.Add(new YoutubeSearchTextCollectionItemViewModel());
-            ResultTypes.Add(new YoutubeSearchTextCollectionItemViewModel("Video"));
-            ResultTypes.Add(new YoutubeSearchTextCollectionItemViewModel("Playlist"));
+            Fill(ResultTypes, youtube.ResultTypes);
 
             ActiveResultType = new YoutubeSearchTextViewModel();
 
             Durations = new ViewModelCollection();
             Durations.Add(new YoutubeSearchTextCollectionItemViewModel());
-            Durations.Add(new YoutubeSearchTextCollectionItemViewModel("Less than 4 minutes"));
-            Durations.Add(new YoutubeSearchTextCollectionItemViewModel("Between 4 and 20 minutes"));
-            Durations.Add(new YoutubeSearchTextCollectionItemViewModel("More than 20 minutes"));
+            Fill(Durations, youtube.Durations);
             ActiveDuration = new YoutubeSearchTextViewModel();
 
             Features = new ViewModelCollection();
             Features.Add(new YoutubeSearchTextCollectionItemViewModel());
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("Creative Commons"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("Closed captioned"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("3D"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("HD"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("Purchased"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("Live"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("Location"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("360"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("Rented"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("Subtitles / CC"));
-            Features.Add(new YoutubeSearchTextCollectionItemViewModel("Watch local videos"));
+            Fill(Features, youtube.Features);
             ActiveFeature = new YoutubeSearchTextViewModel();
 
             SortBys = new ViewModelCollection();
             SortBys.Add(new YoutubeSearchTextCollectionItemViewModel());
-            SortBys.Add(new YoutubeSearchTextCollectionItemViewModel("Upload date"));
-            SortBys.Add(new YoutubeSearchTextCollectionItemViewModel("View count"));
-            SortBys.Add(new YoutubeSearchTextCollectionItemViewModel("Rating"));
+            Fill(SortBys, youtube.SortBys);
 
             ActiveSortBy = new YoutubeSearchTextViewModel();
 
-            ChannelsHintList = new ViewModelCollection();
+            ChannelsHintList = new ViewModelCollectionWithDataLoader(LoadChannelsHints);
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel());
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("adamsavage"));
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("anomalisa"));
@@ -357,7 +402,6 @@ namespace TORMENEX.VideoDownloader.ViewModels
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("Rarejob"));
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("videofan1005"));
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("videofan1006"));
-            ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("rogerfederer"));
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("rogerfederer"));
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("videofan1007"));
             ChannelsHintList.Add(new YoutubeSearchTextCollectionItemViewModel("videofan1008"));
@@ -402,7 +446,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
         {
             // Only changes to the Text property of an IText sender react here. Any other property
             // change is ignored.
-            string newText = sender is IText && e.PropertyName == PropertyNames.Text
+            string newText = sender is IText && YoutubeSearchTextViewModel.IsPropertyText(e.PropertyName)
                                  ? ((IText)sender).Text
                                  : null;
 
@@ -411,26 +455,26 @@ namespace TORMENEX.VideoDownloader.ViewModels
                 return;
             }
 
+            // A channel chosen from the list puts its name in the box, and the list stays.
+            if (ActiveChannel.SelectedItem != null && ActiveChannel.SelectedItem.Description == newText)
+            {
+                return;
+            }
+
             // Old hints are dropped before the new lookup, so a lookup that returns nothing leaves
             // the list empty.
             ChannelsHintList.Clear();
 
-            var provider = new SearchResultsProvider(newText);
-
-            // Every page of channel results is read synchronously on the calling thread, with no
-            // count limit. A broad search keeps this handler busy until the pages run out.
-            while (provider.HasNextPage)
-            {
-                foreach (YouTubeChannelSearchResult result in provider.GetNextPage<YouTubeChannelSearchResult>())
-                {
-                    ChannelsHintList.Add(new YoutubeSearchTextViewModel(result.Title, result));     
-                }
-            }
+            // The channels are read in the background; a lookup started while one waits or runs
+            // replaces it.
+            ChannelsHintList.DataLoaderFilter = newText;
+            ChannelsHintList.AsyncLoad();
+            ((Command)YoutubeSearchCommand).RaiseCanExecuteChanged();
         }
 
         private void ActiveWatchHintPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            string newText = sender is IText && e.PropertyName == PropertyNames.Text
+            string newText = sender is IText && YoutubeSearchTextViewModel.IsPropertyText(e.PropertyName)
                                  ? ((IText)sender).Text
                                  : null;
 
@@ -440,83 +484,19 @@ namespace TORMENEX.VideoDownloader.ViewModels
             }
 
             WatchesHintList.Clear();
+            ((Command)YoutubeSearchCommand).RaiseCanExecuteChanged();
 
-            Uri uri = null;
-            SearchResultsProvider provider = null;
-
-            // Only text that starts with this prefix and also parses as an absolute URI is read as
-            // a link. Anything else, including a link with a different scheme or host spelling,
-            // goes to the keyword search below.
-            bool shouldSearchViaUri = newText.StartsWith("http://www.youtube", StringComparison.OrdinalIgnoreCase)
-                                      && Uri.TryCreate(newText, UriKind.Absolute, out uri);
-
-            // A null count means no limit (the "all" setting). Any other setting is cast straight
-            // to its numeric value and used as the result limit.
-            int? count = Settings.SearchResultsCount != SearchResultsCount.SearchResultsCountAll
-                            ? (int)Settings.SearchResultsCount
-                            : (int?)null;
-
-            if (shouldSearchViaUri)
-            {
-                foreach (string watchUri in uri.GetWatchUris(count))
-                {
-                    WatchesHintList.Add(new YoutubeSearchTextViewModel(watchUri));
-                }
-            }
-            else
-            {
-                provider = new SearchResultsProvider(SearchResultsProvider.GetSearchUri(newText), count);
-                                                         
-                // The keyword search stops early once the provider reports an abort.
-                while (provider.HasNextPage && !provider.IsAborted)
-                {
-                    foreach (YouTubeWatchSearchResult result in provider.GetNextPage<YouTubeWatchSearchResult>())
-                    {
-                        var youTubeWatch = new YouTubeWatch
-                                               {
-                                                   Title = result.Title,
-                                                   Video = { Uri = new Uri(result.WatchUrl) }
-                                               };
-
-                        WatchesHintList.Add(new YoutubeSearchTextViewModel(result.Title, youTubeWatch));   
-                    }
-                }
-            }
-
-            // The loop below appends to WatchesHintList, so it iterates over a snapshot of the
-            // current hint texts rather than the live list.
-            var query = WatchesHintList.Cast<IText>().Select(it => it.Text).ToList();
-            
-            foreach (string phrase in query)
-            {
-                // On the link path the provider stays null, so this second pass never runs. It
-                // also stops as soon as the keyword search is aborted.
-                if(provider == null || provider.IsAborted)
-                {
-                    break;
-                }
-
-                // Each existing hint text is re-added as a plain phrase entry, followed by the
-                // results searched for that phrase. So the list grows in phrase-then-results
-                // groups.
-                WatchesHintList.Add(new YoutubeSearchTextViewModel(phrase));
-    
-                foreach (YouTubeWatchSearchResult result in provider.GetNextPage<YouTubeWatchSearchResult>(phrase))
-                {
-                    var youTubeWatch = new YouTubeWatch
-                    {
-                        Title = result.Title,
-                        Video = { Uri = new Uri(result.WatchUrl) }
-                    };
-
-                    WatchesHintList.Add(new YoutubeSearchTextViewModel(result.Title, youTubeWatch));
-                }
-            }
+            // Text that the module reads as a link (a video, a playlist, a user's page, a file or
+            // several links), such as a link that a browser hands in, lists the videos behind it.
+            // Anything else gets the site's suggestions of search text. Both are read in the
+            // background.
+            WatchesHintList.DataLoaderFilter = newText;
+            WatchesHintList.AsyncLoad();
         }
 
         private void ActiveWatchPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-                string newText = sender is IText && e.PropertyName == PropertyNames.Text
+                string newText = sender is IText && YoutubeSearchTextViewModel.IsPropertyText(e.PropertyName)
                                      ? ((IText) sender).Text
                                      : null;
 
@@ -533,179 +513,236 @@ namespace TORMENEX.VideoDownloader.ViewModels
                 // collections are cleared.
                 AbortSearch(false);
                 
-                int? count = Settings.SearchResultsCount != SearchResultsCount.SearchResultsCountAll
-                                ? (int) Settings.SearchResultsCount
-                                : (int?) null;
-                SearchResultsProvider provider;
+                CancellationTokenSource provider;
 
-                ListBox itemsControl;
                 // SyncRoot is also taken by the background task when it finishes. Clearing Watches
                 // and Pages and resetting the paging flag here keeps a finishing search from
                 // mixing its end state into the new one.
                 lock (SyncRoot)
                 {
-                    // ReSharper disable once RedundantAssignment
-                    provider = provider = new SearchResultsProvider(SearchResultsProvider.GetSearchUri(newText, ActivePage.Text), count);
+                    provider = searchCancellation = new CancellationTokenSource();
+                    FillModelFilters();
 
                     Watches.Clear();
 
                     Pages.Clear();
                 
                     DoesSupportPagingForTheSelectedFilters = false;
-
-                    // Scrolls the first list box in the view back to the top. This runs only when
-                    // the list box exists and still holds items, since GetItemAt(0) needs at least
-                    // one.
-                    itemsControl = View.FindFirstDescendentOfType<ListBox>();
-                    if (itemsControl != null && itemsControl.Items.Count > 0)
-                    {
-                        itemsControl.ScrollIntoView(itemsControl.Items.GetItemAt(0));
-                    }
+                    IsSearching = true;
                 }
                 
                 // Raised before the task starts so the UI can show that a search is running.
-                OnPropertyChanged(PropertyNames.SearchInProgress);
+                OnPropertyChanged("IsSearching");
 
                 LoadWatchesProgress = "Fetching results please wait...";
                 
-                // Result pages are fetched off the UI thread. Every change to bound collections
-                // inside this task goes through the Dispatcher.
+                // The page of results chosen, else the first, is fetched off the UI thread; the
+                // bound collections pass their changes to the UI thread themselves. The search
+                // command's state is raised back on the thread that started the search.
+                SynchronizationContext uiContext = SynchronizationContext.Current;
                 Task.Factory.StartNew(
                     () =>
                     {
                         try
                         {
+                            youtubeModule.Search(provider.Token);
 
-                            while (provider.HasNextPage)
+                            // Checked once the page is read, so an abort takes effect before its
+                            // results are added.
+                            if (provider.IsCancellationRequested)
                             {
-                                // Checked once per page, so an abort takes effect only after the
-                                // current page has been fully added.
-                                if (provider.IsAborted)
-                                {
-                                    break;
-                                }
-                                
-                                foreach (YouTubeWatchSearchResult result in provider.GetNextPage<YouTubeWatchSearchResult>())
-                                {
-                                    var youTubeWatch = new YouTubeWatch
-                                                           {
-                                                               Title = result.Title,
-                                                               Owner = { DisplayName = result.Owner },
-                                                               Thumbnail =
-                                                                   {
-                                                                       Uri = new Uri(result.ThumbnailUrl)
-                                                                   },
-                                                               CreatedOnText = result.CreatedOn,
-                                                               Video = { Uri = new Uri(result.WatchUrl) },
-                                                               ViewCount = result.ViewCount,
-                                                               Duration = result.Duration
-                                                           };
-
-                                    //loading the newly created time ago info
-                                    DateTime createdOn;
-                                    // Turns the site's date text into a DateTime, for example
-                                    // "Monday, 5 Mar 2012", parsed with the en-US culture and
-                                    // taken as UTC. When parsing fails, CreatedOn stays unset and
-                                    // the raw text from the result is kept as CreatedOnText.
-                                    if (DateTime.TryParseExact(
-                                        result.CreatedOn,
-                                        "dddd, d MMM yyyy",
-                                        new CultureInfo("en-US"),
-                                        DateTimeStyles.AssumeUniversal,
-                                        out createdOn))
-                                    {
-                                        youTubeWatch.CreatedOn = createdOn;
-                                        youTubeWatch.CreatedOnText = createdOn.AgoStyle();
-                                    }
-
-                                    //loading an arbitrary thumb image in the background
-                                    Task.Factory.StartNew(
-                                        () =>
-                                        {
-                                            try
-                                            {
-                                                youTubeWatch.SingleThumbnailUri = youTubeWatch.ThumbnailUri.GetSingleThumbnailUri();
-                                            }
-                                            catch (Exception exception)
-                                            {
-                                                // log and eat the exception
-                                                DebugProvider.LogException(exception);
-                                            }
-
-                                        });
-                                    // Invoke rather than BeginInvoke waits until the item is
-                                    // really added. That keeps the Watches.Count shown in the
-                                    // progress text in step with the list.
-                                    Dispatcher.Invoke(new Action(() => Watches.Add(new YoutubeWatchViewModel(youTubeWatch))));
-
-                                    if (itemsControl != null)
-                                    {
-                                        // Keeps the newest item in view. This is skipped when no
-                                        // list box was found at search start.
-                                        Dispatcher.Invoke(new Action(() => itemsControl.ScrollIntoView(itemsControl.Items.GetItemAt(itemsControl.Items.Count - 1))));
-                                    }
-                                }
-
-                                // Updated once per page, not once per item.
-                                LoadWatchesProgress = string.Format("Loaded {0} items so far, searching for more results ...", Watches.Count);
+                                return;
                             }
 
+                            var watches = youtubeModule.Youtube.Watches.Items.ToList();
+                            foreach (YoutubeWatch result in watches)
+                            {
+                                Watches.Add(new YoutubeWatchViewModel(result));
+                            }
+
+                            LoadWatchesProgress = string.Format("Loaded {0} items so far, searching for more results ...", Watches.Count);
+
+                            // The thumbnails come in as they are read; those read after the last
+                            // batch are shown here.
+                            var screenShots = watches.Where(w => w.ScreenShot != null).Select(w => w.ScreenShot).ToArray();
+                            youtubeModule.LoadThumbnailsForWatches(watches.Where(w => w.ScreenShot != null), provider.Token);
+                            ThumbnailsGUIUpdater(screenShots, provider.Token);
+
                             LoadWatchesProgress =
-                                provider.IsAborted
+                                provider.IsCancellationRequested
                                     ? string.Format(
                                         "The search preview has been interrupted with {0} items fetched so far", Watches.Count
                                         )
                                     : string.Format(
-                                        "Loaded all {0} items left for preview, the search results have been exhausted", Watches.Count
+                                        "Loaded all {0} items of the page", Watches.Count
                                         );
 
                             // The lock keeps this from racing with a new search that clears Pages
                             // under the same SyncRoot.
                             lock(SyncRoot)
                             {
-                                // Only a search that ran to the end gets the "all items" page
-                                // entry. An aborted search leaves Pages as it was.
-                                if (!provider.IsAborted)
+                                // Only a search that ran to the end lists the pages. An aborted
+                                // search leaves Pages as it was.
+                                if (!provider.IsCancellationRequested)
                                 {
-                                    //the first 'all pages' item must be manually inserted
-                                    Pages.Insert(0, new YoutubeSearchTextViewModel("Showing all items"));
-                                    // Marks the provider's next page as the all-items entry. The
-                                    // next line then shows this value in the progress text.
-                                    provider.NextPageUrl = YoutubeSearchTextViewModel.AllItemsText;
+                                    Fill(Pages, youtubeModule.Youtube.Pages);
                                 }
                             }
-                            // Appended on both paths, so an aborted search shows whatever
-                            // next-page URL the provider held.
-                            LoadWatchesProgress += string.Format("\r\n{0}", provider.NextPageUrl);
+                            // Appended on both paths: the address searched.
+                            LoadWatchesProgress += string.Format("\r\n{0}", youtubeModule.Youtube.Uri);
                         }
                         catch(Exception exception)
                         {
                             // just eat the exception and log
-                            DebugProvider.LogException(exception);
+                            Log.Error(exception);
                         }
                         finally
                         {
                             // The search-in-progress change and the command requery are raised
                             // only while IsSearching is still set. The requery has to be raised on
-                            // the UI thread, hence the Invoke.
+                            // the UI thread, hence the context.
                             if (IsSearching)
                             {
                                 // let the ui know the search command can be enabled again
-                                OnPropertyChanged(PropertyNames.SearchInProgress);
-                                Dispatcher.Invoke(new Action(() => CommandManager.InvalidateRequerySuggested()));
+                                OnPropertyChanged("IsSearching");
+                                RaiseCanExecuteChanged(uiContext, YoutubeSearchCommand);
                             }
 
-                            // Paging is offered only when the search was not aborted, which
-                            // matches the condition for inserting the all-items page.
+                            // Paging is offered only when the search was not aborted and the site
+                            // pages the filters chosen. A search that a newer one replaced leaves
+                            // the newer one's state.
                             lock (SyncRoot)
                             {
                                 //the whole search operation can be interrupted by user browse command
-                                IsSearching = false;
-                                DoesSupportPagingForTheSelectedFilters = !provider.IsAborted;
+                                if (provider == searchCancellation)
+                                {
+                                    IsSearching = false;
+                                    DoesSupportPagingForTheSelectedFilters = !provider.IsCancellationRequested && youtubeModule.Youtube.DoesSupportPagingForTheSelectedFilters;
+                                }
                             }
                         }
                     });
         }
         #endregion Event Handlers 
+
+        /// <summary>
+        /// A new search, from the first page of its results.
+        /// </summary>
+        private void Search()
+        {
+            ActivePage.Text = null;
+            ActiveWatch.Text = ActiveWatchHint.Text ?? string.Empty;
+        }
+
+        /// <summary>
+        /// The search again, at the page chosen.
+        /// </summary>
+        private void ResumeBrowse()
+        {
+            ActiveWatch.Text = ActiveWatchHint.Text ?? string.Empty;
+        }
+
+        /// <summary>
+        /// Stops the running search; with waitForEnd, until its module call returns.
+        /// </summary>
+        private void AbortSearch(bool waitForEnd)
+        {
+            searchCancellation.Cancel();
+            while (waitForEnd && IsSearching)
+            {
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// The boxes and filters into the module's model, which the search reads: the texts, the
+        /// items chosen, and the page chosen.
+        /// </summary>
+        private void FillModelFilters()
+        {
+            var youtube = youtubeModule.Youtube;
+            youtube.ActiveWatchHint.Text = ActiveWatchHint.Text;
+            youtube.ActiveChannel.Text = ActiveChannel.Text;
+            youtube.ActiveChannel.SelectedItemID = ActiveChannel.SelectedItemIDValue;
+            youtube.ActiveCountry.SelectedItemID = ActiveCountry.SelectedItemIDValue;
+            youtube.ActiveLanguage.SelectedItemID = ActiveLanguage.SelectedItemIDValue;
+            youtube.ActiveUpload.SelectedItemID = ActiveUpload.SelectedItemIDValue;
+            youtube.ActiveResultType.SelectedItemID = ActiveResultType.SelectedItemIDValue;
+            youtube.ActiveDuration.SelectedItemID = ActiveDuration.SelectedItemIDValue;
+            youtube.ActiveFeature.SelectedItemID = ActiveFeature.SelectedItemIDValue;
+            youtube.ActiveSortBy.SelectedItemID = ActiveSortBy.SelectedItemIDValue;
+            youtube.ActivePage.SelectedItemID = ActivePage.Text;
+        }
+
+        /// <summary>
+        /// Shows each result's thumbnail that has been read.
+        /// </summary>
+        private void ThumbnailsGUIUpdater(VideoScreenShot[] screenShots, CancellationToken cancellationToken)
+        {
+            foreach (var watch in Watches.OfType<YoutubeWatchViewModel>().ToList())
+            {
+                var screenShot = ((YoutubeWatch)watch.Value).ScreenShot;
+                if (screenShot != null && screenShot.ImagesBytes != null && screenShots.Contains(screenShot))
+                {
+                    watch.ScreenShot = screenShot.ImagesBytes;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The channels whose name holds the text, as the site finds them.
+        /// </summary>
+        private IEnumerable<ViewModelCollectionItem> LoadChannelsHints(string text, CancellationToken cancellationToken)
+        {
+            var youtube = youtubeModule.Youtube;
+            lock (youtube.ChannelsHintList)
+            {
+                youtube.ActiveChannel.Text = text;
+                youtubeModule.GetHintListForChannels(cancellationToken);
+                return youtube.ChannelsHintList.Items.Select(YoutubeChannelViewModel.CreateNewCollectionItem).ToList();
+            }
+        }
+
+        /// <summary>
+        /// The videos behind a link, else the site's suggestions of search text.
+        /// </summary>
+        private IEnumerable<ViewModelCollectionItem> LoadWatchesHints(string text, CancellationToken cancellationToken)
+        {
+            string normalizedText;
+            DownloadTaskSource source = youtubeModule.DetectDownloadTaskSourceForText(text, out normalizedText);
+            if (source.SourceType != DownloadTaskSourceType.YTBSearchPhrase && source.SourceType != DownloadTaskSourceType.Unknown)
+            {
+                return youtubeModule.GenerateUrisForTextAndValidateThem(normalizedText, source.SourceType, cancellationToken)
+                    .Select(uri => new ViewModelCollectionItem { Value = uri.Uri.AbsoluteUri, Description = uri.Uri.AbsoluteUri }).ToList();
+            }
+
+            var youtube = youtubeModule.Youtube;
+            lock (youtube.WatchesHintList)
+            {
+                youtube.ActiveWatchHint.Text = text;
+                youtubeModule.GetHintListForWatches(cancellationToken);
+                return youtube.WatchesHintList.Items.Select(hint => new ViewModelCollectionItem { Value = hint.ID, Description = hint.Description }).ToList();
+            }
+        }
+
+        /// <summary>
+        /// One item per model with an ID, the ID as the value that the search reads
+        /// (SelectedItemIDValue) and the description as the text.
+        /// </summary>
+        private static void Fill<T>(ViewModelCollection collection, BaseDomainModelCollection<T> models) where T : BaseDomainModelCollectionItem
+        {
+            foreach (T model in models.Items.Where(m => !String.IsNullOrEmpty(m.ID)))
+            {
+                collection.Add(new ViewModelCollectionItem { Value = model.ID, Description = model.Description });
+            }
+        }
+
+        private static void RaiseCanExecuteChanged(SynchronizationContext context, ICommand command)
+        {
+            if (context != null)
+                context.Post(state => ((Command)command).RaiseCanExecuteChanged(), null);
+            else
+                ((Command)command).RaiseCanExecuteChanged();
+        }
     }
 }

@@ -2,17 +2,13 @@ using System;
 using System.Web;
 using System.Windows.Forms;
 using TORMENEX.GUI;
-using TORMENEX.GUI.TormenexControls;
-using TORMENEX.GUI.Wpf.UserControls.VideoDownloader;
-using TORMENEX.VideoDownloader.BLL.Services;
-using TORMENEX.VideoDownloader.BLL.Tasks;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
 
 namespace TORMENEX.VideoDownloader.Commands.Youtube
 {
-    public class YoutubeBrowseCommand : BaseYoutubeWatchControlCommand
+    public class YoutubeBrowseCommand : BaseYoutubeCommand
     {
         #region Constructors
 
@@ -28,7 +24,8 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
         }
 
         /// <summary>
-        /// Folder changes only on OK; a cancelled dialog leaves the previous folder.
+        /// Chooses the folder of the selected results' downloads. Folder changes only on OK; a
+        /// cancelled dialog leaves the previous folder.
         /// </summary>
         public override void Execute(object parameter)
         {
@@ -36,7 +33,8 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
             DialogResult result = folderBrowserDialog.ShowDialog();
             if (result.Equals(DialogResult.OK))
             {
-                WatchViewModel.Folder = folderBrowserDialog.SelectedPath;
+                foreach (var watchViewModel in SelectedWatchViewModels(parameter))
+                    watchViewModel.Folder = folderBrowserDialog.SelectedPath;
             }
         }
 

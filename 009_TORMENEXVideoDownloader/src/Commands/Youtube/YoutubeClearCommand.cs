@@ -4,13 +4,8 @@ using System.Linq;
 using System.Web;
 using TORMENEX.Common.Tremble;
 using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.VideoDownloader.BLL.Services;
-using TORMENEX.VideoDownloader.BLL.Tasks;
 using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
-using TORMENEX.VideoDownloader.Common;
-using TORMENEX.VideoDownloader.Model.DomainModels.MediaParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
-using TORMENEX.VideoDownloader.ViewModels.Common;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 
 namespace TORMENEX.VideoDownloader.Commands.Youtube
@@ -30,18 +25,24 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
             return true;
         }
 
+        /// <summary>
+        /// Clears the results, the module's and the list's, and their pages.
+        /// </summary>
         public override void Execute(object parameter)
         {
+            youtubeModule.Clear();
             // Materialised with ToList first, because removing from Watches while enumerating the
             // query itself would throw.
-            var watchesForDel = Model.Watches.Where(w => w.Status == YoutubeFileStatus.Done).ToList();
+            var watchesForDel = viewModel.Watches.OfType<YoutubeWatchViewModel>().ToList();
             foreach (var w in watchesForDel)
             {
                 // The cached image is released before the item is dropped, so GC.Collect can
                 // reclaim its memory.
-                ImageService.GetInstance().RemoveImageFromMemory(w.ScreenShotLink);
-                Model.Watches.Remove(w);
+                w.ScreenShot = null;
+                viewModel.Watches.Remove(w);
             }
+            viewModel.Pages.Clear();
+            viewModel.DoesSupportPagingForTheSelectedFilters = false;
             GC.Collect();
         }
 

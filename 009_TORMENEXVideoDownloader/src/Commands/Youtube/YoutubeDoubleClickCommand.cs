@@ -1,25 +1,19 @@
 using System.Web;
+using Ninject;
 using TORMENEX.Common.Tremble;
-using TORMENEX.GUI.TormenexControls;
-using TORMENEX.GUI.Wpf.UserControls.VideoDownloader;
 using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.VideoDownloader.BLL.Tasks;
-using TORMENEX.VideoDownloader.BLL.Tasks.Youtube;
-using TORMENEX.VideoDownloader.Common;
+using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.Model.DomainModels;
-using TORMENEX.VideoDownloader.Model.DomainModels.MediaParts;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 
 using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
-using TORMENEX.VideoDownloader.BLL.Services;
-using TORMENEX.VideoDownloader.Model;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 
 using System.Windows;
 
 namespace TORMENEX.VideoDownloader.Commands.Youtube
 {
-    public class YoutubeDoubleClickCommand : BaseYoutubeWatchControlCommand
+    public class YoutubeDoubleClickCommand : BaseYoutubeCommand
     {
        
         #region Methods
@@ -32,12 +26,26 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
         }
 
         /// <summary>
-        /// Queues a new blank watch via AddProcessingWatchCommand; Title is set to empty rather
-        /// than left null.
+        /// Does with the selected result what the settings name: opens its page in the browser,
+        /// downloads it, or plays it in the site's player (its preview).
         /// </summary>
         public override void Execute(object parameter)
         {
-            this.Model.AddProcessingWatchCommand.Execute(new YoutubeWatchViewModel() {Title = ""});
+            var settings = Connector.Kernel.Get<BusinessLogic>().SettingsModule.Settings;
+
+            if (settings.DoubleClickSearchResultOpenOriginalWebPage)
+            {
+                foreach (var watchViewModel in SelectedWatchViewModels(parameter))
+                    youtubeModule.Browse(FindYoutubeWatch(watchViewModel));
+            }
+            else if (settings.DoubleClickSearchDownloadVideo)
+            {
+                this.viewModel.YoutubeDownloadCommand.Execute(parameter);
+            }
+            else
+            {
+                this.viewModel.YoutubePreviewCommand.Execute(parameter);
+            }
         }
 
         #endregion

@@ -1,23 +1,27 @@
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.ViewModels;
+using TORMENEX.VideoDownloader.Abstract;
 
 namespace TORMENEX.VideoDownloader.ViewModels.Youtube
 {
     /// <summary>
     /// State of a search box that can show free text or a chosen list item.
     /// </summary>
-    public class YoutubeSearchTextViewModel : ViewModel
+    public class YoutubeSearchTextViewModel : ViewModel, IText
     {
         private ViewModelCollectionItem selectedItem;
         private object selectedIndex;
         private string text;
         private bool isFocused;
         private bool isVisible;
-        private string description;
+
+        public YoutubeSearchTextViewModel()
+        {
+        }
 
         public YoutubeSearchTextViewModel(string description)
         {
-            this.description = description;
+            this.text = description;
         }
 
         public ViewModelCollectionItem SelectedItem

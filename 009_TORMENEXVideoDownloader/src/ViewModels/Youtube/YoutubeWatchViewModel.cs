@@ -2,8 +2,7 @@ using System;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.VideoDownloader.Common.Models;
-using TORMENEX.VideoDownloader.Common.Models.Downloader;
+using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 
 namespace TORMENEX.VideoDownloader.ViewModels.Youtube {
 	/// <summary>
@@ -11,6 +10,24 @@ namespace TORMENEX.VideoDownloader.ViewModels.Youtube {
 	/// commands.
 	/// </summary>
 	public class YoutubeWatchViewModel : ViewModelCollectionItem {
+
+		public YoutubeWatchViewModel() {
+		}
+
+		/// <summary>
+		/// The result's data; the watch itself is the Value.
+		/// </summary>
+		public YoutubeWatchViewModel(YoutubeWatch watch) {
+			Value = watch;
+			Description = watch.Description;
+			mUrl = watch.Url;
+			mUploadDate = watch.UploadDate;
+			mViewsCount = watch.ViewsCount;
+			mMemo = watch.Memo;
+			mDuration = watch.Duration;
+			if (watch.Channel != null)
+				mChannel = (YoutubeChannelViewModel)YoutubeChannelViewModel.CreateNewCollectionItem(watch.Channel);
+		}
 
 		#region PublicProperties
 		/// <summary>
@@ -56,11 +73,20 @@ namespace TORMENEX.VideoDownloader.ViewModels.Youtube {
 			set { mDuration = value; }
 		}
 
-		private BitmapImage mScreenShot;
-		public BitmapImage ScreenShot {
+		/// <summary>
+		/// The image's bytes, which the view's image reads; it comes after the result is listed, so
+		/// it is announced.
+		/// </summary>
+		private byte[] mScreenShot;
+		public byte[] ScreenShot {
 			get { return mScreenShot; }
-			set { mScreenShot = value; }
+			set { mScreenShot = value; RaisePropertyChanged("ScreenShot"); }
 		}
+
+		/// <summary>
+		/// The folder chosen for the result's download; none gives the settings' default folder.
+		/// </summary>
+		public string Folder { get; set; }
 		#endregion
 
 		#region Commands
