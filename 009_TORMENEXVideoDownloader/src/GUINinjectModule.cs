@@ -2,6 +2,7 @@ using Ninject.Modules;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.GUI.Views;
+using TORMENEX.VideoDownloader.Presenters;
 using TORMENEX.VideoDownloader.ViewModels;
 
 namespace TORMENEX.VideoDownloader
@@ -28,6 +29,9 @@ namespace TORMENEX.VideoDownloader
             Bind<MainWindowViewModel>().ToSelf().InSingletonScope();
 
             // Downloads screen.
+            Bind<DownloadViewModel>().ToSelf().InSingletonScope();
+            Bind<DownloadPresenter>().ToSelf().InSingletonScope();
+            Bind<DownloadTaskPresenter>().ToSelf().InSingletonScope();
 
             // Settings dialog.
 

@@ -1,28 +1,19 @@
 using Ninject;
-using TORMENEX.Common.Commands;
-using TORMENEX.Common.Diagnostics;
-using TORMENEX.Common.Synchronization;
+using TORMENEX.GUI;
 using TORMENEX.GUI.Abstract;
-using TORMENEX.GUI.Helpers;
-using TORMENEX.GUI.Interfaces;
-using TORMENEX.GUI.Localizator;
 using TORMENEX.GUI.ViewModels;
+using TORMENEX.GUI.Views;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.VideoDownloader.Abstract;
-using TORMENEX.VideoDownloader.Abstract.view;
 using TORMENEX.VideoDownloader.BLL;
-using TORMENEX.VideoDownloader.BLL.Abstract;
-using TORMENEX.VideoDownloader.BLL.DownloadModules.Abstract;
-using TORMENEX.VideoDownloader.Common.Commands;
-using TORMENEX.VideoDownloader.GUI.Views;
-using TORMENEX.VideoDownloader.Helpers;
-using TORMENEX.VideoDownloader.Model.Enums;
+using TORMENEX.VideoDownloader.Commands.Download;
+using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Controls;
+using TORMENEX.VideoDownloader.ViewModels.Download;
+using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using System;
 using System.IO;
-using System.Windows;
 using System.Windows.Forms;
 
 namespace TORMENEX.VideoDownloader.Presenters
@@ -37,6 +28,10 @@ namespace TORMENEX.VideoDownloader.Presenters
         private DownloadViewModel downloadViewModel = null;
         private string status = null;
 
+        public DownloadPresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
+            : base(businessLogic, viewsFactory)
+        {
+        }
 
         /// <summary>
         /// Raised on every assignment to Status, including an assignment of the same value, with
@@ -53,29 +48,61 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// <summary>
         /// Must run before any download is created, because both create methods read
         /// downloadViewModel's collection and the progress callback writes into that view model.
+        /// Fills the view model's list, settings and commands, and listens to the downloads.
         /// </summary>
         public void Init()
         {
-            downloadViewModel = serviceReceiver.GetService<DownloadViewModel>();
-            downloadsModule.ProgressBagStateCallback = DownloadsModule_ProgressBagStateCallback;
+            downloadViewModel = serviceReceiver.Get<DownloadViewModel>();
+            downloadViewModel.Items = new ViewModelCollection();
+            downloadViewModel.Settings = new DownloadSettingsViewModel(settingsModule);
+
+            downloadViewModel.DownloadShowProgressCommand = new DownloadShowProgressCommand();
+            downloadViewModel.LoadStoredDownloadsCommand = new LoadStoredDownloadsCommand();
+            downloadViewModel.DownloadUrlCommand = new DownloadTaskCommand(DownloadTaskSourceType.URL);
+            downloadViewModel.DownloadPlaylistCommand = new DownloadTaskCommand(DownloadTaskSourceType.PlaylistID);
+            downloadViewModel.DownloadUserUploadsCommand = new DownloadTaskUserUploadsCommand();
+            downloadViewModel.DownloadUserFavoritesCommand = new DownloadTaskUserFavoritesCommand();
+            downloadViewModel.DownloadBatchCommand = new DownloadTaskCommand(DownloadTaskSourceType.BatchURLs);
+            downloadViewModel.DownloadDirectCommand = new DownloadTaskCommand(DownloadTaskSourceType.DirectFileURL);
+            downloadViewModel.DownloadQuickAddCommand = new DownloadTaskCommand(DownloadTaskSourceType.QuickAdd);
+
+            downloadViewModel.DownloadControlPlayCommand = new DownloadControlPlayCommand<DownloadViewModel>();
+            downloadViewModel.DownloadControlPreviewCommand = new DownloadControlPreviewCommand<DownloadViewModel>();
+            downloadViewModel.DownloadControlOpenFolderCommand = new DownloadControlOpenFolderCommand<DownloadViewModel>();
+            downloadViewModel.DownloadControlBrowseCommand = new DownloadControlBrowseCommand<DownloadViewModel>();
+            downloadViewModel.DownloadControlStartCommand = new DownloadControlStartCommand<DownloadViewModel>();
+            downloadViewModel.DownloadControlStopCommand = new DownloadControlStopCommand<DownloadViewModel>();
+            downloadViewModel.DownloadControlRemoveCommand = new DownloadControlRemoveCommand<DownloadViewModel>();
+            downloadViewModel.DownloadControlStartAllCommand = new DownloadControlStartAllCommand();
+            downloadViewModel.DownloadControlStopAllCommand = new DownloadControlStopAllCommand();
+            downloadViewModel.DownloadControlRemoveAllCommand = new DownloadControlRemoveAllCommand();
+            downloadViewModel.DownloadControlRemoveCompletedCommand = new DownloadControlRemoveCompletedCommand();
+            downloadViewModel.DownloadControlCreatePlaylistCommand = new DownloadControlCreatePlaylistCommand();
+            downloadViewModel.DownloadControlLoadUrlListCommand = new DownloadControlLoadUrlListCommand();
+            downloadViewModel.DownloadControlSaveUrlListCommand = new DownloadControlSaveUrlListCommand();
+            downloadViewModel.DownloadControlCopyAllToFolderCommand = new DownloadControlCopyAllToFolderCommand();
+
+            downloadsModule.ProgressDataCallback += DownloadsModule_ProgressBagStateCallback;
+            downloadsModule.CheckingFileExisiting = DownloadsModuleCheckingFileExisiting;
+        }
+
+        /// <summary>
+        /// The downloads screen for the main window's Download tab; Init must have run.
+        /// </summary>
+        public IView CreateView()
+        {
+            return CreateView("Download", downloadViewModel);
         }
 
         public void StopAll()
         {
-            downloadsModule.Stop();
+            downloadsModule.StopAll();
         }
         public void CreateDownloadFromUrl(string url)
         {
-            var processingFile = ProcessingModule.ProcessDownloadBunch(url, settingsModule.GetMediaSettings());
+            var processingFiles = serviceReceiver.Get<DownloadTaskPresenter>().CreateProcessingFiles(DownloadTaskSourceType.URL, url);
 
-            // The returned token source is kept only in a local, so this presenter cannot cancel
-            // just this download later. StopAll stops everything in the module.
-            var globalCancelationTokenSource = downloadsModule.Download(new ProcessingFile[] { processingFile },
-                                                                        settingsModule.GetDegreeOfParallelism(),
-                                                                        settingsModule.GetInternetProxy(),
-                                                                        downloadViewModel.CollectionView.Collection,
-                                                                        DownloadsModuleCheckingFileExisiting,
-                                                                        RenameFile);
+            Download(processingFiles);
         }
         /// <summary>
         /// The status shows an analyzing message only while the batch link is extracted, and is
@@ -84,93 +111,86 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void CreateDownloadFromBatchUrl(string batchUrl)
         {
-            Status = Localizator.GetInstance()[Text.DOWNLOAD_VIEWMODEL_STATUS_ANALYZING];
-            var extractResult = ExtractModule.ExtractFromBatchUrl(batchUrl);
+            Status = Localizator.GetInstance()["DownloadStatusAnalyzing"];
+            var extractResult = businessLogic.YoutubeModule.DetectDownloadTaskSourceForText(batchUrl, out batchUrl);
+            var processingFiles = serviceReceiver.Get<DownloadTaskPresenter>().CreateProcessingFiles(extractResult.SourceType, batchUrl);
             Status = String.Empty;
 
-            var processingFiles = ProcessingModule.ProcessDownloadBunch(extractResult, settingsModule.GetMediaSettings());
-
-            var globalCancelationTokenSource = downloadsModule.Download(processingFiles,
-                                                                        settingsModule.GetDegreeOfParallelism(),
-                                                                        settingsModule.GetInternetProxy(),
-                                                                        downloadViewModel.CollectionView.Collection,
-                                                                        DownloadsModuleCheckingFileExisiting,
-                                                                        RenameFile);
+            Download(processingFiles);
         }
         /// <summary>
-        /// Despite its name this saves. SaveIfNeed only fetches the settings view model on its
-        /// first call and persists on later calls.
+        /// Stores the downloads, lists them, and starts those that are not to wait for a start by
+        /// hand. The settings' parallelism and proxy apply to them through the business logic.
         /// </summary>
-        public void LoadUserSettings()
+        public void Download(ProcessingFile[] processingFiles)
         {
-            var settingsPresenter = serviceReceiver.GetService<SettingsPresenter>();
-
-            settingsPresenter.SaveIfNeed();
+            foreach (var processingFile in processingFiles)
+            {
+                downloadsModule.SaveOrUpdate(processingFile);
+                downloadViewModel.AddProcessingFile(processingFile);
+                if (processingFile.ShouldStartImmediately)
+                    downloadsModule.Start(processingFile.ID);
+            }
         }
         public void SaveUserSettings()
         {
-            var settingsModule = Connector.Kernel.Get<ISettingsModule>();
             settingsModule.Save();
         }
 
 
         #region Callbacks
         /// <summary>
-        /// Returns true only when the target file already exists and the user answers Yes. A
-        /// missing file returns false without asking.
+        /// A download may go ahead when its target file does not exist yet, or when the user
+        /// answers Yes to overwriting it; a No offers to save it under another name. The question
+        /// is asked on the screen's thread, as the downloads run on others.
         /// </summary>
         private bool DownloadsModuleCheckingFileExisiting(ProcessingFile processingFile)
         {
-            return DoesExistFile(processingFile) == true ?
-                MessageManager.GetInstance().Show(Localizator.GetInstance()[Text.DOWNLOAD_VIEWMODEL_CALLBACK_CONFIRM_OVERWRITE_FILENAME_TITLE],
-                                                  Localizator.GetInstance()[Text.DOWNLOAD_VIEWMODEL_CALLBACK_CONFIRM_OVERWRITE_FILENAME_QUESTION_WITH_PARAM].Replace("{0}", ((VideoFileProcessingData)processingFile.ProcessingData).FileName),
-                                                  MessageButtons.YesNo,
-                                                  GUI.Enums.CloseButtonAvailability.DontShow,
-                                                  MessageIcon.Question) == GUI.Enums.DialogResultType.Yes : false;
+            bool isAccepted = !DoesExistFile(processingFile);
+            if (!isAccepted)
+                GUIUtils.InvokeInMainThread(() =>
+                {
+                    isAccepted = MessageBoxView.ShowQuestion(Localizator.CreateConstantString(Localizator.GetInstance()["ConfirmOverwriteFileName"].Replace("{0}", processingFile.TargetFileName)),
+                                                             Localizator.CreateString("Yes"), Localizator.CreateString("No"), null) == true;
+                    if (!isAccepted)
+                    {
+                        RenameFile(processingFile);
+                        isAccepted = !DoesExistFile(processingFile);
+                    }
+                });
+            return isAccepted;
         }
         private void DownloadsModule_ProgressBagStateCallback(TORMENEX.Model.DomainModels.Common.ProgressData<VideoFileProcessingData> progressBagState)
         {
-            downloadViewModel.UpdateCollectionViewItem(progressBagState);
+            downloadViewModel.DownloadShowProgressCommand.Execute(progressBagState);
         }
         #endregion
         #region View logic support
         /// <summary>
-        /// Builds the path from the folder and file name without an extension, so a name stored
-        /// without its extension will not match an existing file.
+        /// The target the download stage named: its folder and file name.
         /// </summary>
         private bool DoesExistFile(ProcessingFile processingFile)
         {
-            var processingData = ((VideoFileProcessingData)processingFile.ProcessingData);
-            var filePath = System.IO.Path.Combine(processingData.FolderPath, processingData.FileName);
+            var filePath = processingFile.GetTargetFile();
 
             return File.Exists(filePath);
         }
         /// <summary>
         /// The dialog always opens in My Videos, not in the processing file's folder. Cancelling
-        /// leaves the file name unchanged.
+        /// leaves the file name unchanged; a chosen file gives the target's folder and name.
         /// </summary>
         private void RenameFile(ProcessingFile processingFile)
         {
             var saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             saveFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.MyVideos);
-            saveFileDialog.FileName = ((VideoFileProcessingData)processingFile.ProcessingData).FileName;
-            saveFileDialog.DefaultExt = ((VideoFileProcessingData)processingFile.ProcessingData).Extension;
+            saveFileDialog.FileName = processingFile.TargetFileName;
+            saveFileDialog.DefaultExt = Path.GetExtension(processingFile.TargetFileName);
             saveFileDialog.AddExtension = true;
 
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                ((VideoFileProcessingData)processingFile.ProcessingData).FileName = saveFileDialog.FileName;
-                // Only the first open DownloadsView is changed. The flag is set through the
-                // dispatcher, so it applies after this callback returns.
-                for (int i = 0; i < System.Windows.Application.Current.Windows.Count; i++)
-                {
-                    Window window = System.Windows.Application.Current.Windows[i];
-                    if (window is DownloadsView)
-                    {
-                        System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() => { ((DownloadsView)window).AddItemProviderOverrideEnabled = false; }));
-                        break;
-                    }
-                }
+                processingFile.TargetFileFolder = Path.GetDirectoryName(saveFileDialog.FileName);
+                processingFile.TargetFileName = Path.GetFileName(saveFileDialog.FileName);
             }
         }
         #endregion

@@ -1,21 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Controls;
-using Ninject;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.Commands;
-using TORMENEX.GUI.Common;
 using TORMENEX.GUI.ViewModels;
+using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.VideoDownloader.Abstract;
-using TORMENEX.VideoDownloader.BLL.Controllers.Download;
-using TORMENEX.VideoDownloader.BLL.Infrastructure;
-using TORMENEX.VideoDownloader.Common;
-using TORMENEX.VideoDownloader.Events;
-using TORMENEX.VideoDownloader.Model.Download;
-using TORMENEX.VideoDownloader.UserControls.Download;
 using TORMENEX.VideoDownloader.ViewModels.Download;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
-using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
 
 namespace TORMENEX.VideoDownloader.ViewModels
 {
@@ -138,6 +129,19 @@ namespace TORMENEX.VideoDownloader.ViewModels
         /// </summary>
         public DownloadViewModel()
         {
+        }
+
+        /// <summary>
+        /// Lists a download, and maps each of its stages' data to its row for the progress
+        /// reports.
+        /// </summary>
+        public ProcessingFileViewModel AddProcessingFile(ProcessingFile processingFile)
+        {
+            var processingFileViewModel = ProcessingFileViewModel.GetInstance(processingFile);
+            Items.Add(processingFileViewModel);
+            foreach (var processingData in processingFile.ProcessingDatas)
+                AddProcessingDataToCache(processingData.ID, processingFile.ID);
+            return processingFileViewModel;
         }
 
         public void AddProcessingDataToCache(string processingDataID, string processingFileID)

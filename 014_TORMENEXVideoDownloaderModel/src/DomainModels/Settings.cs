@@ -44,6 +44,12 @@ namespace TORMENEX.VideoDownloader.Model.DomainModels
 
         public Int32 MaximumNumberOfSimultaneousDownloads { get; set; }
 
+        public Boolean AccelerateDownloads { get; set; }
+        public Boolean AutoRemoveCompletedItems { get; set; }
+        public Boolean AutoOpenOutputFolderWhenDone { get; set; }
+        public Boolean AutoCloseThisWindowWhenDone { get; set; }
+        public Boolean AutoShutdownThisComputerWhenAllDone { get; set; }
+
         public Boolean DoubleClickSearchResultOpenOriginalWebPage { get; set; }
         public Boolean DoubleClickSearchDownloadVideo { get; set; }
         public Boolean DoubleClickSearchPlayVideo { get; set; }

@@ -1,11 +1,9 @@
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
-using TORMENEX.GUI.ViewModels;
-using TORMENEX.Model.Media.FormatsAndProviders;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
 	/// <summary>
-	/// Has no action yet. Executing it does nothing.
+	/// Opens the source page of each selected download, or of the row's own, in the browser.
 	/// </summary>
 	public class DownloadControlBrowseCommand<T> : DownloadControlCommand<T> where T : TORMENEX.GUI.Abstract.ViewModel
 	{
@@ -16,7 +14,8 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 		public override void Execute(object parameter)
 		{
-
+			foreach (string id in GetIDs(parameter))
+				DownloadsModule.Browse(id);
 		}
 	}
 }

@@ -1,26 +1,11 @@
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
-using TORMENEX.GUI.ViewModels;
-using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Download;
-using TORMENEX.VideoDownloader.Model.Download;
-using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.GUI;
-using TORMENEX.GUI.Layers.Infrastructure;
-using TORMENEX.VideoDownloader.Model.Alerting.Abstract;
-using TORMENEX.VideoDownloader.Resources;
-using TORMENEX.Common.Diagnostics;
-using TORMENEX.Common.IO;
-using TORMENEX.GUI.Misc;
-using TORMENEX.GUI.MessageBoxHelper;
-using System.Windows;
-using TORMENEX.Model;
-using System.Extensions;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
 	/// <summary>
-	/// Has no action yet. CanExecute is always true, but executing does nothing.
+	/// Copies the files of the finished downloads to a folder the user picks.
 	/// </summary>
 	public class DownloadControlCopyAllToFolderCommand : DownloadControlCommand<DownloadViewModel>
 	{
@@ -31,7 +16,9 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 		public override void Execute(object parameter)
 		{
-
+			string folder = GUIUtils.SelectFolder(Localizator.CreateString("CopyAllToFolder"));
+			if (folder.Length > 0)
+				GUIUtils.CopyFiles(GetCompletedFiles(), folder);
 		}
 	}
 }

@@ -1,28 +1,12 @@
-using System.Windows;
+using System.IO;
 
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
-using TORMENEX.GUI.ViewModels;
-using TORMENEX.Common.Diagnostics;
-using TORMENEX.Common.Tremble;
-using TORMENEX.Common.IO;
 using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Download;
-using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.VideoDownloader.Model.Download;
-using TORMENEX.VideoDownloader.Model.Alerting.Abstract;
-using TORMENEX.GUI.MessageBoxHelper;
-using TORMENEX.GUI;
-using TORMENEX.GUI.Layers.Infrastructure;
-using TORMENEX.VideoDownloader.Model;
-using TORMENEX.VideoDownloader.Resources;
-using TORMENEX.Model.DomainModels.Abstract;
-using TORMENEX.GUI.Misc;
-using TORMENEX.GUI.ViewHandlers.Abstract;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
 	/// <summary>
-	/// Has no action yet. CanExecute is always true, but executing does nothing.
+	/// Writes the files of the finished downloads, one a line, to an .m3u playlist the user names.
 	/// </summary>
 	public class DownloadControlCreatePlaylistCommand : DownloadControlCommand<DownloadViewModel>
 	{
@@ -33,6 +17,9 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 		public override void Execute(object parameter)
 		{
+			string fileName = SelectFileToSave("M3U|*.m3u");
+			if (fileName.Length > 0)
+				File.WriteAllLines(fileName, GetCompletedFiles());
 		}
 	}
 }

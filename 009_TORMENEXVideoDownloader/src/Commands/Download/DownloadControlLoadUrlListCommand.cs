@@ -1,25 +1,15 @@
+using System.IO;
+using System.Linq;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
-using TORMENEX.GUI.ViewModels;
-using TORMENEX.Common.Diagnostics;
-using TORMENEX.Common.Tremble;
-using TORMENEX.Model.Media.FormatsAndProviders;
-using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Download;
-using TORMENEX.VideoDownloader.Model.Download;
-using TORMENEX.VideoDownloader.ViewModels.Abstract;
 using TORMENEX.GUI;
-using TORMENEX.GUI.Layers.Infrastructure;
-using TORMENEX.VideoDownloader.Model;
-using TORMENEX.VideoDownloader.Resources;
-using TORMENEX.GUI.Misc;
-using TORMENEX.Model.DomainModels.Abstract;
 
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
 	/// <summary>
-	/// Has no action yet. CanExecute is always true, but executing does nothing.
+	/// Downloads each link of a text file the user picks, one link a line, as the link list saves
+	/// them.
 	/// </summary>
 	public class DownloadControlLoadUrlListCommand : DownloadControlCommand<DownloadViewModel>
 	{
@@ -30,8 +20,15 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 		public override void Execute(object parameter)
 		{
+			string fileName = GUIUtils.SelectFile(Localizator.Localizate(Localizator.CreateString("LoadUrllist")), "Text|*.txt");
+			if (fileName.Length > 0)
+				LoadUrlList(fileName);
+		}
 
-
+		internal void LoadUrlList(string fileName)
+		{
+			foreach (string url in File.ReadAllLines(fileName).Where(line => line.Trim().Length > 0))
+				Presenter.CreateDownloadFromUrl(url.Trim());
 		}
 	}
 }

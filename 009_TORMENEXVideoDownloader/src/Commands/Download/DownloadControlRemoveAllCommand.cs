@@ -1,11 +1,6 @@
+using System.Linq;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
-using TORMENEX.GUI.ViewModels;
-using TORMENEX.Common.Diagnostics;
 using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Download;
-using TORMENEX.VideoDownloader.Model.Download;
-using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.Model.DomainModels.Abstract;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
@@ -18,13 +13,13 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 		public override void Execute(object parameter)
 		{
-			// Removes only ProcessingFileModel items. Other entries stay. Unlike removing
-			// completed items, this neither checks for a null collection nor broadcasts a refresh.
-			ViewModel.DownloadProcessingFilesCollection.RemoveAll
-			(
-				it =>
-					it.Model is ProcessingFileModel
-			);
+			// Every listed download is stopped and deleted from the store, so none comes back on
+			// the next load, and its row leaves the list. Unlike removing completed items, this
+			// broadcasts no refresh.
+			var rows = GetRows(ViewModel.Items);
+			DownloadsModule.Remove(rows.Select(it => it.ID).ToArray());
+			foreach (var row in rows)
+				ViewModel.Items.Remove(row);
 		}
 	}
 }

@@ -1,14 +1,6 @@
+using System.Linq;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
-using TORMENEX.GUI.ViewModels;
-using TORMENEX.Common.Diagnostics;
 using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Download;
-using TORMENEX.VideoDownloader.Model.Download;
-using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.Model.DomainModels.Abstract;
-using TORMENEX.GUI;
-using TORMENEX.Model;
-using System.Extensions;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
@@ -22,18 +14,15 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 		public override void Execute(object parameter)
 		{
 			// A null collection makes this a no-op, and no refresh is broadcast.
-			if (ViewModel.DownloadProcessingFilesCollection == null)
+			if (ViewModel.Items == null)
 				return;
 
-			// Only items whose data is VideoFileProcessingData in the finished-without-errors
-			// state are removed. Other kinds of items and errored items stay.
-			ViewModel.DownloadProcessingFilesCollection.RemoveAll
-			(
-				it =>
-					(((it.Model as ProcessingFileModel)?.Data as VideoFileProcessingData)
-					?.InnerFullState.IsInState(VideoFileProcessingDataState.DownloadFinishedWithoutErrors))
-					?? false
-			);
+			// Only downloads whose every stage finished without errors are removed, from the store
+			// as well, so they don't come back on the next load. Running and errored ones stay.
+			var completedRows = GetRows(ViewModel.Items).Where(it => DownloadsModule.IsProcessingFileCompleted(it.ID)).ToArray();
+			DownloadsModule.Remove(completedRows.Select(it => it.ID).ToArray());
+			foreach (var row in completedRows)
+				ViewModel.Items.Remove(row);
 
 			BroadcastForViewRefresh();
 		}

@@ -1,13 +1,12 @@
+using System.IO;
+using System.Linq;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
-using TORMENEX.GUI.ViewModels;
-using TORMENEX.Model.Media.FormatsAndProviders;
 using TORMENEX.VideoDownloader.ViewModels;
-using TORMENEX.VideoDownloader.ViewModels.Download;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
 	/// <summary>
-	/// Has no action yet. Executing it does nothing.
+	/// Writes the links of the listed downloads, one a line, to a text file the user names.
 	/// </summary>
 	public class DownloadControlSaveUrlListCommand : DownloadControlCommand<DownloadViewModel>
 	{
@@ -18,7 +17,14 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 		public override void Execute(object parameter)
 		{
+			string fileName = SelectFileToSave("Text|*.txt");
+			if (fileName.Length > 0)
+				SaveUrlList(fileName);
+		}
 
+		internal void SaveUrlList(string fileName)
+		{
+			File.WriteAllLines(fileName, GetRows(ViewModel.Items).Select(it => it.Url));
 		}
 	}
 }

@@ -1,4 +1,4 @@
-using TORMENEX.VideoDownloader.Repositories.Download;
+using System.Linq;
 using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
 
@@ -16,8 +16,12 @@ namespace TORMENEX.VideoDownloader.Commands.Download
             return true;
         }
 
+        /// <summary>
+        /// Starts every listed download that can start; the others are skipped.
+        /// </summary>
         public override void Execute(object parameter)
         {
+            DownloadsModule.Start(GetIDs(ViewModel.Items));
         }
 
         #endregion

@@ -1,10 +1,10 @@
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
-using TORMENEX.GUI.ViewModels;
+using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
 	/// <summary>
-	/// Has no action yet. Executing it does nothing.
+	/// Opens the add-download dialog for a user's uploads page, whose videos it downloads.
 	/// </summary>
 	public class DownloadTaskUserUploadsCommand : DownloadCommand
 	{
@@ -15,7 +15,7 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 		public override void Execute(object parameter)
 		{
-
+			CreateDownloadTask(DownloadTaskSourceType.UserIDUploads);
 		}
 	}
 }

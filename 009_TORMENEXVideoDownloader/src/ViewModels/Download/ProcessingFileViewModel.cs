@@ -6,11 +6,11 @@ using TORMENEX.GUI;
 using TORMENEX.GUI.Commands;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.VideoDownloader.Model.DomainModels;
-using TORMENEX.VideoDownloader.Model.DomainModels.MediaParts;
+using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
 using TORMENEX.VideoDownloader.ViewModels.Common;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
-using TORMENEX.Model.DomainModels.ProcessingFileParts.MediaParts;
+using TORMENEX.VideoDownloader.Commands.Download;
 
 namespace TORMENEX.VideoDownloader.ViewModels.Download
 {
@@ -25,8 +25,10 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
         /// Проарти для биндинга и переопределения событий.
 
         /// Base Properties
+        /// The images are kept as object, so a row loads without the imaging library of WPF;
+        /// an image binding takes the BitmapImage they hold as it is.
         public DateTime CreatedDate { get; set; }
-        public BitmapImage ScreenShot { get; set; }
+        public object ScreenShot { get; set; }
         public String Url { get; set; }
         /// **************************
         /// Default Options Properties
@@ -65,9 +67,13 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
         public String Stage { get; set; }
         public String Error { get; set; }
         public bool UseSpeedCalculation { get; set; }
-        public BitmapImage StageImage { get; set; }
-        public BitmapImage StageSelectedImage { get; set; }
-        public BitmapImage ErrorImage { get; set; }
+        public object StageImage { get; set; }
+        public object StageSelectedImage { get; set; }
+        public object ErrorImage { get; set; }
+        /// <summary>
+        /// Blanked when the download data it named is mapped to another row.
+        /// </summary>
+        public String ProcessingData { get; set; }
         /// **************************
         /// Download Control Commands
         public CommandAdapter DownloadControlStartCommand { get; set; }
@@ -91,19 +97,69 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
             return String.Format("{0}\\{1}", Folder, FileName);
         }
 
+        /// <summary>
+        /// Shows the state of the download's stage that the business layer reported last.
+        /// </summary>
+        public void SetProcessingData(VideoFileProcessingData processingData, string folder, string fileName, TimeSpan? duration)
+        {
+            Folder = folder;
+            FileName = fileName;
+            Duration = duration;
+            Progress = processingData.GetPercent();
+            Status = GetStatusDescription(processingData.Status);
+            CanStart = GetCanStartFromStatus(processingData.Status);
+            CanStop = GetCanStopFromStatus(processingData.Status);
+            Stage = GetStageDescription(processingData.Stage);
+            Error = String.IsNullOrEmpty(processingData.Error) ? null : processingData.Error;
+            UseSpeedCalculation = processingData.UseSpeedCalculation;
+            Size = processingData.Size;
+            ProcessedSize = processingData.ProcessedSize;
+            ElapsedTime = processingData.ElapsedTime;
+            EstimatedTime = processingData.GetRemainedTime();
+            Speed = processingData.GetSpeedInBytesPerSecond();
+            foreach (var propertyName in new[] { "Folder", "FileName", "Duration", "Progress", "CanStart", "CanStop", "Stage", "Error", "Size", "ProcessedSize", "ElapsedTime", "EstimatedTime" })
+                NotifyPropertyChanged(propertyName);
+        }
+
         #endregion
 
         #region Static Methods
 
         /// <summary>
-        /// A null status counts as the enum's default value, so it is startable only if that
-        /// default is InQueue, Stopped or Ended.
+        /// The row of a download, with the commands that act on it.
+        /// </summary>
+        public static ProcessingFileViewModel GetInstance(ProcessingFile processingFile)
+        {
+            var downloadData = processingFile.GetProcessingDataByStage<DownloadData>(ProcessingFileStage.Download);
+            var row = new ProcessingFileViewModel
+            {
+                ID = processingFile.ID,
+                Value = processingFile,
+                CreatedDate = processingFile.CreatedDateUTC.ToLocalTime(),
+                Url = downloadData == null ? null : downloadData.Url,
+                Quality = downloadData == null ? null : (int?)downloadData.VideoQuality,
+                Description = processingFile.Description
+            };
+            row.SetProcessingData(processingFile.GetActiveProcessingData(), processingFile.TargetFileFolder, processingFile.TargetFileName, processingFile.FileDuration);
+
+            row.DownloadControlStartCommand = new CommandAdapter(new DownloadControlStartCommand<ProcessingFileViewModel> { ViewModel = row }, parameter => row.CanStart);
+            row.DownloadControlStopCommand = new CommandAdapter(new DownloadControlStopCommand<ProcessingFileViewModel> { ViewModel = row }, parameter => row.CanStop);
+            row.DownloadControlPreviewCommand = new CommandAdapter(new DownloadControlPreviewCommand<ProcessingFileViewModel> { ViewModel = row }, parameter => true);
+            row.DownloadControlOpenFolderCommand = new CommandAdapter(new DownloadControlOpenFolderCommand<ProcessingFileViewModel> { ViewModel = row }, parameter => true);
+            row.DownloadControlBrowseCommand = new CommandAdapter(new DownloadControlBrowseCommand<ProcessingFileViewModel> { ViewModel = row }, parameter => true);
+            row.DownloadControlRemoveCommand = new CommandAdapter(new DownloadControlRemoveCommand<ProcessingFileViewModel> { ViewModel = row }, parameter => true);
+            return row;
+        }
+
+        /// <summary>
+        /// A null status counts as the enum's default value, Started, so a download still waiting
+        /// in the queue is not startable; a paused, stopped or faulted one is.
         /// </summary>
         public static bool GetCanStartFromStatus(ProcessingStatus? status)
         {
-            if (status.GetValueOrDefault() == ProcessingStatus.InQueue ||
+            if (status.GetValueOrDefault() == ProcessingStatus.Paused ||
                 status.GetValueOrDefault() == ProcessingStatus.Stopped ||
-                status.GetValueOrDefault() == ProcessingStatus.Ended)
+                status.GetValueOrDefault() == ProcessingStatus.Faulted)
             {
                 return true;
             }
@@ -111,13 +167,12 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
         }
 
         /// <summary>
-        /// Anything other than Stopping or Stopped, including null, may be stopped, so stopping is
-        /// offered even for ended items.
+        /// Anything other than Stopped, including null, may be stopped, so stopping is offered
+        /// even for ended items.
         /// </summary>
         public static bool GetCanStopFromStatus(ProcessingStatus? status)
         {
-            if (status.GetValueOrDefault() != ProcessingStatus.Stopping &&
-                status.GetValueOrDefault() != ProcessingStatus.Stopped)
+            if (status.GetValueOrDefault() != ProcessingStatus.Stopped)
             {
                 return true;
             }
@@ -135,18 +190,11 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
         {
             switch (stage)
             {
-                case ProcessingFileStage.Initializing:
-                    return "Инициализация...";
-                case ProcessingFileStage.ReadingPage:
-                    return "Чтение страницы...";
-                case ProcessingFileStage.DownloadingVideo:
+                case ProcessingFileStage.Download:
                     return "Загрузка...";
-                case ProcessingFileStage.DownloadingScreenShot:
-                    return "Загрузка картинки...";
-                case ProcessingFileStage.PostProcessing:
+                case ProcessingFileStage.Merge:
+                case ProcessingFileStage.Encode:
                     return "Постобработка...";
-                case ProcessingFileStage.Stopped:
-                    return "Остановлено";
                 default:
                     // Stages without a caption fall back to the enum name, so a new stage still
                     // shows something.
@@ -162,18 +210,11 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
         {
             switch (stage)
             {
-                case ProcessingFileStage.Initializing:
-                    return useSelectedImage ? ResourceHelper.GetImageByKey("StageInitializingSelectedImage") : ResourceHelper.GetImageByKey("StageInitializingImage");
-                case ProcessingFileStage.ReadingPage:
-                    return useSelectedImage ? ResourceHelper.GetImageByKey("StageReadingPageSelectedImage") : ResourceHelper.GetImageByKey("StageReadingPageImage");
-                case ProcessingFileStage.DownloadingVideo:
-                    return useSelectedImage ? ResourceHelper.GetImageByKey("StageDownloadingVideoSelectedImage") : ResourceHelper.GetImageByKey("StageDownloadingImage");
-                case ProcessingFileStage.DownloadingScreenShot:
-                    return useSelectedImage ? ResourceHelper.GetImageByKey("StageDownloadingScreenShotSelectedImage") : ResourceHelper.GetImageByKey("StageDownloadingScreenShotImage");
-                case ProcessingFileStage.PostProcessing:
-                    return useSelectedImage ? ResourceHelper.GetImageByKey("StagePostProcessingSelectedImage") : ResourceHelper.GetImageByKey("StagePostProcessingImage");
-                case ProcessingFileStage.Stopped:
-                    return useSelectedImage ? ResourceHelper.GetImageByKey("StageStoppedSelectedImage") : ResourceHelper.GetImageByKey("StageStoppedImage");
+                case ProcessingFileStage.Download:
+                    return useSelectedImage ? Localizator.LocalizateImage(Localizator.CreateImage("StageDownloadingVideoSelectedImage")) : Localizator.LocalizateImage(Localizator.CreateImage("StageDownloadingImage"));
+                case ProcessingFileStage.Merge:
+                case ProcessingFileStage.Encode:
+                    return useSelectedImage ? Localizator.LocalizateImage(Localizator.CreateImage("StagePostProcessingSelectedImage")) : Localizator.LocalizateImage(Localizator.CreateImage("StagePostProcessingImage"));
                 default:
                     return null;
             }
@@ -181,7 +222,7 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
 
         public static BitmapImage GetErrorImage()
         {
-            return ResourceHelper.GetImageByKey("Error");
+            return Localizator.LocalizateImage(Localizator.CreateImage("Error"));
         }
 
         #endregion

@@ -1,18 +1,32 @@
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.ViewModels;
+using TORMENEX.VideoDownloader.BLL.Modules;
 using TORMENEX.VideoDownloader.ViewModels.Download;
 
 namespace TORMENEX.VideoDownloader.ViewModels.Youtube
 {
     /// <summary>
     /// Toggles bound to the general settings; every property except ShowTiles reads and writes
-    /// Settings.Instance directly, so a change here takes effect app-wide at once.
+    /// the settings module's current Settings directly, so a change here takes effect app-wide at
+    /// once and is stored with the settings.
     /// </summary>
     public class DownloadSettingsViewModel : ViewModel, IGridTileViewSwitcher
     {
+        private readonly SettingsModule settingsModule;
+
+        public DownloadSettingsViewModel(SettingsModule settingsModule)
+        {
+            this.settingsModule = settingsModule;
+        }
+
+        private Model.DomainModels.Settings GeneralSettings
+        {
+            get { return settingsModule.Settings; }
+        }
+
         /// <summary>
         /// These backing fields are not read by the properties below; the values live in
-        /// Settings.Instance.GeneralSettings.
+        /// the settings module's Settings.
         /// </summary>
         private bool accelerateDownloads;
         private bool autoRemoveCompletedItems;
@@ -23,37 +37,37 @@ namespace TORMENEX.VideoDownloader.ViewModels.Youtube
 
         public bool AccelerateDownloads
         {
-            get { return Settings.Instance.GeneralSettings.AccelerateDownloads; }
+            get { return GeneralSettings.AccelerateDownloads; }
             set
             {
-                Settings.Instance.GeneralSettings.AccelerateDownloads = value; OnPropertyChanged();
+                GeneralSettings.AccelerateDownloads = value; OnPropertyChanged();
             }
         }
 
         public bool AutoRemoveCompletedItems
         {
-            get { return Settings.Instance.GeneralSettings.AutoRemoveCompletedItems; }
+            get { return GeneralSettings.AutoRemoveCompletedItems; }
             set
             {
-                Settings.Instance.GeneralSettings.AutoRemoveCompletedItems = value; OnPropertyChanged();
+                GeneralSettings.AutoRemoveCompletedItems = value; OnPropertyChanged();
             }
         }
 
         public bool AutoOpenOutputFolderWhenDone
         {
-            get { return Settings.Instance.GeneralSettings.AutoOpenOutputFolderWhenDone; }
+            get { return GeneralSettings.AutoOpenOutputFolderWhenDone; }
             set
             {
-                Settings.Instance.GeneralSettings.AutoOpenOutputFolderWhenDone = value; OnPropertyChanged();
+                GeneralSettings.AutoOpenOutputFolderWhenDone = value; OnPropertyChanged();
             }
         }
 
         public bool AutoCloseThisWindowWhenDone
         {
-            get { return Settings.Instance.GeneralSettings.AutoCloseThisWindowWhenDone; }
+            get { return GeneralSettings.AutoCloseThisWindowWhenDone; }
             set
             {
-                Settings.Instance.GeneralSettings.AutoCloseThisWindowWhenDone = value; OnPropertyChanged();
+                GeneralSettings.AutoCloseThisWindowWhenDone = value; OnPropertyChanged();
             }
         }
 
@@ -62,10 +76,10 @@ namespace TORMENEX.VideoDownloader.ViewModels.Youtube
         /// </summary>
         public bool AutoShutdownThisComputerWhenAllDone
         {
-            get { return Settings.Instance.GeneralSettings.AutoShutdownThisComputerWhenAllDone; }
+            get { return GeneralSettings.AutoShutdownThisComputerWhenAllDone; }
             set
             {
-                Settings.Instance.GeneralSettings.AutoShutdownThisComputerWhenAllDone = value; OnPropertyChanged();
+                GeneralSettings.AutoShutdownThisComputerWhenAllDone = value; OnPropertyChanged();
             }
         }
 
