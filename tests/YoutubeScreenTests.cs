@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -10,6 +11,7 @@ using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.Presenters;
 using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Download;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using Xunit;
 
@@ -20,20 +22,32 @@ namespace TORMENEX.Tests
     /// stand-in sites.
     /// </summary>
     [Collection("ProcessingProvider")]
-    public class YoutubeScreenTests
+    public class YoutubeScreenTests : IDisposable
     {
         private readonly SitesFixture sites;
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "tormenex-search-" + Guid.NewGuid().ToString("N"));
         private readonly BusinessLogic logic = new BusinessLogic();
         private readonly YoutubeViewModel screen;
+        private readonly DownloadViewModel downloads;
 
         public YoutubeScreenTests(SitesFixture sites)
         {
             this.sites = sites;
+            Directory.CreateDirectory(folder);
             Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
             IKernel kernel = Connector.Connect(logic);
             logic.SettingsModule.LoadMediaFormatsAndSettings();
+            kernel.Get<DownloadPresenter>().Init();
             kernel.Get<YoutubePresenter>().Init();
             screen = kernel.Get<YoutubeViewModel>();
+            downloads = kernel.Get<DownloadViewModel>();
+        }
+
+        public void Dispose()
+        {
+            logic.DownloadsModule.StopAll();
+            WebTests.WaitUntil(() => logic.DownloadsModule.ProcessingItemsCount == 0);
+            Directory.Delete(folder, true);
         }
 
         static ViewModelCollectionItem Item(ViewModelCollection list, string value)
@@ -109,6 +123,39 @@ namespace TORMENEX.Tests
             Assert.Equal((int)MediaType.Video, media.MediaTypeForDownloadingCode);
             Assert.Equal("fMP4.mp4", media.SelectedVideoFormat);
             Assert.Null(media.SelectedAudioFormat);
+        }
+
+        [Fact]
+        public void DownloadingASelectedResultListsItInTheDownloadsAndItCompletesInTheFolderChosenForIt()
+        {
+            screen.ActiveWatchHint.Text = "pasta";
+            Search(screen.YoutubeSearchCommand);
+            var result = (YoutubeWatchViewModel)screen.Watches.Single();
+            result.Folder = folder;
+
+            // The ribbon hands the list's selection to the command.
+            screen.YoutubeDownloadCommand.Execute(new[] { result });
+
+            var row = (ProcessingFileViewModel)downloads.Items.Single();
+            Assert.Equal("Quick pasta in ten minutes", row.Description);
+            WebTests.WaitUntil(() => logic.DownloadsModule.IsProcessingFileCompleted(row.ID));
+            Assert.Equal("video 1080;audio", WebTests.Probe(Path.Combine(folder, row.FileName)));
+        }
+
+        [Fact]
+        public void DoubleClickDownloadsTheSelectedResultWhenTheSettingsSaySo()
+        {
+            screen.ActiveWatchHint.Text = "pasta";
+            Search(screen.YoutubeSearchCommand);
+            var result = (YoutubeWatchViewModel)screen.Watches.Single();
+            result.Folder = folder;
+            screen.ActiveWatch.SelectedItem = result;
+
+            logic.SettingsModule.Settings.DoubleClickSearchPlayVideo = false;
+            logic.SettingsModule.Settings.DoubleClickSearchDownloadVideo = true;
+            screen.YoutubeDoubleClickCommand.Execute(null);
+
+            Assert.Equal("Quick pasta in ten minutes", downloads.Items.Single().Description);
         }
     }
 }

@@ -1,11 +1,13 @@
 using Ninject;
 using TORMENEX.Common;
 using TORMENEX.GUI.Abstract;
+using TORMENEX.GUI.Commands;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.VideoDownloader.Abstract;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.Commands.Youtube;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
+using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using System;
@@ -42,7 +44,6 @@ namespace TORMENEX.VideoDownloader.Presenters
 
             youtubeViewModel.YoutubeClearCommand = new YoutubeClearCommand();
             youtubeViewModel.YoutubeDownloadCommand = new YoutubeDownloadCommand();
-            youtubeViewModel.YoutubePreviewCommand = new YoutubePreviewCommand();
             youtubeViewModel.YoutubeDoubleClickCommand = new YoutubeDoubleClickCommand();
             youtubeViewModel.Watches.CollectionChanged += Watches_CollectionChanged;
 
@@ -64,7 +65,7 @@ namespace TORMENEX.VideoDownloader.Presenters
 
         /// <summary>
         /// Each result gets the commands of its own buttons: choose its folder, download it,
-        /// preview it.
+        /// preview it in the site's player.
         /// </summary>
         private void Watches_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -72,7 +73,8 @@ namespace TORMENEX.VideoDownloader.Presenters
             {
                 watchViewModel.YoutubeBrowseCommand = new YoutubeBrowseCommand { WatchViewModel = watchViewModel };
                 watchViewModel.YoutubeDownloadCommand = new YoutubeDownloadCommand { WatchViewModel = watchViewModel };
-                watchViewModel.YoutubePreviewCommand = new YoutubePreviewCommand { WatchViewModel = watchViewModel };
+                var watch = (YoutubeWatch)watchViewModel.Value;
+                watchViewModel.YoutubePreviewCommand = new DelegateCommand(() => businessLogic.YoutubeModule.Preview(watch), null);
             }
         }
 

@@ -316,8 +316,8 @@ namespace TORMENEX.VideoDownloader.ViewModels
         //---------------------------------------------------------------------
         /// <summary>
         /// The filter lists are those of the business layer's YouTube module, which searches with
-        /// their items' codes. The Clear, Download, Preview and double-click commands are the
-        /// presenter's.
+        /// their items' codes. The Clear, Download and double-click commands, and those of each
+        /// result, are the presenter's.
         /// </summary>
         public YoutubeViewModel(BusinessLogic businessLogic)
         {

@@ -44,7 +44,8 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
             }
             else
             {
-                this.viewModel.YoutubePreviewCommand.Execute(parameter);
+                foreach (var watchViewModel in SelectedWatchViewModels(parameter))
+                    youtubeModule.Preview(FindYoutubeWatch(watchViewModel));
             }
         }
 

@@ -1,9 +1,13 @@
 using System;
+using System.Linq;
+using Ninject;
 using TORMENEX.Model.DomainModels.Common;
 using System.ComponentModel;
 using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
 using TORMENEX.VideoDownloader.Model;
+using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
+using TORMENEX.VideoDownloader.Presenters;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using System.Windows;
 
@@ -27,9 +31,16 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
         /// </summary>
         public override void Execute(object parameter)
         {
+            var downloadTaskPresenter = Connector.Kernel.Get<DownloadTaskPresenter>();
             foreach (YoutubeWatchViewModel model in SelectedWatchViewModels(parameter))
             {
-                YoutubeWatch youtubeWatch = FindYoutubeWatch(model);
+                var processingFiles = downloadTaskPresenter.CreateProcessingFiles(DownloadTaskSourceType.URL, model.Url);
+                foreach (var processingFile in processingFiles.Where(pf => model.Folder != null))
+                {
+                    processingFile.TargetFileFolder = model.Folder;
+                }
+
+                Connector.Kernel.Get<DownloadPresenter>().Download(processingFiles);
             }
         }
 

@@ -2,16 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using TORMENEX.GUI.TormenexControls;
+using TORMENEX.GUI.Wpf.UserControls.VideoDownloader;
 using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.BLL.Services;
+using TORMENEX.VideoDownloader.BLL.Tasks;
+using TORMENEX.VideoDownloader.Model;
 using TORMENEX.VideoDownloader.Model.DomainModels;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
+using TORMENEX.VideoDownloader.ViewModels.Common;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
+using TORMENEX.VideoDownloader.Model.DomainModels.MediaParts;
 
 namespace TORMENEX.VideoDownloader.Commands.Youtube
 {
-    public class YoutubePreviewCommand : BaseYoutubeCommand
+    public class YoutubePreviewCommand : BaseYoutubeWatchControlCommand
     {
         #region Constructors
 
@@ -26,15 +33,44 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
             return true;
         }
 
-        /// <summary>
-        /// Previews the result, or the selected ones, in the site's player, in the browser.
-        /// </summary>
         public override void Execute(object parameter)
         {
-            foreach (var watchViewModel in SelectedWatchViewModels(parameter))
-            {
-                youtubeModule.Preview(FindYoutubeWatch(watchViewModel));
-            }
+            String url = (String)parameter;
+            // Two URLs are built: an encoded one for the watch link and screenshot, and a raw one
+            // for the info request.
+            String URLEncodeToWatch = Youtube.WatchUrl + URLEncode.EncodeToWatch(url);
+            String videoInfoUrl = Youtube.WatchUrl + url;
+
+            var сonfigurationService = new ConfigService();
+            var screenShotService = new ImageService();
+            var jsonService = new JsonService();
+
+            // Info is fetched synchronously on the calling thread before the view-model changes.
+            SimpleVideoInfo videoInfo = jsonService.UploadInfoFromUrl(videoInfoUrl);
+
+            var processingWatch = new YoutubeWatch { WatchUrl = url, Link = URLEncodeToWatch, Status = YoutubeFileStatus.Parsing };
+            
+            XmlFileIOService xmlFileIOService = new XmlFileIOService();
+            List<YoutubeWatch> watches = new List<YoutubeWatch>();
+            watches.Add(processingWatch);
+            // The cache file is overwritten with only this watch, so earlier cached entries are
+            // dropped.
+            xmlFileIOService.Write(Youtube.CACHE_FILENAME, watches);
+            
+            var mvm = this.WatchViewModel;
+
+            mvm.Title = videoInfo.Title;
+            mvm.Description = videoInfo.Description;
+
+            var screenShot = new VideoScreenShot(URLEncodeToWatch) { WatchUrl = mvm.WatchUrl };
+            screenShotService.LoadImageToDirectory(screenShot, сonfigurationService.GetConfiguration().ScreenShotDirectoryName);
+            mvm.ScreenShotLink = screenShot.LocalSystemFilePath;
+            mvm.Status = YoutubeFileStatus.Ready;
+            // A Quality of -1 marks that no format has been chosen yet.
+            mvm.Quality = -1;
+
+            // Each download link becomes a format choice of quality, MIME type and URL.
+            mvm.Map = videoInfo.VideoDownloadLinks.Models.Select(vdlm => new MapElement(vdlm.visualQuality, vdlm.mimeType, vdlm.url)).ToList();
         }
 
         #endregion
