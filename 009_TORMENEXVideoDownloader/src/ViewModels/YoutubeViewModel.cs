@@ -560,7 +560,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                                 Watches.Add(new YoutubeWatchViewModel(result));
                             }
 
-                            LoadWatchesProgress = string.Format("Loaded {0} items so far, searching for more results ...", Watches.Count);
+                            LoadWatchesProgress = string.Format("Loaded {0} items so far, loading their thumbnails ...", Watches.Count);
 
                             // The thumbnails come in as they are read; those read after the last
                             // batch are shown here.

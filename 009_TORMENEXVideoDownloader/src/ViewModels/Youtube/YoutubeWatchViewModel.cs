@@ -11,9 +11,6 @@ namespace TORMENEX.VideoDownloader.ViewModels.Youtube {
 	/// </summary>
 	public class YoutubeWatchViewModel : ViewModelCollectionItem {
 
-		public YoutubeWatchViewModel() {
-		}
-
 		/// <summary>
 		/// The result's data; the watch itself is the Value.
 		/// </summary>

@@ -91,8 +91,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
         }
 
         /// <summary>
-        /// Ids are matched ordinally. Items that are not YoutubeWatch appear as null entries in the
-        /// array.
+        /// The last search's watches of these ids, matched ordinally.
         /// </summary>
         protected TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts.YoutubeWatch[]
             FindYoutubeWatches(IEnumerable<string> ids)
