@@ -49,6 +49,11 @@ namespace TORMENEX.VideoDownloader
             mainWindowViewModel.AboutWindowCommand = new AboutWindowCommand();
             mainWindowViewModel.ShowHideWindowCommand = new ShowHideWindowCommand();
             mainWindowViewModel.ExitWindowCommand = new ExitWindowCommand();
+            var aboutViewModel = kernel.Get<AboutViewModel>();
+            aboutViewModel.ProductName = typeof(App).Namespace;
+            aboutViewModel.Version = typeof(App).Assembly.GetName().Version.ToString();
+            aboutViewModel.LoadLicenseCommand = new LoadLicenseCommand();
+            aboutViewModel.PurchaseLicenseCommand = new PurchaseLicenseCommand();
 
             MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, null, null);
             MainWindow.Show();

@@ -24,8 +24,9 @@ namespace TORMENEX.VideoDownloader
             Bind<BusinessLogic>().ToConstant(businessLogic);
             Bind<IViewsFactory>().To<ViewsFactory>().InSingletonScope();
 
-            // Main window.
+            // Main window and About.
             Bind<MainWindowViewModel>().ToSelf().InSingletonScope();
+            Bind<AboutViewModel>().ToSelf().InSingletonScope();
 
             // Downloads screen.
 

@@ -15,7 +15,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
         private static String licenseText = License.IsValidLicenseAvailable() ? License.GetUserInfo() : License.CheckEvaluationLock();
         private string _ProductName;
         private string _Version;
-        private string _LicenseText;
+        private string _LicenseText = licenseText;
         private ICommand _LoadLicenseCommand;
         private ICommand _PurchaseLicenseCommand;
 
@@ -54,7 +54,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
         }
 
         /// <summary>
-        /// Leaves every property null; the creator must assign them.
+        /// The licence text is the one evaluated for the type; the creator assigns the rest.
         /// </summary>
         public AboutViewModel()
         { 
