@@ -17,10 +17,13 @@ namespace TORMENEX.VideoDownloader
     {
         public static App Instance { get; private set; }
 
+        /// <summary>
+        /// The arguments are those the launcher passes: /url and the link.
+        /// </summary>
         [STAThread]
-        public static void Main()
+        public static void Main(string[] args)
         {
-            if (RemoteController.ProcessingCmdArguments(Environment.GetCommandLineArgs()))
+            if (RemoteController.ProcessingCmdArguments(args))
                 return;
             RemoteController.RunWCFService();
 
