@@ -31,6 +31,8 @@ namespace TORMENEX.VideoDownloader
             // Downloads screen.
 
             // Settings dialog.
+            Bind<SettingsViewModel>().ToSelf().InSingletonScope();
+            Bind<Presenters.SettingsPresenter>().ToSelf().InSingletonScope();
 
             // YouTube screen.
         }

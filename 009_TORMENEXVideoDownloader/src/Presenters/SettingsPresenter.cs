@@ -1,9 +1,9 @@
 using Ninject;
-using TORMENEX.GUI.Helpers;
-using TORMENEX.GUI.Localizator;
+using TORMENEX.GUI;
+using TORMENEX.GUI.Abstract;
 using TORMENEX.VideoDownloader.Abstract;
-using TORMENEX.VideoDownloader.BLL.Abstract;
-using TORMENEX.VideoDownloader.System.Common.Helpers;
+using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.Commands.Settings;
 using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.Model.DomainModels.Common;
 
@@ -13,60 +13,84 @@ namespace TORMENEX.VideoDownloader.Presenters
     {
         private SettingsViewModel settingsViewModel = null;
 
-
+        public SettingsPresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
+            : base(businessLogic, viewsFactory)
+        {
+        }
 
         /// <summary>
-        /// The first call only fetches the view model and saves nothing. Later calls gather the
-        /// values, save them, rebuild the view model from what was saved, and then run the
-        /// after-save step.
+        /// Gives the settings view model its commands and loads the stored settings into it.
+        /// </summary>
+        public void Init()
+        {
+            settingsViewModel = serviceReceiver.Get<SettingsViewModel>();
+            settingsViewModel.OKCommand = new SaveSettingsCommand();
+            settingsViewModel.CancelCommand = new LoadSettingsCommand();
+
+            settingsViewModel.CancelCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// The view of the Settings tab.
+        /// </summary>
+        public IView CreateView()
+        {
+            return CreateView("Settings", settingsViewModel);
+        }
+
+        /// <summary>
+        /// Before Init, the first call only fetches the view model and saves nothing. Later calls
+        /// store the number of downloads and the proxy that the view model holds, and then
+        /// rebuild the view model from what was saved.
         /// </summary>
         public void SaveIfNeed()
         {
             if (settingsViewModel == null)
             {
-                settingsViewModel = serviceReceiver.GetService<SettingsViewModel>();
+                settingsViewModel = serviceReceiver.Get<SettingsViewModel>();
                 return;
             }
 
             var newDegreeOfParallelism = ResolveDegreeOfParallelism();
-            var newAutomaticSuggestionIfClipboardContainVideoURL = settingsViewModel.AutomaticSuggestion;
-            var newUseSavedMediaSettings = settingsViewModel.UseSavedMediaSettings;
             var newInternetProxy = ResolveInternetProxy();
 
-            var settingsModule = Connector.Kernel.Get<ISettingsModule>();
-            var savedSettings = settingsModule.SaveSettingsDependentBeforeSave(newDegreeOfParallelism,
-                                                                         newAutomaticSuggestionIfClipboardContainVideoURL,
-                                                                         newUseSavedMediaSettings,
-                                                                         newInternetProxy);
+            var settings = settingsModule.Settings;
+            settings.MaximumNumberOfSimultaneousDownloads = newDegreeOfParallelism;
+            settings.ManualProxyConfiguration = newInternetProxy != null;
+            settings.DirectInternetConnection = newInternetProxy == null;
+            if (newInternetProxy != null)
+            {
+                settings.ProxyServer = newInternetProxy.Server;
+                settings.ProxyPort = newInternetProxy.Port;
+                settings.ProxyUser = newInternetProxy.UserName;
+                settings.ProxyPassword = newInternetProxy.Password;
+            }
 
             settingsModule.Save();
-            settingsViewModel = SettingsModelToViewModelHelper.CastToViewModel(savedSettings);
-
-            settingsModule.SaveSettingsDependentAfterSave();
+            new LoadSettingsCommand().Execute(null);
         }
 
 
         /// <summary>
-        /// The localized auto-detect text maps to 0. Any other non-numeric text makes
-        /// Convert.ToInt32 throw.
+        /// A number is taken as it is, and the localized auto-detect text maps to 0. Any other
+        /// text makes Convert.ToInt32 throw.
         /// </summary>
         private int ResolveDegreeOfParallelism()
         {
-            return settingsViewModel.DegreeOfParallelism == Localizator.GetInstance()[Common.Localizator.Text.SETTINGS_VIEW_LBLNUMBERPARALLELDOWNLOADS_AUTODETECTION].Content.ToString() ? 0 :
-                System.Convert.ToInt32(settingsViewModel.DegreeOfParallelism);
+            int degreeOfParallelism;
+            if (int.TryParse(settingsViewModel.MaximumNumberOfSimultaneousDownloads, out degreeOfParallelism))
+                return degreeOfParallelism;
+            return settingsViewModel.MaximumNumberOfSimultaneousDownloads == Localizator.GetInstance()["Auto"] ? 0 :
+                System.Convert.ToInt32(settingsViewModel.MaximumNumberOfSimultaneousDownloads);
         }
         /// <summary>
         /// Null means no proxy. An empty port converts to 0, and a non-numeric port throws.
         /// </summary>
         private InternetProxy ResolveInternetProxy()
         {
-            return settingsViewModel.IsSelectedInternetProxy == false ? null :
-                new InternetProxy()
-                {
-                    Host = settingsViewModel.Host,
-                    Port = System.Convert.ToInt32(settingsViewModel.Port),
-                    IsAuthRequired = settingsViewModel.IsAuthRequired,
-                };
+            return settingsViewModel.ManualProxyConfiguration == false ? null :
+                new InternetProxy(settingsViewModel.ProxyServer, System.Convert.ToInt32(settingsViewModel.ProxyPort),
+                    settingsViewModel.ProxyUser, settingsViewModel.ProxyPassword);
         }
     }
 }

@@ -1,10 +1,7 @@
+using System;
 using System.Runtime.CompilerServices;
 using System.Text;
-using TORMENEX.VideoDownloader.Model.Media.Preset;
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.VideoDownloader.Model.Media.Video;
-using TORMENEX.VideoDownloader.Model.Media.Audio;
-using System.Windows;
 
 namespace TORMENEX.VideoDownloader.ViewModels
 {
@@ -13,11 +10,12 @@ namespace TORMENEX.VideoDownloader.ViewModels
 		public bool IsDefault { get; set; }
 
 		/// <summary>
-		/// Get-only with no initializer, so it is always false.
+		/// True for the presets of the built-in catalogue.
 		/// </summary>
-		public bool IsItPredefinedPreset { get; }
+		public bool IsItPredefinedPreset { get; set; }
 
-		public string Name { get; set; }
+		private string name;
+		public string Name { get { return name; } set { name = value; RaisePropertyChanged("Name"); } }
 
 		public bool IsNameReadonly { get; set; }
 
@@ -28,15 +26,20 @@ namespace TORMENEX.VideoDownloader.ViewModels
 		/// Each setting is a selected collection item; the description helper skips values that are
 		/// empty or auto.
 		/// </summary>
-		public ViewModelCollectionItem VideoFormatCodec { get; set; }
+		private ViewModelCollectionItem videoFormatCodec;
+		public ViewModelCollectionItem VideoFormatCodec { get { return videoFormatCodec; } set { videoFormatCodec = value; RaisePropertyChanged("VideoFormatCodec"); } }
 
-		public ViewModelCollectionItem VideoWidthHeight { get; set; }
+		private ViewModelCollectionItem videoWidthHeight;
+		public ViewModelCollectionItem VideoWidthHeight { get { return videoWidthHeight; } set { videoWidthHeight = value; RaisePropertyChanged("VideoWidthHeight"); } }
 
-		public ViewModelCollectionItem VideoFrameRate { get; set; }
+		private ViewModelCollectionItem videoFrameRate;
+		public ViewModelCollectionItem VideoFrameRate { get { return videoFrameRate; } set { videoFrameRate = value; RaisePropertyChanged("VideoFrameRate"); } }
 
-		public ViewModelCollectionItem VideoBitRate { get; set; }
+		private ViewModelCollectionItem videoBitRate;
+		public ViewModelCollectionItem VideoBitRate { get { return videoBitRate; } set { videoBitRate = value; RaisePropertyChanged("VideoBitRate"); } }
 
-		public ViewModelCollectionItem VideoPresetFile { get; set; }
+		private ViewModelCollectionItem videoPresetFile;
+		public ViewModelCollectionItem VideoPresetFile { get { return videoPresetFile; } set { videoPresetFile = value; RaisePropertyChanged("VideoPresetFile"); } }
 
 		/// <summary>
 		/// When set, the source video quality is used in place of the separate video values.
@@ -44,51 +47,85 @@ namespace TORMENEX.VideoDownloader.ViewModels
 		public bool VideoUseSameVideoQualityAsSource { get; set; }
 		public bool UseForWeb { get; set; }
 
-		public ViewModelCollectionItem AudioFormatCodec { get; set; }
+		private ViewModelCollectionItem audioFormatCodec;
+		public ViewModelCollectionItem AudioFormatCodec { get { return audioFormatCodec; } set { audioFormatCodec = value; RaisePropertyChanged("AudioFormatCodec"); } }
 
-		public ViewModelCollectionItem AudioChannel { get; set; }
+		private ViewModelCollectionItem audioChannel;
+		public ViewModelCollectionItem AudioChannel { get { return audioChannel; } set { audioChannel = value; RaisePropertyChanged("AudioChannel"); } }
 
-		public ViewModelCollectionItem AudioSampleRate { get; set; }
+		private ViewModelCollectionItem audioSampleRate;
+		public ViewModelCollectionItem AudioSampleRate { get { return audioSampleRate; } set { audioSampleRate = value; RaisePropertyChanged("AudioSampleRate"); } }
 
-		public ViewModelCollectionItem AudioBitRate { get; set; }
+		private ViewModelCollectionItem audioBitRate;
+		public ViewModelCollectionItem AudioBitRate { get { return audioBitRate; } set { audioBitRate = value; RaisePropertyChanged("AudioBitRate"); } }
 
 		/// <summary>
 		/// When set, the source audio quality is used in place of the separate audio values.
 		/// </summary>
 		public bool AudioUseSameAudioQualityAsSource { get; set; }
 
+		public MediaPresetViewModel() {
+		}
+
 		/// <summary>
-		/// Has an empty body, so it never updates any text from the current settings.
+		/// The ID is the preset's in the settings model.
+		/// </summary>
+		public MediaPresetViewModel(string id)
+			: base(id) {
+		}
+
+		/// <summary>
+		/// Sets Description to the enabled settings, such as "H.264, 1280x720, 2500, AAC, Stereo".
 		/// </summary>
 		public void BuildDescription()
 		{
+			var builder = new StringBuilder();
+			if (IsEnabledVideoSettings)
+			{
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, VideoFormatCodec);
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, VideoWidthHeight);
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, VideoFrameRate);
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, VideoBitRate);
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, VideoPresetFile);
+				AppendWithCommaIfTrue(builder, VideoUseSameVideoQualityAsSource, "source video quality");
+				AppendWithCommaIfTrue(builder, UseForWeb, "for web");
+			}
+			if (IsEnabledAudioSettings)
+			{
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, AudioFormatCodec);
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, AudioChannel);
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, AudioSampleRate);
+				AppendWithCommaIfNotEmptyAndNotAuto(builder, AudioBitRate);
+				AppendWithCommaIfTrue(builder, AudioUseSameAudioQualityAsSource, "source audio quality");
+			}
+			Description = builder.ToString();
 		}
 
-		/// <summary>
-		/// Returns null, so list or binding displays of this item show nothing.
-		/// </summary>
 		public override string ToString()
 		{
-			return default(string);
+			return Name;
 		}
 
 		/// <summary>
-		/// Always returns null, whatever description is passed in.
+		/// The text shown for an option's ID: the ID without its kind, so "vwh1280x720" shows as
+		/// "1280x720".
 		/// </summary>
 		public static string ConvertPresetFileModelDescriptionToViewModelDescription(object modelDescription)
 		{
-			return default(string);
+			return modelDescription == null ? null : modelDescription.ToString().Substring(3);
 		}
 
-		/// <summary>
-		/// The two append helpers have empty bodies and leave the builder as it was.
-		/// </summary>
 		private void AppendWithCommaIfTrue(StringBuilder builder, bool value, string text)
 		{
+			if (value)
+				builder.Append(builder.Length > 0 ? ", " : "").Append(text);
 		}
 
 		private void AppendWithCommaIfNotEmptyAndNotAuto(StringBuilder builder, object value)
 		{
+			var text = value == null ? null : value.ToString();
+			if (!String.IsNullOrEmpty(text) && !text.Equals("auto", StringComparison.OrdinalIgnoreCase))
+				builder.Append(builder.Length > 0 ? ", " : "").Append(text);
 		}
 
 		/// <summary>

@@ -3,26 +3,20 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.GUI.Services;
 using TORMENEX.GUI.Abstract;
-using TORMENEX.VideoDownloader.ViewModels.RecentUrls;
 using TORMENEX.VideoDownloader.ViewModels.Settings;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.IE;
-using TORMENEX.VideoDownloader.BLL.Events;
 using TORMENEX.VideoDownloader.Model;
-using TORMENEX.VideoDownloader.ViewModels.Downloads;
-using TORMENEX.VideoDownloader.Model.Media;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows;
-using TORMENEX.Common.Utils;
 
 namespace TORMENEX.VideoDownloader.ViewModels
 {
     /// <summary>
-    /// View model behind the settings dialog; fields are plain auto-style storage with no change
-    /// notification, so the view reads values when it binds rather than tracking later edits.
+    /// View model behind the settings dialog; each setter raises its change, so the view shows
+    /// the values that loading or cancelling puts back.
     /// </summary>
     public class SettingsViewModel : ViewModel, IDialogViewModel, IViewModelWithRequiredFields
     {
@@ -41,41 +35,38 @@ namespace TORMENEX.VideoDownloader.ViewModels
         #endregion
 
         #region Properties
-        public DefaultVideoQualityViewModel DefaultVideoQuality { get; set; }
+        private DefaultVideoQualityViewModel defaultVideoQuality;
+        public DefaultVideoQualityViewModel DefaultVideoQuality { get { return defaultVideoQuality; } set { defaultVideoQuality = value; RaisePropertyChanged("DefaultVideoQuality"); } }
 
         private DefaultVideoQualityCollectionViewModel defaultVideoQualities;
-        public DefaultVideoQualityCollectionViewModel DefaultVideoQualities { get { return defaultVideoQualities; } set { defaultVideoQualities = value; } }
+        public DefaultVideoQualityCollectionViewModel DefaultVideoQualities { get { return defaultVideoQualities; } set { defaultVideoQualities = value; RaisePropertyChanged("DefaultVideoQualities"); } }
 
         private bool ifFileExistsPromptMe;
-        public bool IfFileExistsPromptMe { get { return ifFileExistsPromptMe; } set { ifFileExistsPromptMe = value; } }
+        public bool IfFileExistsPromptMe { get { return ifFileExistsPromptMe; } set { ifFileExistsPromptMe = value; RaisePropertyChanged("IfFileExistsPromptMe"); } }
 
         private bool ifFileExistsAllwaysGenerateNewName;
-        public bool IfFileExistsAllwaysGenerateNewName { get { return ifFileExistsAllwaysGenerateNewName; } set { ifFileExistsAllwaysGenerateNewName = value; } }
+        public bool IfFileExistsAllwaysGenerateNewName { get { return ifFileExistsAllwaysGenerateNewName; } set { ifFileExistsAllwaysGenerateNewName = value; RaisePropertyChanged("IfFileExistsAllwaysGenerateNewName"); } }
 
         private bool ifFileExistsAllwaysOverwrite;
-        public bool IfFileExistsAllwaysOverwrite { get { return ifFileExistsAllwaysOverwrite; } set { ifFileExistsAllwaysOverwrite = value; } }
+        public bool IfFileExistsAllwaysOverwrite { get { return ifFileExistsAllwaysOverwrite; } set { ifFileExistsAllwaysOverwrite = value; RaisePropertyChanged("IfFileExistsAllwaysOverwrite"); } }
 
         private string defaultFolderToSaveDownloads;
-        public string DefaultFolderToSaveDownloads { get { return defaultFolderToSaveDownloads; } set { defaultFolderToSaveDownloads = value; } }
+        public string DefaultFolderToSaveDownloads { get { return defaultFolderToSaveDownloads; } set { defaultFolderToSaveDownloads = value; RaisePropertyChanged("DefaultFolderToSaveDownloads"); } }
 
         private bool saveRecentUrls;
-        public bool SaveRecentUrls { get { return saveRecentUrls; } set { saveRecentUrls = value; } }
+        public bool SaveRecentUrls { get { return saveRecentUrls; } set { saveRecentUrls = value; RaisePropertyChanged("SaveRecentUrls"); } }
 
         private bool saveRecentFolders;
-        public bool SaveRecentFolders { get { return saveRecentFolders; } set { saveRecentFolders = value; } }
+        public bool SaveRecentFolders { get { return saveRecentFolders; } set { saveRecentFolders = value; RaisePropertyChanged("SaveRecentFolders"); } }
 
         private bool saveRecentSearchKeywords;        
-        public bool SaveRecentSearchKeywords { get { return saveRecentSearchKeywords; } set { saveRecentSearchKeywords = value; } }        
+        public bool SaveRecentSearchKeywords { get { return saveRecentSearchKeywords; } set { saveRecentSearchKeywords = value; RaisePropertyChanged("SaveRecentSearchKeywords"); } }        
 
         /// <summary>
         /// Nullable so the checkbox can show a third, indeterminate state as well as on and off.
         /// </summary>
         private bool? enableIEExtension;
-        /// <summary>
-        /// This auto-property does not use the enableIEExtension field above; reads and writes go
-        /// to a separate hidden backing field.
-        /// </summary>
-        public bool? EnableIEExtension { get; set; }
+        public bool? EnableIEExtension { get { return enableIEExtension; } set { enableIEExtension = value; RaisePropertyChanged("EnableIEExtension"); } }
         
         /// <summary>
         /// Inverse of IsAdministrator, exposed so the view can bind to it directly without a value
@@ -89,54 +80,50 @@ namespace TORMENEX.VideoDownloader.ViewModels
         public bool IsAdministrator { get { return WinAPI.IsUserAnAdmin(); } }               
         
         private bool? enableFirefoxExtension;
-        /// <summary>
-        /// Like EnableIEExtension, this auto-property has its own hidden backing field, separate
-        /// from enableFirefoxExtension.
-        /// </summary>
-        public bool? EnableFirefoxExtension { get; set; }
+        public bool? EnableFirefoxExtension { get { return enableFirefoxExtension; } set { enableFirefoxExtension = value; RaisePropertyChanged("EnableFirefoxExtension"); } }
 
         private bool enableChromeExtension;
-        public bool EnableChromeExtension { get { return enableChromeExtension; } set { enableChromeExtension = value; } }
+        public bool EnableChromeExtension { get { return enableChromeExtension; } set { enableChromeExtension = value; RaisePropertyChanged("EnableChromeExtension"); } }
         
         private bool directInternetConnection;
-        public bool DirectInternetConnection { get { return directInternetConnection; } set { directInternetConnection = value; } }
+        public bool DirectInternetConnection { get { return directInternetConnection; } set { directInternetConnection = value; RaisePropertyChanged("DirectInternetConnection"); } }
 
         private bool manualProxyConfiguration;
-        public bool ManualProxyConfiguration { get { return manualProxyConfiguration; } set { manualProxyConfiguration = value; } }
+        public bool ManualProxyConfiguration { get { return manualProxyConfiguration; } set { manualProxyConfiguration = value; RaisePropertyChanged("ManualProxyConfiguration"); } }
 
         private string proxyServer;
-        public string ProxyServer { get { return proxyServer; } set { proxyServer = value; } }
+        public string ProxyServer { get { return proxyServer; } set { proxyServer = value; RaisePropertyChanged("ProxyServer"); } }
 
         /// <summary>
         /// Kept as text so whatever the user typed can be bound and checked before any conversion
         /// to a number.
         /// </summary>
         private string proxyPort;
-        public string ProxyPort { get { return proxyPort; } set { proxyPort = value; } }        
+        public string ProxyPort { get { return proxyPort; } set { proxyPort = value; RaisePropertyChanged("ProxyPort"); } }        
 
         private string proxyUser;
-        public string ProxyUser { get { return proxyUser; } set { proxyUser = value; } }
+        public string ProxyUser { get { return proxyUser; } set { proxyUser = value; RaisePropertyChanged("ProxyUser"); } }
 
         private string proxyPassword;
-        public string ProxyPassword { get { return proxyPassword; } set { proxyPassword = value; } }
+        public string ProxyPassword { get { return proxyPassword; } set { proxyPassword = value; RaisePropertyChanged("ProxyPassword"); } }
 
         /// <summary>
         /// Stored as a string for the same reason; it is not parsed or range-checked here.
         /// </summary>
         private string maximumNumberOfSimultaneousDownloads;
-        public string MaximumNumberOfSimultaneousDownloads { get { return maximumNumberOfSimultaneousDownloads; } set { maximumNumberOfSimultaneousDownloads = value; } }
+        public string MaximumNumberOfSimultaneousDownloads { get { return maximumNumberOfSimultaneousDownloads; } set { maximumNumberOfSimultaneousDownloads = value; RaisePropertyChanged("MaximumNumberOfSimultaneousDownloads"); } }
 
         private bool doubleClickSearchResultOpenOriginalWebPage;
-        public bool DoubleClickSearchResultOpenOriginalWebPage { get { return doubleClickSearchResultOpenOriginalWebPage; } set { doubleClickSearchResultOpenOriginalWebPage = value; } }
+        public bool DoubleClickSearchResultOpenOriginalWebPage { get { return doubleClickSearchResultOpenOriginalWebPage; } set { doubleClickSearchResultOpenOriginalWebPage = value; RaisePropertyChanged("DoubleClickSearchResultOpenOriginalWebPage"); } }
         
         private bool doubleClickSearchDownloadVideo;
-        public bool DoubleClickSearchDownloadVideo { get { return doubleClickSearchDownloadVideo; } set { doubleClickSearchDownloadVideo = value; } }        
+        public bool DoubleClickSearchDownloadVideo { get { return doubleClickSearchDownloadVideo; } set { doubleClickSearchDownloadVideo = value; RaisePropertyChanged("DoubleClickSearchDownloadVideo"); } }        
 
         private bool doubleClickSearchPreviewVideo;
-        public bool DoubleClickSearchPreviewVideo { get { return doubleClickSearchPreviewVideo; } set { doubleClickSearchPreviewVideo = value; } }
+        public bool DoubleClickSearchPreviewVideo { get { return doubleClickSearchPreviewVideo; } set { doubleClickSearchPreviewVideo = value; RaisePropertyChanged("DoubleClickSearchPreviewVideo"); } }
 
         private bool doubleClickSearchPlayVideo;
-        public bool DoubleClickSearchPlayVideo { get { return doubleClickSearchPlayVideo; } set { doubleClickSearchPlayVideo = value; } }
+        public bool DoubleClickSearchPlayVideo { get { return doubleClickSearchPlayVideo; } set { doubleClickSearchPlayVideo = value; RaisePropertyChanged("DoubleClickSearchPlayVideo"); } }
 
         private MediaFormatsAndPresetsViewModel mediaFormatsAndPresets;
         /// <summary>
@@ -145,12 +132,13 @@ namespace TORMENEX.VideoDownloader.ViewModels
         public MediaFormatsAndPresetsViewModel MediaFormatsAndPresets { get { return mediaFormatsAndPresets; } }
 
         private bool checkForUpdatesAutomatically;
-        public bool CheckForUpdatesAutomatically { get { return checkForUpdatesAutomatically; } set { checkForUpdatesAutomatically = value; } }
+        public bool CheckForUpdatesAutomatically { get { return checkForUpdatesAutomatically; } set { checkForUpdatesAutomatically = value; RaisePropertyChanged("CheckForUpdatesAutomatically"); } }
 
-        public UpdatePeriodViewModel CheckForUpdatePeriod { get; set; }
+        private UpdatePeriodViewModel checkForUpdatePeriod;
+        public UpdatePeriodViewModel CheckForUpdatePeriod { get { return checkForUpdatePeriod; } set { checkForUpdatePeriod = value; RaisePropertyChanged("CheckForUpdatePeriod"); } }
 
         private UpdatePeriodCollectionViewModel checkForUpdatePeriods;
-        public UpdatePeriodCollectionViewModel CheckForUpdatePeriods { get { return checkForUpdatePeriods; } set { checkForUpdatePeriods = value; } }
+        public UpdatePeriodCollectionViewModel CheckForUpdatePeriods { get { return checkForUpdatePeriods; } set { checkForUpdatePeriods = value; RaisePropertyChanged("CheckForUpdatePeriods"); } }
         #endregion        
 
         public string Error { get; set; }
@@ -171,8 +159,15 @@ namespace TORMENEX.VideoDownloader.ViewModels
 
 
         #region Constructors
-        public SettingsViewModel()
+        /// <summary>
+        /// The lists are made here and only refilled later, so the view keeps the ones it bound.
+        /// </summary>
+        public SettingsViewModel(AboutViewModel about)
         {
+            About = about;
+            defaultVideoQualities = new DefaultVideoQualityCollectionViewModel();
+            checkForUpdatePeriods = new UpdatePeriodCollectionViewModel();
+            mediaFormatsAndPresets = new MediaFormatsAndPresetsViewModel();
         }
         #endregion
 

@@ -2,8 +2,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics;
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.VideoDownloader.Common.ApplicationProperties;
-using TORMENEX.VideoDownloader.Common.Models.Entertainment.PTVMedia.EncodingConverting.Settings;
+using TORMENEX.Model.Media.DomainModels.SettingsParts;
 
 namespace TORMENEX.VideoDownloader.ViewModels.Settings {
 	/// <summary>
@@ -18,6 +17,12 @@ namespace TORMENEX.VideoDownloader.ViewModels.Settings {
 			private set { mFormats = value; }
 		}
 		#endregion
+
+		public MediaFormatCategoryViewModel(MediaFormatCategory mediaFormatCategory) {
+			Value = mediaFormatCategory;
+			Description = mediaFormatCategory.Description;
+			Formats = new ViewModelCollection();
+		}
 
 		#region Children
 		/// <summary>

@@ -1,8 +1,7 @@
 using System.ComponentModel;
 using System.Collections.Specialized;
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.VideoDownloader.Common.ApplicationProperties;
-using TORMENEX.VideoDownloader.Common.Models.Entertainment.PTVMedia.EncodingConverting.Settings;
+using TORMENEX.Model.Media.DomainModels.SettingsParts;
 using System.Diagnostics;
 
 namespace TORMENEX.VideoDownloader.ViewModels.Settings {
@@ -36,16 +35,15 @@ namespace TORMENEX.VideoDownloader.ViewModels.Settings {
 		}
 		#endregion
 
+		public MediaFormatViewModel(MediaFormat mediaFormat) {
+			Value = mediaFormat;
+			Description = mediaFormat.Description;
+			IsActive = mediaFormat.IsActive;
+			Presets = new MediaPresetCollectionViewModel();
+		}
+
 		#region Event Handlers
 		private void Presets_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e) {
-		}
-		private void Presets_PropertyChanged(object sender, PropertyChangedEventArgs e) {
-			// Only IsActive changes are traced; the sender must be a MediaPresetViewModel or the
-			// cast throws.
-			if (e.PropertyName == "IsActive") {
-				var viewModel = (MediaPresetViewModel)sender;
-				Debug.WriteLine(viewModel.ToString() + ": " + viewModel.IsActive);
-			}
 		}
 		#endregion
 	}

@@ -1,12 +1,7 @@
 using System.ComponentModel;
 using TORMENEX.GUI.Abstract;
-using TORMENEX.GUI.Services;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.GUI.Views;
-using TORMENEX.VideoDownloader.BLL.Downloads;
-using TORMENEX.VideoDownloader.Model.Media;
-using TORMENEX.VideoDownloader.ViewModels.RecentUrls;
-using TORMENEX.VideoDownloader.BLL.Downloads.Events;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.Model;
 
@@ -38,6 +33,8 @@ namespace TORMENEX.VideoDownloader.ViewModels.Settings
         public MediaFormatsAndPresetsViewModel()
             : base()
         {
+            MediaFormatCategories = new MediaFormatCategoryCollectionViewModel();
+            SelectedPreset = new SelectedObjectViewModel<MediaPresetViewModel>();
         }
 
         private void MediaFormatCategories_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -1,5 +1,4 @@
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.VideoDownloader.Model.Media;
 
 namespace TORMENEX.VideoDownloader.ViewModels.Settings
 {

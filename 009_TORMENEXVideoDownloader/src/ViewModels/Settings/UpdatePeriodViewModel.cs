@@ -1,11 +1,14 @@
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.VideoDownloader.Common.ApplicationProperties;
-using TORMENEX.VideoDownloader.Common.Models.Entertainment.PTVMedia.EncodingConverting.Settings;
+using TORMENEX.Model.Media.DomainModels.SettingsParts;
 
 namespace TORMENEX.VideoDownloader.ViewModels.Settings {
 	/// <summary>
 	/// Selectable entry in the list of update periods.
 	/// </summary>
 	public class UpdatePeriodViewModel : ViewModelCollectionItem {
+		public UpdatePeriodViewModel(UpdatePeriod updatePeriod) {
+			Value = updatePeriod;
+			Description = updatePeriod.Description;
+		}
 	}
 }

@@ -1,17 +1,25 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings.Abstract
 {
+    using Ninject;
     using TORMENEX.VideoDownloader.Abstract;
+    using TORMENEX.VideoDownloader.BLL;
+    using TORMENEX.VideoDownloader.BLL.Modules;
     using TORMENEX.VideoDownloader.ViewModels;
 
     /// <summary>
-    /// Base for settings commands; the view model is null when the window's DataContext is not a
-    /// SettingsViewModel.
+    /// Base for settings commands: they work on the program's one settings view model and the
+    /// business layer's settings.
     /// </summary>
     public abstract class BaseSettingsCommand : BaseCommand
     {
         protected SettingsViewModel viewModel
         {
-            get { return this.window.DataContext as SettingsViewModel; }
+            get { return Connector.Kernel.Get<SettingsViewModel>(); }
+        }
+
+        protected SettingsModule settingsModule
+        {
+            get { return Connector.Kernel.Get<BusinessLogic>().SettingsModule; }
         }
     }
 }
