@@ -33,6 +33,8 @@ namespace TORMENEX.VideoDownloader
             // Settings dialog.
             Bind<SettingsViewModel>().ToSelf().InSingletonScope();
             Bind<Presenters.SettingsPresenter>().ToSelf().InSingletonScope();
+            Bind<SettingsMediaPresetViewModel>().ToSelf().InSingletonScope();
+            Bind<Presenters.SettingsMediaPresetPresenter>().ToSelf().InSingletonScope();
 
             // YouTube screen.
         }

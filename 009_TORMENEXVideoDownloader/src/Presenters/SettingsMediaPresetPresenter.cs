@@ -2,72 +2,96 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using System.Windows.Forms;
+using Ninject;
+using TORMENEX.GUI;
 using TORMENEX.GUI.Abstract;
-using TORMENEX.GUI.Helpers;
-using TORMENEX.GUI.Interfaces;
-using TORMENEX.GUI.Localizator;
+using TORMENEX.GUI.Forms;
 using TORMENEX.GUI.ViewModels;
+using TORMENEX.GUI.Views;
 using TORMENEX.VideoDownloader.Abstract;
-using TORMENEX.VideoDownloader.Abstract.view;
-using TORMENEX.VideoDownloader.Common.Commands;
-using TORMENEX.VideoDownloader.GUI.Views;
-using TORMENEX.VideoDownloader.Helpers;
-using TORMENEX.VideoDownloader.Helpers.Common;
+using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.Commands.Settings;
 using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.Model.Media.DomainModels.SettingsParts;
 using TORMENEX.VideoDownloader.ViewModels.Settings;
-using TORMENEX.VideoDownloader.GUI.Dialogs;
-using TORMENEX.VideoDownloader.Helpers.UI;
 
 namespace TORMENEX.VideoDownloader.Presenters
 {
     public partial class SettingsMediaPresetPresenter : BasePresenter
     {
+        private SettingsMediaPresetViewModel viewModel;
+
+        public SettingsMediaPresetPresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
+            : base(businessLogic, viewsFactory)
+        {
+        }
+
+        /// <summary>
+        /// Gives the preset dialog's view model its commands: Cancel loads a preset into it, OK
+        /// writes it back. Choosing a codec in it refills the lists that depend on the codec.
+        /// </summary>
+        public void Init()
+        {
+            viewModel = serviceReceiver.Get<SettingsMediaPresetViewModel>();
+            viewModel.OKCommand = new SaveMediaPresetCommand();
+            viewModel.CancelCommand = new LoadMediaPresetCommand();
+            viewModel.PropertyChanged += SettingsMediaPresetViewModel_PropertyChanged;
+        }
+
         /// <summary>
         /// Asks for confirmation first and opens the preset dialog only on Yes. Confirming saves
-        /// the preset only when its properties pass validation; otherwise the dialog closes with
-        /// false and nothing is saved.
+        /// the preset only when its properties pass validation; otherwise the dialog closes and
+        /// nothing is saved.
         /// </summary>
         public void EditOrAdd(TORMENEX.GUI.Localizator.Object title, MediaFormatViewModel mediaFormatViewModel, MediaPresetViewModel mediaPresetViewModel, bool isEnabled)
         {
-            ViewModel viewModel = serviceReceiver.GetService<DownloadViewModel>();
-            MediaPresetView control =
-                new MediaPresetView() { DataContext = mediaPresetViewModel };
-
-            control.ConfirmDialogRequest +=
-                (sender, e) =>
-                {
-                    if (AreCorrectPresetProperties(title, mediaPresetViewModel))
-                    {
-                        // The dialog result is set before saving, so the dialog is closed even if
-                        // the save then throws.
-                        control.DialogResult(true);
-                        MediaPresetsHelper.SavePresetAndRelevantDependences(title, mediaFormatViewModel, mediaPresetViewModel);
-
-                        return;
-                    }
-                    else
-                        control.DialogResult(false);
-                };
-
             if (Show(title, isEnabled) == true)
             {
-                viewModel.CallModalDialog(control);
+                InitCollections(mediaFormatViewModel, mediaPresetViewModel);
+
+                var dialog = new DialogWindow(true, true)
+                {
+                    EmbeddedControl = CreateView("MediaPreset", viewModel),
+                    Owner = System.Windows.Application.Current.MainWindow,
+                    WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                    SizeToContent = SizeToContent.WidthAndHeight
+                };
+                dialog.SetValue(Window.TitleProperty, Localizator.Localizate(title));
+                if (dialog.ShowDialog() == true)
+                    ConfirmDialog(title, mediaFormatViewModel, mediaPresetViewModel);
+                dialog.Owner = null;
             }
         }
 
+        /// <summary>
+        /// Writes the dialog into the preset, and adds a new preset to its format, when the
+        /// dialog's properties pass validation.
+        /// </summary>
+        internal bool ConfirmDialog(TORMENEX.GUI.Localizator.Object title, MediaFormatViewModel mediaFormatViewModel, MediaPresetViewModel mediaPresetViewModel)
+        {
+            if (!AreCorrectPresetProperties(title, viewModel))
+                return false;
 
+            viewModel.OKCommand.Execute(mediaPresetViewModel);
+            if (!mediaFormatViewModel.Presets.Contains(mediaPresetViewModel))
+                mediaFormatViewModel.Presets.Add(mediaPresetViewModel);
+            return true;
+        }
+
+        private bool AreCorrectPresetProperties(TORMENEX.GUI.Localizator.Object title, SettingsMediaPresetViewModel mediaPresetViewModel)
+        {
+            return !mediaPresetViewModel.AreRequiredFieldsNotFilled;
+        }
 
         /// <summary>
-        /// A change to either codec refills both the audio and the video dependent lists. Each
-        /// refill resets its selected format to the first entry, so a video codec change also
-        /// resets the chosen audio format.
+        /// A change to either codec refills both the audio and the video dependent lists.
         /// </summary>
         private void SettingsMediaPresetViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == "SelectedAudioFormatCodec" ||
-                e.PropertyName == "SelectedVideoFormatCode"
+            if (e.PropertyName == "AudioFormatCodec" ||
+                e.PropertyName == "VideoFormatCodec"
                 )
             {
                 var audioFormatCodec = GetSelectedAudioFormatCodec();
@@ -79,130 +103,81 @@ namespace TORMENEX.VideoDownloader.Presenters
         }
 
         /// <summary>
-        /// Both commands can always execute.
-        /// </summary>
-        private void AssignCommands(MediaPresetViewModel mediaPresetViewModel)
-        {
-            mediaPresetViewModel.OpenPathToSaveFileCmd = new ActionCommand(this,
-                                                                       (p) => //execute method
-                                                                       {
-                                                                           var folderBrowserDialog = new System.Windows.Forms.FolderBrowserDialog();
-                                                                           if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
-                                                                           {
-                                                                               mediaPresetViewModel.PathToSaveFile = folderBrowserDialog.SelectedPath;
-                                                                           }
-                                                                       },
-                                                                       (p) => //canExecute method
-                                                                       {
-                                                                           return true;
-                                                                       });
-            
-            mediaPresetViewModel.ShowAdantageExplanationCmd = new ActionCommand(this,
-                                                                (p) => //execute method
-                                                                {
-                                                                    var control = new MessageBoxWithScroll() { ScrollText = Localizator.GetInstance()[Text.ADVANTAGES_EXPLANATION] };
-
-                                                                    ViewModel viewModel = serviceReceiver.GetService<DownloadViewModel>();
-                                                                    control.ConfirmDialogRequest +=
-                                                                        (confirmDialogRequest_Sender, confirmDialogRequest_e) =>
-                                                                        {
-                                                                            control.DialogResult(true);
-                                                                        };
-                                                                    viewModel.CallModalDialog(control);
-                                                                },
-                                                                (p) => //canExecute method
-                                                                {
-                                                                    return true;
-                                                                });
-        }
-        /// <summary>
         /// The isEnabled flag picks the warning text: true means modifying an existing preset,
-        /// false means creating one. The dialog is shown either way, and only Yes returns true.
+        /// false means creating one. The question is asked either way, and only OK returns true.
         /// </summary>
         private bool Show(TORMENEX.GUI.Localizator.Object title, bool isEnabled)
         {
-            return MessageManager.GetInstance().Show(title,
-                                         isEnabled == true ? Localizator.GetInstance()[Text.SETTINGS_VIEW_MEDIAFORMAT_MODIFY_MEDIAPRESET_VIEW_WARNING] :
-                                                             Localizator.GetInstance()[Text.SETTINGS_VIEW_MEDIAFORMAT_CREATE_MEDIAPRESET_VIEW_WARNING],
-                                         2,
-                                         3,
-                                         MessageButtons.YesNo,
-                                         GUI.Enums.CloseButtonAvailability.DontShow,
-                                         MessageIcon.Question) == GUI.Enums.DialogResultType.Yes;
+            return MessageBoxView.ShowQuestion(isEnabled == true ? Localizator.CreateString("ModifyMediaPresetWarning") :
+                                                                   Localizator.CreateString("CreateMediaPresetWarning"));
         }
+
         /// <summary>
-        /// The lists are filled before the selections are assigned. Each fill resets the selected
-        /// format to the first entry, and the assignments after it then restore the stored values.
-        /// Reversing the order would lose the stored selections.
+        /// The codec lists of the format are filled before the preset is loaded, which chooses
+        /// its options from them.
         /// </summary>
-        private void InitCollections(MediaFormatViewModel mediaFormatViewModel, MediaPresetViewModel mediaPresetViewModel)
+        internal void InitCollections(MediaFormatViewModel mediaFormatViewModel, MediaPresetViewModel mediaPresetViewModel)
         {
-            FillCollectionsDependentFromAudioCodec(mediaFormatViewModel.CastAudioFormatCodec);
-            FillCollectionsDependentFromVideoCodec(mediaFormatViewModel.CastVideoFormatCodec);
+            var model = settingsModule.MediaFormatsAndPresets;
+            var mediaFormat = model.FindFormatByID(((BaseDomainModel)mediaFormatViewModel.Value).ID);
 
-            mediaPresetViewModel.SelectedAudioFormatCodec = mediaFormatViewModel.CastAudioFormatCodec;
-            mediaPresetViewModel.SelectedAudioFormat = mediaFormatViewModel.CastAudioFormat;
-            mediaPresetViewModel.SelectedVideoFormatCode = mediaFormatViewModel.CastVideoFormatCodec;
-            mediaPresetViewModel.SelectedVideoFormat = mediaFormatViewModel.CastVideoFormat;
-            mediaPresetViewModel.SelectedQuality = mediaFormatViewModel.CastQuality;
-            // Returns an explanatory text when the quality setting has no effect: WAV audio is
-            // checked first, then WebM video. Otherwise it returns empty.
-            mediaPresetViewModel.SelectedQualityDependFunc = () =>
-            {
-                var currentSelectedAudioFormatCodec = GetSelectedAudioFormatCodec();
-                var currentSelectedVideoFormatCode = GetSelectedVideoFormatCodec();
-                return currentSelectedAudioFormatCodec == AudioFormatCodec.WAV ? Localizator.GetInstance()[Text.SETTINGS_VIEW_MEDIAFORMAT_PROPERTY_AUDIOQUALITY_WAV_UNUSED] :
-                                                currentSelectedVideoFormatCode == VideoFormatCodec.WebM ? Localizator.GetInstance()[Text.SETTINGS_VIEW_MEDIAFORMAT_PROPERTY_VIDEOQUALITY_WEBM_UNUSED] :
-                                                    String.Empty;
-            };
+            FillViewModelCollection(viewModel.AudioFormatCodecs, mediaFormat.AudioFormatCodecIDs, model.AudioFormatCodecs, Describe);
+            FillViewModelCollection(viewModel.VideoFormatCodecs, mediaFormat.VideoFormatCodecIDs, model.VideoFormatCodecs, Describe);
 
+            viewModel.CancelCommand.Execute(mediaPresetViewModel);
         }
-        /// <summary>
-        /// Needs an open MediaPresetView; First throws when none is open. With several open, only
-        /// the first one is read.
-        /// </summary>
         private AudioFormatCodec GetSelectedAudioFormatCodec()
         {
-            MediaPresetView control = System.Windows.Application.Current.Windows.OfType<MediaPresetView>().First();
-            return ((MediaFormatViewModel)((AudioFormatControl)control.MediaPresetAudioFormatViewModelControl.Content).DataContext).CastAudioFormatCodec;
+            return viewModel.AudioFormatCodec == null ? null : (AudioFormatCodec)viewModel.AudioFormatCodec.Value;
         }
         private VideoFormatCodec GetSelectedVideoFormatCodec()
         {
-            MediaPresetView control = System.Windows.Application.Current.Windows.OfType<MediaPresetView>().First();
-            return ((MediaFormatViewModel)((VideoFormatControl)control.MediaPresetVideoFormatViewModelControl.Content).DataContext).CastVideoFormatCodec;
+            return viewModel.VideoFormatCodec == null ? null : (VideoFormatCodec)viewModel.VideoFormatCodec.Value;
         }
+        /// <summary>
+        /// Each list gets the options the codec allows (none without a codec); a chosen option
+        /// the list still has stays chosen, else the first is chosen (the preset file: none).
+        /// </summary>
         private void FillCollectionsDependentFromAudioCodec(AudioFormatCodec audioFormatCodec)
         {
-            MediaPresetView control = System.Windows.Application.Current.Windows.OfType<MediaPresetView>().First();
+            var model = settingsModule.MediaFormatsAndPresets;
+            var codec = audioFormatCodec ?? new AudioFormatCodec();
 
-            MediaFormatViewModel mediaFormatViewModel = ((MediaFormatViewModel)((AudioFormatControl)control.MediaPresetAudioFormatViewModelControl.Content).DataContext);
+            FillViewModelCollection(viewModel.AudioChannels, codec.AudioChannelIDs, model.AudioChannels, Describe);
+            FillViewModelCollection(viewModel.AudioSampleRates, codec.AudioSampleRateIDs, model.AudioSampleRates, Describe);
+            FillViewModelCollection(viewModel.AudioBitRates, codec.AudioBitRateIDs, model.AudioBitrates, Describe);
 
-            var codecToFormatsCollection = mediaFormatViewModel.SelectedAudioFormatCodecToAudioFormatsMapCollection.CastDictionary<AudioFormatCodec, AudioFormat[]>();
-            var codecInfoCollection = mediaFormatViewModel.AudioFormatCodecInfoCollection.CastDictionary<AudioFormatCodec, AudioFormatCodecInfo>();
-
-            // The codec must be a key in both maps, or the dictionary indexer throws. When the
-            // codec maps to no formats, the selected format becomes null.
-            mediaFormatViewModel.AudioFormatCollection.Update(codecToFormatsCollection[audioFormatCodec]);
-            mediaFormatViewModel.SelectedAudioFormat = mediaFormatViewModel.AudioFormatCollection.FirstOrDefault();
-
-            mediaFormatViewModel.AudioFormatCodecInfo = codecInfoCollection[audioFormatCodec];
-
+            viewModel.AudioChannel = FindOption(viewModel.AudioChannels, viewModel.AudioChannel) ?? viewModel.AudioChannels.FirstOrDefault();
+            viewModel.AudioSampleRate = FindOption(viewModel.AudioSampleRates, viewModel.AudioSampleRate) ?? viewModel.AudioSampleRates.FirstOrDefault();
+            viewModel.AudioBitRate = FindOption(viewModel.AudioBitRates, viewModel.AudioBitRate) ?? viewModel.AudioBitRates.FirstOrDefault();
         }
         private void FillCollectionsDependentFromVideoCodec(VideoFormatCodec videoFormatCodec)
         {
-            MediaPresetView control = System.Windows.Application.Current.Windows.OfType<MediaPresetView>().First();
+            var model = settingsModule.MediaFormatsAndPresets;
+            var codec = videoFormatCodec ?? new VideoFormatCodec();
 
-            MediaFormatViewModel mediaFormatViewModel = ((MediaFormatViewModel)((VideoFormatControl)control.MediaPresetVideoFormatViewModelControl.Content).DataContext);
+            FillViewModelCollection(viewModel.VideoWidthHeights, codec.VideoWidthHeightsIDs, model.VideoWidthHeights, Describe);
+            FillViewModelCollection(viewModel.VideoFrameRates, codec.VideoFrameRateIDs, model.VideoFrameRates, Describe);
+            FillViewModelCollection(viewModel.VideoBitRates, codec.VideoBitRateIDs, model.VideoBitRates, Describe);
+            FillViewModelCollection(viewModel.VideoPresetFiles, codec.VideoPresetFileIDs, model.VideoPresetFiles, Describe);
 
-            var codecToFormatsCollection = mediaFormatViewModel.SelectedVideoFormatCodecToVideoFormatsMapCollection.CastDictionary<VideoFormatCodec, VideoFormat[]>();
-            var codecInfoCollection = mediaFormatViewModel.VideoFormatCodecInfoCollection.CastDictionary<VideoFormatCodec, VideoFormatCodecInfo>();
+            viewModel.VideoWidthHeight = FindOption(viewModel.VideoWidthHeights, viewModel.VideoWidthHeight) ?? viewModel.VideoWidthHeights.FirstOrDefault();
+            viewModel.VideoFrameRate = FindOption(viewModel.VideoFrameRates, viewModel.VideoFrameRate) ?? viewModel.VideoFrameRates.FirstOrDefault();
+            viewModel.VideoBitRate = FindOption(viewModel.VideoBitRates, viewModel.VideoBitRate) ?? viewModel.VideoBitRates.FirstOrDefault();
+            viewModel.VideoPresetFile = FindOption(viewModel.VideoPresetFiles, viewModel.VideoPresetFile);
+        }
 
-            // The same rules as the audio path: the codec must be a key in both maps, and an empty
-            // format list leaves no selection.
-            mediaFormatViewModel.VideoFormatCollection.Update(codecToFormatsCollection[videoFormatCodec]);
-            mediaFormatViewModel.SelectedVideoFormat = mediaFormatViewModel.VideoFormatCollection.FirstOrDefault();
+        /// <summary>
+        /// The item of the list that stands for the same option as the given item, or null.
+        /// </summary>
+        internal static ViewModelCollectionItem FindOption(ViewModelCollection options, ViewModelCollectionItem chosen)
+        {
+            return chosen == null ? null : FindViewModelCollectionItemByID(options, ((BaseDomainModel)chosen.Value).ID);
+        }
 
-            mediaFormatViewModel.VideoFormatCodecInfo = codecInfoCollection[videoFormatCodec];
+        private static string Describe(string id)
+        {
+            return MediaPresetViewModel.ConvertPresetFileModelDescriptionToViewModelDescription(id);
         }
     }
 }

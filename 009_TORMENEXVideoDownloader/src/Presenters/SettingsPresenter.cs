@@ -19,13 +19,24 @@ namespace TORMENEX.VideoDownloader.Presenters
         }
 
         /// <summary>
-        /// Gives the settings view model its commands and loads the stored settings into it.
+        /// Gives the settings view model its commands and loads the stored settings into it; the
+        /// preset dialog's presenter gets ready too.
         /// </summary>
         public void Init()
         {
             settingsViewModel = serviceReceiver.Get<SettingsViewModel>();
             settingsViewModel.OKCommand = new SaveSettingsCommand();
             settingsViewModel.CancelCommand = new LoadSettingsCommand();
+            settingsViewModel.TestInternetConnectionCommand = new TestInternetConnectionCommand();
+            settingsViewModel.AddPresetCommand = new EditOrAddPresetCommand();
+            settingsViewModel.EditPresetCommand = new EditOrAddPresetCommand();
+            settingsViewModel.DeletePresetCommand = new DeletePresetCommand();
+            settingsViewModel.DefaultPresetCommand = new DefaultPresetCommand();
+            settingsViewModel.MoveUpPresetCommand = new MoveUpPresetCommand();
+            settingsViewModel.MoveDownPresetCommand = new MoveDownPresetCommand();
+            settingsViewModel.ResetPresetCommand = new ResetPresetCommand();
+            settingsViewModel.ResetAllPresetCommand = new ResetAllPresetCommand();
+            serviceReceiver.Get<SettingsMediaPresetPresenter>().Init();
 
             settingsViewModel.CancelCommand.Execute(null);
         }
@@ -72,8 +83,8 @@ namespace TORMENEX.VideoDownloader.Presenters
 
 
         /// <summary>
-        /// A number is taken as it is, and the localized auto-detect text maps to 0. Any other
-        /// text makes Convert.ToInt32 throw.
+        /// The localized auto-detect text maps to 0. Any other non-numeric text makes
+        /// Convert.ToInt32 throw.
         /// </summary>
         private int ResolveDegreeOfParallelism()
         {

@@ -4,14 +4,9 @@ using System.ComponentModel;
 
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.VideoDownloader.Common;
 using TORMENEX.VideoDownloader.ViewModels.Settings;
 
-using TORMENEX.Common.Abstract;
-using TORMENEX.VideoDownloader.Common.Models.Application;
-using TORMENEX.VideoDownloader.Common.Services;
 using System.Windows.Input;
-using TORMENEX.VideoDownloader.ViewModels.Messages;
 
 namespace TORMENEX.VideoDownloader.ViewModels {
 	public class SettingsMediaPresetViewModel : MediaPresetViewModel, IDialogViewModel, IViewModelWithRequiredFields {
@@ -22,7 +17,28 @@ namespace TORMENEX.VideoDownloader.ViewModels {
 		public ICommand CancelCommand { get; set; }
 
 		public string Error { get { return null; } }
-		public bool AreRequiredFieldsNotFilled { get { return true; } }
+
+		/// <summary>
+		/// The name is required, and the codec of each part that is enabled.
+		/// </summary>
+		public bool AreRequiredFieldsNotFilled {
+			get {
+				return string.IsNullOrWhiteSpace(Name) || (IsEnabledVideoSettings && VideoFormatCodec == null) ||
+					(IsEnabledAudioSettings && AudioFormatCodec == null);
+			}
+		}
+
+		private bool isSelectAll;
+		public bool IsSelectAll {
+			get { return isSelectAll; }
+			set { if (isSelectAll != value) { isSelectAll = value; RaisePropertyChanged("IsSelectAll"); } }
+		}
+
+		private bool areAllPropertiesSelected;
+		public bool AreAllPropertiesSelected {
+			get { return areAllPropertiesSelected; }
+			set { if (areAllPropertiesSelected != value) { areAllPropertiesSelected = value; RaisePropertyChanged("AreAllPropertiesSelected"); } }
+		}
 		#endregion
 
 		#region Collections
@@ -85,9 +101,15 @@ namespace TORMENEX.VideoDownloader.ViewModels {
 		#region Constructors
 		public SettingsMediaPresetViewModel()
 			: base() {
-			// Only VideoPresetFiles is created here; the other collections stay null until
-			// assigned from outside.
+			this.VideoFormatCodecs = new ViewModelCollection();
+			this.VideoWidthHeights = new ViewModelCollection();
+			this.VideoFrameRates = new ViewModelCollection();
+			this.VideoBitRates = new ViewModelCollection();
 			this.VideoPresetFiles = new ViewModelCollection();
+			this.AudioFormatCodecs = new ViewModelCollection();
+			this.AudioChannels = new ViewModelCollection();
+			this.AudioSampleRates = new ViewModelCollection();
+			this.AudioBitRates = new ViewModelCollection();
 			this.VideoPresetFiles.CollectionChanged += new NotifyCollectionChangedEventHandler(VideoPresetFiles_CollectionChanged);
 		}
 		#endregion
@@ -110,8 +132,6 @@ namespace TORMENEX.VideoDownloader.ViewModels {
 				    this.VideoBitRates, 
 				    this.VideoWidthHeights, 
 				    this.VideoPresetFiles };
-				// Each collection is enumerated directly, so any of them still null when
-				// IsSelectAll changes throws here.
 				foreach (ViewModelCollection collection in collections) {
 					foreach (ViewModelCollectionItem item in collection) {
 						item.IsSelected = this.IsSelectAll;

@@ -1,15 +1,11 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
     using TORMENEX.GUI.ViewModels;
-    using TORMENEX.VideoDownloader.Common;
-    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
-    using TORMENEX.VideoDownloader.Common.Providers;
-    using TORMENEX.VideoDownloader.Common.Providers.Dialogs;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using TORMENEX.VideoDownloader.ViewModels;
 
     /// <summary>
-    /// Default-preset command. It is always enabled, and Execute takes no action and ignores its
-    /// parameter.
+    /// Makes the preset given as the parameter the one default preset of its format.
     /// </summary>
     public class DefaultPresetCommand : BasePresetCommand
     {
@@ -21,6 +17,14 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 
         public override void Execute(object parameter)
         {
+            var preset = parameter as MediaPresetViewModel;
+            if (preset == null)
+                return;
+
+            var presets = viewModel.SelectedFormat.Presets;
+            foreach (MediaPresetViewModel mediaPreset in presets)
+                mediaPreset.IsDefault = mediaPreset == preset;
+            presets.DefaultPreset = preset;
         }
     }
 }

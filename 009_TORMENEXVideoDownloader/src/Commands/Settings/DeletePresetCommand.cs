@@ -1,17 +1,12 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
     using TORMENEX.GUI.ViewModels;
-    using TORMENEX.VideoDownloader.BLL.Settings.Connection;
-    using TORMENEX.VideoDownloader.BLL.Youtube;
-    using TORMENEX.VideoDownloader.Common;
-    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
-    using TORMENEX.VideoDownloader.Common.Providers;
-    using TORMENEX.VideoDownloader.Common.Providers.Dialogs;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using TORMENEX.VideoDownloader.ViewModels;
 
     /// <summary>
-    /// Delete-preset command. It is always enabled, and Execute takes no action and ignores its
-    /// parameter, so nothing is removed.
+    /// Removes the preset given as the parameter from its format. A built-in preset stays: the
+    /// stored settings keep the user's own presets only, so it would come back.
     /// </summary>
     public class DeletePresetCommand : BasePresetCommand
     {
@@ -22,6 +17,9 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 
         public override void Execute(object parameter)
         {
+            var preset = parameter as MediaPresetViewModel;
+            if (preset != null && !preset.IsItPredefinedPreset)
+                viewModel.SelectedFormat.Presets.Remove(preset);
         }
     }
 }

@@ -1,15 +1,11 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
     using TORMENEX.GUI.ViewModels;
-    using TORMENEX.VideoDownloader.Common;
-    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
-    using TORMENEX.VideoDownloader.Common.Providers;
-    using TORMENEX.VideoDownloader.Common.Providers.Dialogs;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using TORMENEX.VideoDownloader.ViewModels;
 
     /// <summary>
-    /// Move-down command. It is always enabled, and Execute takes no action and ignores its
-    /// parameter.
+    /// Moves the preset given as the parameter one place down in its format's list.
     /// </summary>
     public class MoveDownPresetCommand : BasePresetCommand
     {
@@ -20,6 +16,14 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 
         public override void Execute(object parameter)
         {
+            var preset = parameter as MediaPresetViewModel;
+            if (preset == null)
+                return;
+
+            var presets = viewModel.SelectedFormat.Presets;
+            var index = presets.IndexOf(preset);
+            if (index < presets.Count - 1)
+                presets.Move(index, index + 1);
         }
     }
 }

@@ -1,12 +1,11 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
     using TORMENEX.GUI.ViewModels;
-    using TORMENEX.VideoDownloader.Common;
-    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using TORMENEX.VideoDownloader.ViewModels;
 
     /// <summary>
-    /// Move-up command. It is always enabled, and Execute takes no action.
+    /// Moves the preset given as the parameter one place up in its format's list.
     /// </summary>
     public class MoveUpPresetCommand : BasePresetCommand
     {
@@ -18,6 +17,14 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 
         public override void Execute(object parameter)
         {
+            var preset = parameter as MediaPresetViewModel;
+            if (preset == null)
+                return;
+
+            var presets = viewModel.SelectedFormat.Presets;
+            var index = presets.IndexOf(preset);
+            if (index > 0)
+                presets.Move(index, index - 1);
         }
     }
 }

@@ -1,16 +1,10 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
     using TORMENEX.GUI.ViewModels;
-    using TORMENEX.VideoDownloader.Common;
-    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
-    using TORMENEX.VideoDownloader.Common.Providers;
-    using TORMENEX.VideoDownloader.Common.Providers.Dialogs;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
-    using System.Windows;
 
     /// <summary>
-    /// Reset-all-presets command. It is always enabled, and Execute takes no action and ignores its
-    /// parameter.
+    /// Shows the built-in catalogue of formats and presets again, without the user's own presets.
     /// </summary>
     public class ResetAllPresetCommand : BasePresetCommand
     {
@@ -21,6 +15,7 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 
         public override void Execute(object parameter)
         {
+            LoadSettingsCommand.LoadMediaFormatCategoriesAndFormatsAndPresets(settingsModule.LoadDefaultMediaFormatsAndSettings(), viewModel.MediaFormatCategories);
         }
     }
 }

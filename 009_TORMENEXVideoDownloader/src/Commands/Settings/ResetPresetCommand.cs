@@ -1,16 +1,12 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
     using TORMENEX.GUI.ViewModels;
-    using TORMENEX.VideoDownloader.Common;
-    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
-    using TORMENEX.VideoDownloader.Common.Providers;
-    using TORMENEX.VideoDownloader.Common.Providers.Dialogs;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
-    using System.Windows;
+    using TORMENEX.VideoDownloader.ViewModels;
 
     /// <summary>
-    /// Reset-preset command. It is always enabled, and Execute takes no action and ignores its
-    /// parameter.
+    /// Gives the built-in preset given as the parameter its settings from the built-in catalogue
+    /// again; a preset of the user's own has none there and stays as it is.
     /// </summary>
     public class ResetPresetCommand : BasePresetCommand
     {
@@ -21,6 +17,11 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 
         public override void Execute(object parameter)
         {
+            var preset = parameter as MediaPresetViewModel;
+            var defaults = settingsModule.LoadDefaultMediaFormatsAndSettings();
+            var model = preset == null ? null : defaults.FindPresetByID(preset.ID);
+            if (model != null)
+                MediaPresetCommand.MediaPresetModelToViewModel(preset, model, defaults);
         }
     }
 }

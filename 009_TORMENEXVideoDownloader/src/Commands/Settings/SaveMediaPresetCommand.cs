@@ -1,13 +1,10 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
-    using TORMENEX.VideoDownloader.Common;
-    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
-    using TORMENEX.VideoDownloader.Commands.Youtube;
     using TORMENEX.VideoDownloader.Commands.SettingsMediaPreset.Abstract;
+    using TORMENEX.VideoDownloader.ViewModels;
 
     /// <summary>
-    /// Save-preset command. It is always enabled, and Execute takes no action and ignores its
-    /// parameter.
+    /// Writes what the preset dialog holds into the preset given as the parameter.
     /// </summary>
     public class SaveMediaPresetCommand : BaseMediaPresetCommand
     {
@@ -19,6 +16,7 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 
         public override void Execute(object parameter)
         {
+            MediaPresetCommand.MediaPresetViewModelToViewModel(viewModel, (MediaPresetViewModel)parameter);
         }
     }
 }

@@ -1,35 +1,27 @@
 using System;
 using System.Windows.Data;
-using TORMENEX.VideoDownloader.Model.Enums;
+using TORMENEX.Common;
 using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels.Settings;
-using TORMENEX.VideoDownloader.ViewModels.Settings.AudioFormat;
-using TORMENEX.VideoDownloader.ViewModels.Settings.VideoFormat;
-using TORMENEX.Model.Media.DomainModels.SettingsParts;
 
 namespace TORMENEX.VideoDownloader.Controls.Converters
 {
     /// <summary>
-    /// Produces a fresh preset view model that shares the quality and rounding mode collections of
-    /// the bound format collection.
+    /// Produces a fresh preset view model, with an ID of its own, for the bound format.
     /// </summary>
     public class AddMediaPresetConverter : IValueConverter
     {
         /// <summary>
-        /// Returns null for any value that is not a MediaFormatCollection.
+        /// Returns null for any value that is not a MediaFormatViewModel.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var mediaFormatCollection = value as MediaFormatCollection;
+            var mediaFormatCollection = value as MediaFormatViewModel;
             if (mediaFormatCollection == null)
                 return null;
 
             MediaPresetViewModel mediaPresetViewModel =
-                new MediaPresetViewModel()
-                {
-                    QualityModeCollection = mediaFormatCollection.QualityModeCollection,
-                    RoundingModeCollection = mediaFormatCollection.RoundingModeCollection,
-                };
+                new MediaPresetViewModel(ObjectID.GenerateNewID());
 
             return mediaPresetViewModel;
         }

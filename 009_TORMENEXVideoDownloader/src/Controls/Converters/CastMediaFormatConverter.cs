@@ -1,6 +1,3 @@
-using TORMENEX.VideoDownloader.Common.Exceptions.BLLExceptions.ModelExceptions;
-using TORMENEX.VideoDownloader.Model.CustomExceptions;
-using TORMENEX.Model.Media.DomainModels.SettingsParts;
 using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels.Settings;
 using System;
@@ -11,28 +8,24 @@ namespace TORMENEX.VideoDownloader.Controls.Converters
     public class CastMediaFormatConverter : IValueConverter
     {
         /// <summary>
-        /// The parameter chooses which collection of the grandparent is returned. A null value or
-        /// an unknown parameter throws instead of returning null.
+        /// The parameter chooses which codec list of the preset dialog is returned. A value that
+        /// is not the dialog's view model, or an unknown parameter, throws instead of returning null.
         /// </summary>
         public Object Convert(Object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
         {
-            var mediaFormat = value as MediaFormat;
-            if (mediaFormat == null)
-                 throw new MyNotImplementedConvertationException("Result reason (Converters):\r\n\r\n'value' parameter is null");
+            var mediaFormatCollection = value as SettingsMediaPresetViewModel;
+            if (mediaFormatCollection == null)
+                 throw new NotImplementedException("Result reason (Converters):\r\n\r\n'value' parameter is null");
 
-
-            // Assumes the media format's parent is a MediaPresetViewModel; any other parent makes
-            // this cast throw.
-            var mediaFormatCollection = ((MediaPresetViewModel)mediaFormat.ParentViewModel).ParentViewModel;
             var collection = parameter as String;
             switch (collection)
             {
                 case "AudioFormatCollection":
-                    return mediaFormatCollection.AudioFormatCollection;
+                    return mediaFormatCollection.AudioFormatCodecs;
                 case "VideoFormatCollection":
-                    return mediaFormatCollection.VideoFormatCollection;
+                    return mediaFormatCollection.VideoFormatCodecs;
                 default:
-                    throw new MyNotImplementedConvertationException("Result reason (Converters):\r\n\r\nThe 'parameter' parameter value '{0}' is not implemented".Replace("{0}", collection));
+                    throw new NotImplementedException("Result reason (Converters):\r\n\r\nThe 'parameter' parameter value '{0}' is not implemented".Replace("{0}", collection));
             }
         }
 

@@ -1,17 +1,15 @@
 using System;
 using System.Windows.Data;
-using TORMENEX.GUI.Helpers;
 using TORMENEX.GUI.ViewModels;
-using TORMENEX.Model.Media.DomainModels.EncodingParts;
-using TORMENEX.Model.Media.DomainModels.SettingsParts;
+using TORMENEX.Model.DomainModels.Abstract;
 
 namespace TORMENEX.VideoDownloader.Controls.Converters
 {
     public class MediaFormatSelectedItemConverter : IValueConverter
     {
         /// <summary>
-        /// Returns null for the format and codec array pick items. Any other non-null value must be
-        /// a PickItem of QualityMode, or the cast throws.
+        /// Gives the ID of the option a selected item stands for. Any other non-null value than an
+        /// option item makes the cast throw.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
@@ -20,14 +18,7 @@ namespace TORMENEX.VideoDownloader.Controls.Converters
 
             Object selectedItem = value;
 
-            if (selectedItem is PickItem<AudioFormat[]> ||
-                selectedItem is PickItem<VideoFormat[]> ||
-                selectedItem is PickItem<AudioFormatCodec[]> ||
-                selectedItem is PickItem<VideoFormatCodec[]>
-                )
-                return null;
-
-            return ((PickItem<QualityMode>)selectedItem).Key;
+            return ((BaseDomainModel)((ViewModelCollectionItem)selectedItem).Value).ID;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -442,7 +442,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
         /// <summary>
         /// The timeout argument is never applied here; callers set Timeout on the returned client.
         /// </summary>
-        private static IWebClient CreateWebClient(InternetProxy proxy, string cookies, int? Timeout = null)
+        public static IWebClient CreateWebClient(InternetProxy proxy, string cookies, int? Timeout = null)
         {
             IWebClient wc = new WebClientEx();
 
