@@ -12,7 +12,7 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 
     /// <summary>
     /// Copies the stored settings into the settings window's view model; every part of the window
-    /// is refreshed from the facade on each run.
+    /// is refreshed from the business layer's settings on each run.
     /// </summary>
     public class LoadSettingsCommand : BaseSettingsCommand
     {
