@@ -4,6 +4,7 @@ using System.Windows;
 using TORMENEX.GUI;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.Commands.MainWindow;
+using TORMENEX.VideoDownloader.Presenters;
 using TORMENEX.VideoDownloader.RemoteControl;
 using TORMENEX.VideoDownloader.ViewModels;
 
@@ -58,7 +59,10 @@ namespace TORMENEX.VideoDownloader
             aboutViewModel.LoadLicenseCommand = new LoadLicenseCommand();
             aboutViewModel.PurchaseLicenseCommand = new PurchaseLicenseCommand();
 
-            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, null, null);
+            var settingsPresenter = kernel.Get<SettingsPresenter>();
+            settingsPresenter.Init();
+
+            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, null, settingsPresenter.CreateView());
             MainWindow.Show();
             if (RemoteController.PassedUrl != null)
                 YouTubeDownloaderWindow.Instance.SearchPage.IEBrowserURL = RemoteController.PassedUrl;
