@@ -143,6 +143,15 @@ namespace TORMENEX.GUI.ViewModels
             private set;
         }
 
+        /// <summary>
+        /// Cleared by whoever refills the items by hand, so the list's loader fills it anew.
+        /// </summary>
+        public bool IsReloaded
+        {
+            get;
+            set;
+        }
+
         public bool ShouldSubscribeItemsOnChangedEvent
         {
             get;

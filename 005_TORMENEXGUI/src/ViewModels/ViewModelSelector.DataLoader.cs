@@ -21,5 +21,22 @@ namespace TORMENEX.GUI.ViewModels
         {
             get { return Items; }
         }
+
+        /// <summary>
+        /// The place of SelectedItem in Items, -1 for none; it is raised with SelectedItem.
+        /// </summary>
+        public int SelectedIndex
+        {
+            get { return SelectedItem == null ? -1 : Items.IndexOf(SelectedItem); }
+            set { SelectedItem = value >= 0 && value < Items.Count ? Items[value] : null; }
+        }
+
+        /// <summary>
+        /// True once an item is chosen.
+        /// </summary>
+        public bool IsValidValueForDownload
+        {
+            get { return SelectedItem != null; }
+        }
     }
 }

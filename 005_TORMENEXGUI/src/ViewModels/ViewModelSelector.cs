@@ -39,6 +39,7 @@ namespace TORMENEX.GUI.ViewModels
                 if (isSelectedItemChanged)
                 {
                     RaisePropertyChanged("SelectedItem");
+                    RaisePropertyChanged("SelectedIndex");
                 }
             }
         }

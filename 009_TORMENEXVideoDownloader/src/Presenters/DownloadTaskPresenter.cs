@@ -10,6 +10,7 @@ using TORMENEX.Model.Media.DomainModels.EncodeParts;
 using TORMENEX.Model.Media.DomainModels.SettingsParts;
 using TORMENEX.VideoDownloader.Abstract;
 using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.Models.AppSettings;
 using TORMENEX.VideoDownloader.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
@@ -77,7 +78,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         public void ShowDialog(DownloadTaskSourceType sourceType)
         {
             downloadTask = CreateDownloadTask(sourceType);
-            downloadTaskViewModel = new DownloadTaskViewModel { FormatsLoader = DataLoaderForFormats, PresetsLoader = DataLoaderForPresets };
+            downloadTaskViewModel = new DownloadTaskViewModel();
             AssignModelToViewModel(downloadTask, true);
             IView view = CreateView("DownloadTask", downloadTaskViewModel);
 
@@ -175,23 +176,26 @@ namespace TORMENEX.VideoDownloader.Presenters
             downloadTaskViewModel.SourceQuality.SelectedItem = downloadTaskViewModel.SourceQuality.Items.FirstOrDefault(it => downloadTask.SourceQuality.Equals(it.Value));
             downloadTaskViewModel.ShouldConvertToFormat = downloadTask.ShouldConvertToFormat;
             ((ViewModelCollectionWithDataLoader)downloadTaskViewModel.TargetFormat.Items).Load();
+            ((ViewModelCollectionWithDataLoader)downloadTaskViewModel.TargetPreset.Items).Load();
             downloadTaskViewModel.TargetFolder = downloadTask.TargetFolder;
             downloadTaskViewModel.ShouldDownloadLater = downloadTask.ShouldDownloadLater;
         }
 
         /// <summary>
-        /// Converting needs a chosen preset; the task keeps a copy of it, with the format whose
-        /// extension the converted file takes.
+        /// Converting needs a chosen preset; the task keeps a copy of it, with the format it
+        /// belongs to, whose extension the converted file takes.
         /// </summary>
         private void AssignViewModelToModel(DownloadTaskViewModel viewModel, Model.DomainModels.DownloadTask downloadTask)
         {
+            var presetItem = viewModel.TargetPreset.SelectedItem == null ? null : AppSettingsManager.Instance.LoadPresetsCollection(viewModel.SourceType, viewModel.DetectedUris)
+                                                                                                  .FirstOrDefault(it => it.DisplayValue == (string)viewModel.TargetPreset.SelectedItem.Value);
             downloadTask.SourceValue = viewModel.SourceValue;
             downloadTask.SourceQuality = viewModel.SourceQuality.SelectedItem == null ? null : (VideoQuality?)viewModel.SourceQuality.SelectedItem.Value;
-            downloadTask.ShouldConvertToFormat = viewModel.ShouldConvertToFormat && viewModel.TargetPreset.SelectedItem != null;
+            downloadTask.ShouldConvertToFormat = viewModel.ShouldConvertToFormat && presetItem != null;
             if (downloadTask.ShouldConvertToFormat)
             {
-                var mediaFormat = (MediaFormat)viewModel.TargetFormat.SelectedItem.Value;
-                var mediaPreset = (MediaPreset)viewModel.TargetPreset.SelectedItem.Value;
+                var mediaFormat = (MediaFormat)AppSettingsManager.Instance.LoadFormatsCollection(viewModel.SourceType, viewModel.DetectedUris).First(it => it.DisplayValue == presetItem.FormatsSelectorValue).Value;
+                var mediaPreset = (MediaPreset)presetItem.Value;
                 downloadTask.EncoderSettings.CopyFromSource(JsonSerializator.Deserialize<EncoderSettings>(JsonSerializator.Serialize(mediaPreset)));
                 downloadTask.EncoderSettings.BasedOnFormatID = mediaFormat.ID;
                 downloadTask.EncoderSettings.BasedOnFormatFileExtension = mediaFormat.Extension;
