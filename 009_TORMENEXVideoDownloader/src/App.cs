@@ -17,10 +17,13 @@ namespace TORMENEX.VideoDownloader
     {
         public static App Instance { get; private set; }
 
+        /// <summary>
+        /// The arguments are those the launcher passes: /url and the link.
+        /// </summary>
         [STAThread]
-        public static void Main()
+        public static void Main(string[] args)
         {
-            if (RemoteController.ProcessingCmdArguments(Environment.GetCommandLineArgs()))
+            if (RemoteController.ProcessingCmdArguments(args))
                 return;
             RemoteController.RunWCFService();
 
@@ -49,6 +52,11 @@ namespace TORMENEX.VideoDownloader
             mainWindowViewModel.AboutWindowCommand = new AboutWindowCommand();
             mainWindowViewModel.ShowHideWindowCommand = new ShowHideWindowCommand();
             mainWindowViewModel.ExitWindowCommand = new ExitWindowCommand();
+            var aboutViewModel = kernel.Get<AboutViewModel>();
+            aboutViewModel.ProductName = typeof(App).Namespace;
+            aboutViewModel.Version = typeof(App).Assembly.GetName().Version.ToString();
+            aboutViewModel.LoadLicenseCommand = new LoadLicenseCommand();
+            aboutViewModel.PurchaseLicenseCommand = new PurchaseLicenseCommand();
 
             MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, null, null);
             MainWindow.Show();
