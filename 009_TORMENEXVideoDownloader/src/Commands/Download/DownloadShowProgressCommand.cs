@@ -45,6 +45,14 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 			UpdateViewModelFromProgressBag(parameter as ProgressData<VideoFileProcessingData>);
 		}
 
+		public override void Cancel()
+		{
+			if (!base.CanCancel)
+				return;
+
+			base.CurrentTask.Cancel();
+		}
+
 		public void SyncExecute()
 		{
 			Execute();
