@@ -2,6 +2,7 @@ using Ninject.Modules;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.GUI.Views;
+using TORMENEX.VideoDownloader.Presenters;
 using TORMENEX.VideoDownloader.ViewModels;
 
 namespace TORMENEX.VideoDownloader
@@ -29,6 +30,9 @@ namespace TORMENEX.VideoDownloader
             Bind<AboutViewModel>().ToSelf().InSingletonScope();
 
             // Downloads screen.
+            Bind<DownloadViewModel>().ToSelf().InSingletonScope();
+            Bind<DownloadPresenter>().ToSelf().InSingletonScope();
+            Bind<DownloadTaskPresenter>().ToSelf().InSingletonScope();
 
             // Settings dialog.
             Bind<SettingsViewModel>().ToSelf().InSingletonScope();

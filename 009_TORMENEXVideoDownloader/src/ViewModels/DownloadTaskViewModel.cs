@@ -4,18 +4,10 @@ using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.ViewModels;
 using System.Text.RegularExpressions;
 using System.Windows.Input;
-using TORMENEX.GUI.Extensions;
 using TORMENEX.VideoDownloader.Models.AppSettings;
 using System.Linq;
-using TORMENEX.VideoDownloader.BLL;
-using TORMENEX.VideoDownloader.ViewModels.Settings;
 using TORMENEX.VideoDownloader.ViewModels.DownloadTask;
-using TORMENEX.VideoDownloader.Providers.Abstract;
 using System.Threading;
-using TORMENEX.VideoDownloader.ViewModels.Provider;
-using TORMENEX.VideoDownloader.ViewModels.MenuTask.MenuTaskItems;
-using System.Windows;
-using TORMENEX.VideoDownloader.ViewModels.Enumerations;
 
 namespace TORMENEX.VideoDownloader.ViewModels
 {
@@ -210,10 +202,13 @@ namespace TORMENEX.VideoDownloader.ViewModels
             // from the app settings for the current source type and detected URIs.
             this.FormatsLoader = DataLoaderForFormats;
             this.PresetsLoader = DataLoaderForPresets;
-
-
-
-
+            // The lists load through the loader fields as they are when a list loads.
+            this.SourceQuality = new ViewModelSelector();
+            this.TargetFormat = new ViewModelSelector((filter, token) => FormatsLoader(filter, token));
+            this.TargetPreset = new ViewModelSelector((filter, token) => PresetsLoader(filter, token));
+            this.SourceQuality.PropertyChanged += SourceQuality_PropertyChanged;
+            this.TargetFormat.PropertyChanged += TargetFormat_PropertyChanged;
+            this.TargetPreset.PropertyChanged += TargetPreset_PropertyChanged;
         }
         #endregion
 
@@ -234,7 +229,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
             var displayItems = AppSettingsManager.Instance.LoadFormatsCollection(SourceType, DetectedUris);
             if (displayItems != null && displayItems.Length > 0)
             {
-                return displayItems.Select(item => new ViewModelCollectionItem(item.Name, item.DisplayValue));
+                return displayItems.Select(item => new ViewModelCollectionItem(item.DisplayValue, item.Name) { Value = item.DisplayValue });
             }
             return null;
         }
@@ -253,7 +248,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
             var displayItems = AppSettingsManager.Instance.LoadPresetsCollection(SourceType, DetectedUris);
             if (displayItems != null && displayItems.Length > 0)
             {
-                return displayItems.Select(item => new ViewModelCollectionItem(item.Name, item.DisplayValue));
+                return displayItems.Select(item => new ViewModelCollectionItem(item.DisplayValue, item.Name) { Value = item.DisplayValue });
             }
             return null;
         }
@@ -276,12 +271,12 @@ namespace TORMENEX.VideoDownloader.ViewModels
                 if (TargetPreset.SelectedIndex == 0 && TargetFormat.SelectedIndex == 0)
                 {
                     TargetFormat.CollectionItems.Clear();
-                    TargetFormat.CollectionItems.Add(new ViewModelCollectionItem("<not selected>", "<not selected>"));
+                    TargetFormat.CollectionItems.Add(new ViewModelCollectionItem("0", "<not selected>") { Value = "0" });
                     // IsReloaded is cleared so the list is loaded again from its loader next time.
                     TargetFormat.CollectionItems.IsReloaded = false;
                     TargetFormat.SelectedIndex = 0;
                     TargetPreset.CollectionItems.Clear();
-                    TargetPreset.CollectionItems.Add(new ViewModelCollectionItem("<not selected>", "<not selected>"));
+                    TargetPreset.CollectionItems.Add(new ViewModelCollectionItem("0", "<not selected>") { Value = "0" });
                     TargetPreset.CollectionItems.IsReloaded = false;
                     TargetPreset.SelectedIndex = 0;
                 }
@@ -303,7 +298,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                     int selectedFormat;
                     // Index 0 is the placeholder, so filtering starts only from a real item whose
                     // value parses as an integer.
-                    if (TargetFormat.SelectedIndex > 0 && Int32.TryParse(((ViewModelCollectionItem)TargetFormat.CollectionItems[TargetFormat.SelectedIndex]).Value, out selectedFormat))
+                    if (TargetFormat.SelectedIndex > 0 && Int32.TryParse((string)TargetFormat.CollectionItems[TargetFormat.SelectedIndex].Value, out selectedFormat))
                     {
                         var formats = AppSettingsManager.Instance.LoadFormatsCollection(SourceType, DetectedUris);
                         // Items are matched by DisplayValue, the same string placed in each list
@@ -314,7 +309,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                         TargetPreset.CollectionItems.Clear();
                         // The preset list is rebuilt with the placeholder first, so index 0 always
                         // means "not selected" here.
-                        TargetPreset.CollectionItems.Add(new ViewModelCollectionItem("<not selected>", "0"));
+                        TargetPreset.CollectionItems.Add(new ViewModelCollectionItem("0", "<not selected>") { Value = "0" });
                         if (selectedItem != null)
                         {
                             var presets = AppSettingsManager.Instance.LoadPresetsCollection(SourceType, DetectedUris);
@@ -327,7 +322,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                                 if ((item.UriValue == "*" || item.UriValue.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries).Any(uri => Regex.Match(selectedItem.UriValue, uri, RegexOptions.IgnoreCase).Success))
                                     && (item.FormatsSelectorValue == "*" || item.FormatsSelectorValue.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries).Contains(selectedFormat.ToString())))
                                 {
-                                    TargetPreset.CollectionItems.Add(new ViewModelCollectionItem(item.Name, item.DisplayValue));
+                                    TargetPreset.CollectionItems.Add(new ViewModelCollectionItem(item.DisplayValue, item.Name) { Value = item.DisplayValue });
                                 }
                             }
 
@@ -352,7 +347,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                 if (SourceQuality == null || SourceQuality.SelectedIndex <= 0)
                 {
                     int selectedPreset;
-                    if (TargetPreset.SelectedIndex > 0 && Int32.TryParse(((ViewModelCollectionItem)TargetPreset.CollectionItems[TargetPreset.SelectedIndex]).Value, out selectedPreset))
+                    if (TargetPreset.SelectedIndex > 0 && Int32.TryParse((string)TargetPreset.CollectionItems[TargetPreset.SelectedIndex].Value, out selectedPreset))
                     {
                         var presets = AppSettingsManager.Instance.LoadPresetsCollection(SourceType, DetectedUris);
                         // A preset found here drives a rebuild of the format list; if none
@@ -365,7 +360,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                             TargetFormat.CollectionItems.Clear();
                             // The placeholder goes first so that selecting index 0 below leaves
                             // the format unselected.
-                            TargetFormat.CollectionItems.Add(new ViewModelCollectionItem("<not selected>", "0"));
+                            TargetFormat.CollectionItems.Add(new ViewModelCollectionItem("0", "<not selected>") { Value = "0" });
                             TargetFormat.CollectionItems.IsReloaded = false;
                             foreach (var item in formats)
                             {
@@ -375,7 +370,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                                 if ((selectedItem.UriValue == "*" || selectedItem.UriValue.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries).Any(uri => Regex.Match(item.UriValue, uri, RegexOptions.IgnoreCase).Success))
                                     && (selectedItem.FormatsSelectorValue == "*" || selectedItem.FormatsSelectorValue.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries).Contains(item.DisplayValue)))
                                 {
-                                    TargetFormat.CollectionItems.Add(new ViewModelCollectionItem(item.Name, item.DisplayValue));
+                                    TargetFormat.CollectionItems.Add(new ViewModelCollectionItem(item.DisplayValue, item.Name) { Value = item.DisplayValue });
                                 }
                             }
 
