@@ -61,8 +61,12 @@ namespace TORMENEX.VideoDownloader
 
             var settingsPresenter = kernel.Get<SettingsPresenter>();
             settingsPresenter.Init();
+            var downloadPresenter = kernel.Get<DownloadPresenter>();
+            downloadPresenter.Init();
+            downloadPresenter.LoadUserSettings();
 
-            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, null, settingsPresenter.CreateView());
+            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, downloadPresenter.CreateView(), settingsPresenter.CreateView());
+            kernel.Get<DownloadViewModel>().LoadStoredDownloadsCommand.Execute(null);
             MainWindow.Show();
             if (RemoteController.PassedUrl != null)
                 YouTubeDownloaderWindow.Instance.SearchPage.IEBrowserURL = RemoteController.PassedUrl;
@@ -71,6 +75,9 @@ namespace TORMENEX.VideoDownloader
         protected override void OnExit(ExitEventArgs e)
         {
             RemoteController.StopWCFService();
+            var downloadPresenter = Connector.Kernel.Get<DownloadPresenter>();
+            downloadPresenter.StopAll();
+            downloadPresenter.SaveUserSettings();
             base.OnExit(e);
         }
     }
