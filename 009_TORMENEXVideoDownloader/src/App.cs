@@ -4,6 +4,7 @@ using System.Windows;
 using TORMENEX.GUI;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.Commands.MainWindow;
+using TORMENEX.VideoDownloader.Presenters;
 using TORMENEX.VideoDownloader.RemoteControl;
 using TORMENEX.VideoDownloader.ViewModels;
 
@@ -17,10 +18,13 @@ namespace TORMENEX.VideoDownloader
     {
         public static App Instance { get; private set; }
 
+        /// <summary>
+        /// The arguments are those the launcher passes: /url and the link.
+        /// </summary>
         [STAThread]
-        public static void Main()
+        public static void Main(string[] args)
         {
-            if (RemoteController.ProcessingCmdArguments(Environment.GetCommandLineArgs()))
+            if (RemoteController.ProcessingCmdArguments(args))
                 return;
             RemoteController.RunWCFService();
 
@@ -49,8 +53,20 @@ namespace TORMENEX.VideoDownloader
             mainWindowViewModel.AboutWindowCommand = new AboutWindowCommand();
             mainWindowViewModel.ShowHideWindowCommand = new ShowHideWindowCommand();
             mainWindowViewModel.ExitWindowCommand = new ExitWindowCommand();
+            var aboutViewModel = kernel.Get<AboutViewModel>();
+            aboutViewModel.ProductName = typeof(App).Namespace;
+            aboutViewModel.Version = typeof(App).Assembly.GetName().Version.ToString();
+            aboutViewModel.LoadLicenseCommand = new LoadLicenseCommand();
+            aboutViewModel.PurchaseLicenseCommand = new PurchaseLicenseCommand();
 
-            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, null, null);
+            var settingsPresenter = kernel.Get<SettingsPresenter>();
+            settingsPresenter.Init();
+            var downloadPresenter = kernel.Get<DownloadPresenter>();
+            downloadPresenter.Init();
+            downloadPresenter.LoadUserSettings();
+
+            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, downloadPresenter.CreateView(), settingsPresenter.CreateView());
+            kernel.Get<DownloadViewModel>().LoadStoredDownloadsCommand.Execute(null);
             MainWindow.Show();
             if (RemoteController.PassedUrl != null)
                 YouTubeDownloaderWindow.Instance.SearchPage.IEBrowserURL = RemoteController.PassedUrl;
@@ -59,6 +75,9 @@ namespace TORMENEX.VideoDownloader
         protected override void OnExit(ExitEventArgs e)
         {
             RemoteController.StopWCFService();
+            var downloadPresenter = Connector.Kernel.Get<DownloadPresenter>();
+            downloadPresenter.StopAll();
+            downloadPresenter.SaveUserSettings();
             base.OnExit(e);
         }
     }

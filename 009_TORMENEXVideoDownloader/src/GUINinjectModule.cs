@@ -25,8 +25,9 @@ namespace TORMENEX.VideoDownloader
             Bind<BusinessLogic>().ToConstant(businessLogic);
             Bind<IViewsFactory>().To<ViewsFactory>().InSingletonScope();
 
-            // Main window.
+            // Main window and About.
             Bind<MainWindowViewModel>().ToSelf().InSingletonScope();
+            Bind<AboutViewModel>().ToSelf().InSingletonScope();
 
             // Downloads screen.
             Bind<DownloadViewModel>().ToSelf().InSingletonScope();
@@ -34,6 +35,10 @@ namespace TORMENEX.VideoDownloader
             Bind<DownloadTaskPresenter>().ToSelf().InSingletonScope();
 
             // Settings dialog.
+            Bind<SettingsViewModel>().ToSelf().InSingletonScope();
+            Bind<Presenters.SettingsPresenter>().ToSelf().InSingletonScope();
+            Bind<SettingsMediaPresetViewModel>().ToSelf().InSingletonScope();
+            Bind<Presenters.SettingsMediaPresetPresenter>().ToSelf().InSingletonScope();
 
             // YouTube screen.
             Bind<YoutubeViewModel>().ToSelf().InSingletonScope();

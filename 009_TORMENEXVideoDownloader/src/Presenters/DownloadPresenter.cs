@@ -132,6 +132,16 @@ namespace TORMENEX.VideoDownloader.Presenters
                     downloadsModule.Start(processingFile.ID);
             }
         }
+        /// <summary>
+        /// Despite its name this saves. SaveIfNeed only fetches the settings view model on its
+        /// first call and persists on later calls.
+        /// </summary>
+        public void LoadUserSettings()
+        {
+            var settingsPresenter = serviceReceiver.Get<SettingsPresenter>();
+
+            settingsPresenter.SaveIfNeed();
+        }
         public void SaveUserSettings()
         {
             settingsModule.Save();
