@@ -12,6 +12,7 @@ namespace TORMENEX.VideoDownloader.Presenters
     /// </summary>
     public class SearchPresenter : BasePresenter
     {
+        
         public SearchPresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
             : base(businessLogic, viewsFactory)
         {

@@ -9,8 +9,10 @@ using TORMENEX.VideoDownloader.Commands.Youtube;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Settings;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using System;
+using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.Specialized;
@@ -34,23 +36,23 @@ namespace TORMENEX.VideoDownloader.Presenters
         }
 
         /// <summary>
-        /// Fills the view model's commands (it searches and pages itself), those of each result it
-        /// lists, and the format lists of a typed link's download; listens to the search text for
-        /// a typed link.
+        /// Fills the view model's commands (it searches, pages and clears itself), those of each
+        /// result it lists, and the format lists of a typed link's download; listens to the search
+        /// text for a typed link.
         /// </summary>
         public void Init()
         {
             youtubeViewModel = serviceReceiver.Get<YoutubeViewModel>();
 
-            youtubeViewModel.YoutubeClearCommand = new YoutubeClearCommand();
             youtubeViewModel.YoutubeDownloadCommand = new YoutubeDownloadCommand();
-            youtubeViewModel.YoutubeDoubleClickCommand = new YoutubeDoubleClickCommand();
+            youtubeViewModel.YoutubeDoubleClickCommand = new DelegateCommand(DoubleClick, null);
             youtubeViewModel.Watches.CollectionChanged += Watches_CollectionChanged;
 
             var mediaFormats = settingsModule.MediaFormatsAndPresets.GetAllFormats().ToList();
             FillFormats(youtubeViewModel.MediaInfoSourceHelperForDownloading.AudioFormatCollection, mediaFormats.Where(f => f.VideoFormatCodecIDs.IDs.Count == 0));
             FillFormats(youtubeViewModel.MediaInfoSourceHelperForDownloading.VideoFormatCollection, mediaFormats.Where(f => f.VideoFormatCodecIDs.IDs.Count > 0));
 
+            // Listening from the start, the first link's formats are chosen too.
             youtubeViewModel.ActiveWatchHint.PropertyChanged += ActiveEntityPropertyTextOrSelectedItemChanged;
             youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
         }
@@ -75,6 +77,30 @@ namespace TORMENEX.VideoDownloader.Presenters
                 watchViewModel.YoutubeDownloadCommand = new YoutubeDownloadCommand { WatchViewModel = watchViewModel };
                 var watch = (YoutubeWatch)watchViewModel.Value;
                 watchViewModel.YoutubePreviewCommand = new DelegateCommand(() => businessLogic.YoutubeModule.Preview(watch), null);
+            }
+        }
+
+        /// <summary>
+        /// Does with the selected result what the settings name: opens its page in the browser,
+        /// downloads it, or plays it in the site's player (its preview).
+        /// </summary>
+        private void DoubleClick()
+        {
+            var settings = settingsModule.Settings;
+
+            if (settings.DoubleClickSearchDownloadVideo)
+            {
+                youtubeViewModel.YoutubeDownloadCommand.Execute(null);
+                return;
+            }
+
+            foreach (var watchViewModel in youtubeViewModel.SelectedWatches(null, null))
+            {
+                var watch = (YoutubeWatch)watchViewModel.Value;
+                if (settings.DoubleClickSearchResultOpenOriginalWebPage)
+                    businessLogic.YoutubeModule.Browse(watch);
+                else
+                    businessLogic.YoutubeModule.Preview(watch);
             }
         }
 
@@ -109,6 +135,10 @@ namespace TORMENEX.VideoDownloader.Presenters
                         // The media type enum is stored through GetHashCode, which for an enum
                         // gives its underlying integer value.
                         youtubeViewModel.MediaInfoSourceHelperForDownloading.MediaTypeForDownloadingCode = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.MediaType.GetHashCode();
+
+                        // The handler is added again on every cache hit and every successful
+                        // extraction, so the same helper can collect duplicate subscriptions.
+                        youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
                         return;
                     }
 
@@ -139,6 +169,8 @@ namespace TORMENEX.VideoDownloader.Presenters
 
                             youtubeViewModel.MediaInfoSourceHelperForDownloading.MediaTypeForDownloadingCode = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.MediaType.GetHashCode();
 
+
+                            youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
 
                             youtubeViewModel.ActiveMediaInfo = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo;
                             return;

@@ -8,6 +8,8 @@ using TORMENEX.Common;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.Model;
+using TORMENEX.Model.Media;
+using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 using TORMENEX.GUI.Commands;
@@ -110,17 +112,13 @@ namespace TORMENEX.VideoDownloader.ViewModels
             private set;
         }
 
-        /// <summary>
-        /// The hints for the text typed in the channel box and in the search box, which their
-        /// loaders read from the site in the background.
-        /// </summary>
-        public ViewModelCollectionWithDataLoader ChannelsHintList
+        public ViewModelCollection ChannelsHintList
         {
             get;
             private set;
         }
 
-        public ViewModelCollectionWithDataLoader WatchesHintList
+        public ViewModelCollection WatchesHintList
         {
             get;
             private set;
@@ -316,8 +314,8 @@ namespace TORMENEX.VideoDownloader.ViewModels
         //---------------------------------------------------------------------
         /// <summary>
         /// The filter lists are those of the business layer's YouTube module, which searches with
-        /// their items' codes. The Clear, Download and double-click commands, and those of each
-        /// result, are the presenter's.
+        /// their items' codes; the hint lists read the site in the background. The Download and
+        /// double-click commands, and those of each result, are the presenter's.
         /// </summary>
         public YoutubeViewModel(BusinessLogic businessLogic)
         {
@@ -328,7 +326,8 @@ namespace TORMENEX.VideoDownloader.ViewModels
             SyncRoot = new object();
             MediaInfoSourceHelperForDownloading = new MediaInfoSourceHelperForDownloading();
 
-            // Search is enabled only while SearchParameters is true.
+            // Clear and Search are enabled only while SearchParameters is true.
+            YoutubeClearCommand = new DelegateCommand(() => Clear(), () => SearchParameters);
             YoutubeSearchCommand = new DelegateCommand(
                 () =>
                 {
@@ -446,7 +445,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
         {
             // Only changes to the Text property of an IText sender react here. Any other property
             // change is ignored.
-            string newText = sender is IText && YoutubeSearchTextViewModel.IsPropertyText(e.PropertyName)
+            string newText = sender is IText && e.PropertyName == PropertyNames.Text
                                  ? ((IText)sender).Text
                                  : null;
 
@@ -465,16 +464,18 @@ namespace TORMENEX.VideoDownloader.ViewModels
             // the list empty.
             ChannelsHintList.Clear();
 
+            var channelsHintList = (ViewModelCollectionWithDataLoader)ChannelsHintList;
+
             // The channels are read in the background; a lookup started while one waits or runs
             // replaces it.
-            ChannelsHintList.DataLoaderFilter = newText;
-            ChannelsHintList.AsyncLoad();
+            channelsHintList.DataLoaderFilter = newText;
+            channelsHintList.AsyncLoad();
             ((Command)YoutubeSearchCommand).RaiseCanExecuteChanged();
         }
 
         private void ActiveWatchHintPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-            string newText = sender is IText && YoutubeSearchTextViewModel.IsPropertyText(e.PropertyName)
+            string newText = sender is IText && e.PropertyName == PropertyNames.Text
                                  ? ((IText)sender).Text
                                  : null;
 
@@ -486,17 +487,34 @@ namespace TORMENEX.VideoDownloader.ViewModels
             WatchesHintList.Clear();
             ((Command)YoutubeSearchCommand).RaiseCanExecuteChanged();
 
+            string normalizedText;
+            DownloadTaskSource source = youtubeModule.DetectDownloadTaskSourceForText(newText, out normalizedText);
+
             // Text that the module reads as a link (a video, a playlist, a user's page, a file or
             // several links), such as a link that a browser hands in, lists the videos behind it.
-            // Anything else gets the site's suggestions of search text. Both are read in the
-            // background.
-            WatchesHintList.DataLoaderFilter = newText;
-            WatchesHintList.AsyncLoad();
+            // Anything else gets the site's suggestions of search text, read in the background.
+            bool shouldSearchViaUri = source.SourceType != DownloadTaskSourceType.YTBSearchPhrase
+                                      && source.SourceType != DownloadTaskSourceType.Unknown;
+
+            var watchesHintList = (ViewModelCollectionWithDataLoader)WatchesHintList;
+            if (shouldSearchViaUri)
+            {
+                watchesHintList.Cancel();
+                foreach (DownloadTaskUri watchUri in GenerateUris(normalizedText, source.SourceType))
+                {
+                    WatchesHintList.Add(new ViewModelCollectionItem { Value = watchUri.Uri.AbsoluteUri, Description = watchUri.Uri.AbsoluteUri });
+                }
+            }
+            else
+            {
+                watchesHintList.DataLoaderFilter = newText;
+                watchesHintList.AsyncLoad();
+            }
         }
 
         private void ActiveWatchPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
-                string newText = sender is IText && YoutubeSearchTextViewModel.IsPropertyText(e.PropertyName)
+                string newText = sender is IText && e.PropertyName == PropertyNames.Text
                                      ? ((IText) sender).Text
                                      : null;
 
@@ -528,11 +546,12 @@ namespace TORMENEX.VideoDownloader.ViewModels
                     Pages.Clear();
                 
                     DoesSupportPagingForTheSelectedFilters = false;
+
                     IsSearching = true;
                 }
                 
                 // Raised before the task starts so the UI can show that a search is running.
-                OnPropertyChanged("IsSearching");
+                OnPropertyChanged(PropertyNames.SearchInProgress);
 
                 LoadWatchesProgress = "Fetching results please wait...";
                 
@@ -604,26 +623,49 @@ namespace TORMENEX.VideoDownloader.ViewModels
                             if (IsSearching)
                             {
                                 // let the ui know the search command can be enabled again
-                                OnPropertyChanged("IsSearching");
+                                OnPropertyChanged(PropertyNames.SearchInProgress);
                                 RaiseCanExecuteChanged(uiContext, YoutubeSearchCommand);
                             }
 
-                            // Paging is offered only when the search was not aborted and the site
-                            // pages the filters chosen. A search that a newer one replaced leaves
-                            // the newer one's state.
+                            // Paging is offered only when the search was not aborted, which
+                            // matches the condition for listing the pages, and the site pages the
+                            // filters chosen.
                             lock (SyncRoot)
                             {
                                 //the whole search operation can be interrupted by user browse command
-                                if (provider == searchCancellation)
-                                {
-                                    IsSearching = false;
-                                    DoesSupportPagingForTheSelectedFilters = !provider.IsCancellationRequested && youtubeModule.Youtube.DoesSupportPagingForTheSelectedFilters;
-                                }
+                                IsSearching = false;
+                                DoesSupportPagingForTheSelectedFilters = !provider.IsCancellationRequested && youtubeModule.Youtube.DoesSupportPagingForTheSelectedFilters;
                             }
                         }
                     });
         }
         #endregion Event Handlers 
+
+        /// <summary>
+        /// The results a command acts on: those it is handed (the list's live selection), else
+        /// its own result (a result's button), else the list's selected one, ActiveWatch's item.
+        /// </summary>
+        public IEnumerable<YoutubeWatchViewModel> SelectedWatches(object parameter, YoutubeWatchViewModel ownWatch)
+        {
+            var selection = parameter as IEnumerable;
+            if (selection != null)
+            {
+                return selection.OfType<YoutubeWatchViewModel>().ToList();
+            }
+
+            return new[] { ownWatch ?? ActiveWatch.SelectedItem as YoutubeWatchViewModel }.Where(w => w != null).ToList();
+        }
+
+        /// <summary>
+        /// Clears the results, the module's and the list's, with their images and pages.
+        /// </summary>
+        private void Clear()
+        {
+            youtubeModule.Clear();
+            Watches.Clear();
+            Pages.Clear();
+            DoesSupportPagingForTheSelectedFilters = false;
+        }
 
         /// <summary>
         /// A new search, from the first page of its results.
@@ -704,18 +746,26 @@ namespace TORMENEX.VideoDownloader.ViewModels
         }
 
         /// <summary>
-        /// The videos behind a link, else the site's suggestions of search text.
+        /// The videos that a link names; none when the site doesn't have them.
+        /// </summary>
+        private IEnumerable<DownloadTaskUri> GenerateUris(string link, DownloadTaskSourceType sourceType)
+        {
+            try
+            {
+                return youtubeModule.GenerateUrisForTextAndValidateThem(link, sourceType, CancellationToken.None);
+            }
+            catch (Exception exception)
+            {
+                Log.Error(exception);
+                return new DownloadTaskUri[0];
+            }
+        }
+
+        /// <summary>
+        /// The site's suggestions of search text.
         /// </summary>
         private IEnumerable<ViewModelCollectionItem> LoadWatchesHints(string text, CancellationToken cancellationToken)
         {
-            string normalizedText;
-            DownloadTaskSource source = youtubeModule.DetectDownloadTaskSourceForText(text, out normalizedText);
-            if (source.SourceType != DownloadTaskSourceType.YTBSearchPhrase && source.SourceType != DownloadTaskSourceType.Unknown)
-            {
-                return youtubeModule.GenerateUrisForTextAndValidateThem(normalizedText, source.SourceType, cancellationToken)
-                    .Select(uri => new ViewModelCollectionItem { Value = uri.Uri.AbsoluteUri, Description = uri.Uri.AbsoluteUri }).ToList();
-            }
-
             var youtube = youtubeModule.Youtube;
             lock (youtube.WatchesHintList)
             {

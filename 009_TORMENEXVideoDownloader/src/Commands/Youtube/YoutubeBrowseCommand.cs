@@ -4,15 +4,22 @@ using System.Windows.Forms;
 using TORMENEX.GUI;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
-using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
+using Ninject;
+using TORMENEX.VideoDownloader.Abstract;
+using TORMENEX.VideoDownloader.ViewModels;
 
 namespace TORMENEX.VideoDownloader.Commands.Youtube
 {
-    public class YoutubeBrowseCommand : BaseYoutubeCommand
+    public class YoutubeBrowseCommand : BaseCommand
     {
         #region Constructors
 
         #endregion
+
+        /// <summary>
+        /// The result whose button the command is, if it is one's.
+        /// </summary>
+        public YoutubeWatchViewModel WatchViewModel { get; set; }
 
         #region Methods
 
@@ -24,8 +31,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
         }
 
         /// <summary>
-        /// Chooses the folder of the selected results' downloads. Folder changes only on OK; a
-        /// cancelled dialog leaves the previous folder.
+        /// Folder changes only on OK; a cancelled dialog leaves the previous folder.
         /// </summary>
         public override void Execute(object parameter)
         {
@@ -33,7 +39,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
             DialogResult result = folderBrowserDialog.ShowDialog();
             if (result.Equals(DialogResult.OK))
             {
-                foreach (var watchViewModel in SelectedWatchViewModels(parameter))
+                foreach (var watchViewModel in Connector.Kernel.Get<YoutubeViewModel>().SelectedWatches(parameter, WatchViewModel))
                     watchViewModel.Folder = folderBrowserDialog.SelectedPath;
             }
         }

@@ -4,8 +4,13 @@ using System.Linq;
 using System.Web;
 using TORMENEX.Common.Tremble;
 using TORMENEX.Model.DomainModels.Common;
+using TORMENEX.VideoDownloader.BLL.Services;
+using TORMENEX.VideoDownloader.BLL.Tasks;
 using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
+using TORMENEX.VideoDownloader.Common;
+using TORMENEX.VideoDownloader.Model.DomainModels.MediaParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
+using TORMENEX.VideoDownloader.ViewModels.Common;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 
 namespace TORMENEX.VideoDownloader.Commands.Youtube
@@ -25,24 +30,18 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
             return true;
         }
 
-        /// <summary>
-        /// Clears the results, the module's and the list's, and their pages.
-        /// </summary>
         public override void Execute(object parameter)
         {
-            youtubeModule.Clear();
             // Materialised with ToList first, because removing from Watches while enumerating the
             // query itself would throw.
-            var watchesForDel = viewModel.Watches.OfType<YoutubeWatchViewModel>().ToList();
+            var watchesForDel = Model.Watches.Where(w => w.Status == YoutubeFileStatus.Done).ToList();
             foreach (var w in watchesForDel)
             {
                 // The cached image is released before the item is dropped, so GC.Collect can
                 // reclaim its memory.
-                w.ScreenShot = null;
-                viewModel.Watches.Remove(w);
+                ImageService.GetInstance().RemoveImageFromMemory(w.ScreenShotLink);
+                Model.Watches.Remove(w);
             }
-            viewModel.Pages.Clear();
-            viewModel.DoesSupportPagingForTheSelectedFilters = false;
             GC.Collect();
         }
 

@@ -1,19 +1,25 @@
 using System.Web;
-using Ninject;
 using TORMENEX.Common.Tremble;
+using TORMENEX.GUI.TormenexControls;
+using TORMENEX.GUI.Wpf.UserControls.VideoDownloader;
 using TORMENEX.Model.DomainModels.Common;
-using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.BLL.Tasks;
+using TORMENEX.VideoDownloader.BLL.Tasks.Youtube;
+using TORMENEX.VideoDownloader.Common;
 using TORMENEX.VideoDownloader.Model.DomainModels;
+using TORMENEX.VideoDownloader.Model.DomainModels.MediaParts;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 
 using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
+using TORMENEX.VideoDownloader.BLL.Services;
+using TORMENEX.VideoDownloader.Model;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 
 using System.Windows;
 
 namespace TORMENEX.VideoDownloader.Commands.Youtube
 {
-    public class YoutubeDoubleClickCommand : BaseYoutubeCommand
+    public class YoutubeDoubleClickCommand : BaseYoutubeWatchControlCommand
     {
        
         #region Methods
@@ -26,27 +32,12 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
         }
 
         /// <summary>
-        /// Does with the selected result what the settings name: opens its page in the browser,
-        /// downloads it, or plays it in the site's player (its preview).
+        /// Queues a new blank watch via AddProcessingWatchCommand; Title is set to empty rather
+        /// than left null.
         /// </summary>
         public override void Execute(object parameter)
         {
-            var settings = Connector.Kernel.Get<BusinessLogic>().SettingsModule.Settings;
-
-            if (settings.DoubleClickSearchResultOpenOriginalWebPage)
-            {
-                foreach (var watchViewModel in SelectedWatchViewModels(parameter))
-                    youtubeModule.Browse(FindYoutubeWatch(watchViewModel));
-            }
-            else if (settings.DoubleClickSearchDownloadVideo)
-            {
-                this.viewModel.YoutubeDownloadCommand.Execute(parameter);
-            }
-            else
-            {
-                foreach (var watchViewModel in SelectedWatchViewModels(parameter))
-                    youtubeModule.Preview(FindYoutubeWatch(watchViewModel));
-            }
+            this.Model.AddProcessingWatchCommand.Execute(new YoutubeWatchViewModel() {Title = ""});
         }
 
         #endregion

@@ -3,18 +3,24 @@ using System.Linq;
 using Ninject;
 using TORMENEX.Model.DomainModels.Common;
 using System.ComponentModel;
-using TORMENEX.VideoDownloader.Commands.Youtube.Abstract;
+using TORMENEX.VideoDownloader.Abstract;
+using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.Model;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.Presenters;
+using TORMENEX.VideoDownloader.ViewModels.Common;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using System.Windows;
 
 namespace TORMENEX.VideoDownloader.Commands.Youtube
 {
-    public class YoutubeDownloadCommand : BaseYoutubeCommand
+    public class YoutubeDownloadCommand : BaseCommand
     {
+        /// <summary>
+        /// The result whose button the command is, if it is one's.
+        /// </summary>
+        public YoutubeWatchViewModel WatchViewModel { get; set; }
 
         #region Methods
 
@@ -32,9 +38,11 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
         public override void Execute(object parameter)
         {
             var downloadTaskPresenter = Connector.Kernel.Get<DownloadTaskPresenter>();
-            foreach (YoutubeWatchViewModel model in SelectedWatchViewModels(parameter))
+
+            foreach (YoutubeWatchViewModel model in Connector.Kernel.Get<YoutubeViewModel>().SelectedWatches(parameter, WatchViewModel))
             {
                 var processingFiles = downloadTaskPresenter.CreateProcessingFiles(DownloadTaskSourceType.URL, model.Url);
+                
                 foreach (var processingFile in processingFiles.Where(pf => model.Folder != null))
                 {
                     processingFile.TargetFileFolder = model.Folder;

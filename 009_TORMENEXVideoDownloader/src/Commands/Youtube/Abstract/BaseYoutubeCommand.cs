@@ -1,19 +1,21 @@
 namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
 {
-    using Ninject;
+    using TORMENEX.Common.Tremble.Extensions;
+    using TORMENEX.GUI.Messaging;
     using TORMENEX.GUI.ViewModels;
+    using TORMENEX.GUI.ViewModels.Collection;
     using TORMENEX.Model.DomainModels.Abstract;
     using TORMENEX.Model.DomainModels.Common;
     using TORMENEX.VideoDownloader.Abstract;
-    using TORMENEX.VideoDownloader.BLL;
-    using TORMENEX.VideoDownloader.BLL.Modules;
+    using TORMENEX.VideoDownloader.BLL.HintLists;
     using TORMENEX.VideoDownloader.Commands;
+    using TORMENEX.VideoDownloader.Common;
+    using TORMENEX.VideoDownloader.Common.ExceptionHandling;
     using TORMENEX.VideoDownloader.GUI;
     using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
     using TORMENEX.VideoDownloader.ViewModels;
     using TORMENEX.VideoDownloader.ViewModels.Youtube;
     using System;
-    using System.Collections;
     using System.Collections.Generic;
     using System.Linq;
 
@@ -26,87 +28,76 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
         }
 
         /// <summary>
-        /// The business layer's YouTube module, which searches the site and opens its pages.
-        /// </summary>
-        protected YoutubeModule youtubeModule
-        {
-            get;
-            private set;
-        }
-
-        /// <summary>
-        /// The result that the command belongs to, when it is one result's (its buttons'); the
-        /// screen's commands have none.
-        /// </summary>
-        public YoutubeWatchViewModel WatchViewModel
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// A command works on the program's one YouTube view model and module.
-        /// </summary>
-        protected BaseYoutubeCommand()
-        {
-            this.viewModel = Connector.Kernel.Get<YoutubeViewModel>();
-            this.youtubeModule = Connector.Kernel.Get<BusinessLogic>().YoutubeModule;
-        }
-
-        /// <summary>
-        /// The results that the parameter names (the list's live selection), else the command's
-        /// own result, else the active one (the list's selected result).
-        /// </summary>
-        protected IEnumerable<YoutubeWatchViewModel> SelectedWatchViewModels(object parameter)
-        {
-            var selection = parameter as IEnumerable;
-            if (selection != null)
-            {
-                return selection.OfType<YoutubeWatchViewModel>().ToList();
-            }
-
-            if (this.WatchViewModel != null)
-            {
-                return new[] { this.WatchViewModel };
-            }
-
-            return new[] { this.viewModel.ActiveWatch.SelectedItem }.OfType<YoutubeWatchViewModel>().ToList();
-        }
-
-        /// <summary>
-        /// The result's watch: the model only when its runtime type is exactly YoutubeWatch, and
-        /// null for another or none.
+        /// Returns the model only when its runtime type is exactly YoutubeWatch, and null for
+        /// subtypes. Find must not return null.
         /// </summary>
         protected TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts.YoutubeWatch
             FindYoutubeWatch(YoutubeWatchViewModel watchViewModel)
         {
-            var model = watchViewModel.Value;
+            var model = this.viewModel.Context.WatchBLL.WatchItemProvider.Find(watchViewModel.ItemId);
 
             var blindModel =
-                 new TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts.YoutubeWatch(null, null);
+                 new TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts.YoutubeWatch();
 
-            return (model != null && blindModel.GetType() ==
+            return (blindModel.GetType() ==
                     model.GetType()) ? model as TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts.YoutubeWatch :
                                           null;
         }
 
         /// <summary>
-        /// The last search's watches of these ids, matched ordinally.
+        /// Ids are matched ordinally. Items that are not YoutubeWatch appear as null entries in the
+        /// array.
         /// </summary>
         protected TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts.YoutubeWatch[]
             FindYoutubeWatches(IEnumerable<string> ids)
         {
             return (from m in
 
-           this.youtubeModule.Youtube.Watches.Items
-                   where ids.Contains(m.ID, StringComparer.InvariantCulture)
+           this.viewModel.Context.WatchBLL.WatchModels.Collection
+                   where ids.Contains(m.ItemId, StringComparer.InvariantCulture)
                    select m as
                           TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts.YoutubeWatch).ToArray();
         }
 
         /// <summary>
+        /// Copies HadChanges and ResultCount, then sets Is, Text and ItemId on each hint whose
+        /// filter is filled and has output.
+        /// </summary>
+        protected void FillViewModelFiltersFromModelFilters()
+        {
+            var filters =
+                   ((WatchViewModels)this.viewModel.ViewModelWatches).DomainModelFilters;
+
+            var hintLists =
+                ((WatchViewModels)this.viewModel.ViewModelWatches).ViewModelFilters;
+
+            hintLists.Filters.HadChanges =
+                filters.Filters.HadChanges;
+
+            hintLists.Filters.ResultCount =
+                filters.Filters.ResultCount;
+            
+            foreach (var h in hintLists)
+            {
+                var f = filters[h.ImplementerType.Collection];
+
+                if (f.IsFilled && f.Output != null)
+                {
+                    h.Is = ((BaseYoutubeSearchFilter)f).YoutubeSearchType.Value;
+                    h.Text = f.Output.Text.Value;
+                    h.ItemId = f.Output.Id.Value;
+
+                    YoutubeCommandsTask.GetHintListViewModelForSearch(
+                        this.viewModel
+                        , this.viewModel.ViewModelWatches.GetViewModelForFilter(h.ItemId)
+                        , h.ImplementerType.Collection).Where = hintLists.Is;
+                }
+            }
+        }
+
+        /// <summary>
         /// Always copies the text into the filter. The id is resolved only when there is a
-        /// collection and non-empty text. With no match, the box's id is kept.
+        /// collection, an Id holder and non-empty text. With no match, the box's id is kept.
         /// </summary>
         protected void AssignViewModelToModel<T>(YoutubeSearchTextViewModel viewModel,
                                                     BaseDomainModelCollection<T> collection,
@@ -119,36 +110,145 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                 return;
             }
 
-            filter.Text = viewModel.Text;
+            filter.Text.Value = viewModel.Text;
 
             if (collection == null)
             {
                 return;
             }
 
-            if (filter.SelectedItemID != null || viewModel.SelectedItemIDValue != null)
+            if (filter.Id != null)
             {
-                if (filter.Text != null &&
-                    filter.Text.Length > 0)
+                if (filter.Text.Value != null &&
+                    filter.Text.Value.Length > 0)
                 {
                     var resultItem =
-                          collection.FindByID(viewModel.SelectedItemIDValue);
+                          collection.FirstOrDefault(viewModel.ItemId,
+                                                       (a1, s) => s != null && s.Equals(a1.ItemId),
+                                                       null);
 
                     if (resultItem != null)
                     {
-                        var sameItem = viewModel.SelectedItemIDValue == resultItem.ID;
+                        var sameItem = viewModel.ItemId == resultItem.ItemId;
 
-                        filter.SelectedItemID =
-                         sameItem ? viewModel.SelectedItemIDValue :
+                        filter.ItemIdSameAsVerb =
+                         sameItem ? StringProvider.EnumState.Valid :
+                                      StringProvider.EnumState.Invalid;
+
+                        filter.Id.Value =
+                         sameItem ? viewModel.ItemId :
                                       null;
                     }
                     else
                     {
-                        filter.SelectedItemID =
-                           viewModel.SelectedItemIDValue;
+                        filter.Id.Value =
+                           viewModel.ItemId;
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Rebuilds the list from models matching the filter: all of them when Where is empty,
+        /// otherwise the prefix matches. The UI part runs under SyncRoot.
+        /// </summary>
+        protected void AssignModelToViewModel<T>(BaseDomainModelCollection<T> collection,
+                                                   YoutubeSearchFilter filter,
+                                                   ViewModelCollection viewModelCollection,
+                                                   YoutubeSearchTextViewModel viewModel,
+                                                   Func<BaseDomainModelCollectionItem,
+                                                   ViewModelCollectionItem> creator)
+                      where T : BaseDomainModelCollectionItem
+        {
+            viewModelCollection.Clear();
+
+            if (filter.IsFilled && filter.IsVerbValid)
+            {
+                var collectionWithWhere =
+                     collection.GetCollectionsWithWhere(filter, null);
+
+                if (filter.Where == null || filter.Where.Length == 0)
+                {
+                    if (collectionWithWhere != null)
+                    {
+                        foreach (var model in collectionWithWhere)
+                        {
+                            var viewModelItem = creator(model);
+
+                            if (viewModelItem != null)
+                            {
+                                viewModelCollection.Add(viewModelItem);
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    var collectionSearchItems =
+                        collectionWithWhere.
+                            FirstOrDefaultByStartWith(
+                                viewModel.Text,
+                                (a1, s) =>
+                                {
+                                    return a1.SearchItem.
+                                        IndexOf(s,
+                                                   0,
+                                                   Math.Min(a1.SearchItem.Length, s.Length),
+                                                   StringComparison.
+                                                   CurrentCultureIgnoreCase) == 0;
+                                });
+
+                    if (collectionSearchItems != null)
+                    {
+                        foreach (var model in collectionSearchItems)
+                        {
+                            var checkModel =
+                                    model.SearchItem.Substring(0, Math.Min(model.SearchItem.Length, viewModel.Text.Length));
+
+                            // Stops at the first non-prefix item, which relies on prefix matches
+                            // coming first.
+                            if (String.Compare(checkModel, viewModel.Text, StringComparison.InvariantCultureIgnoreCase) != 0)
+                            {
+                                break;
+                            }
+
+                            var viewModelItem = creator(model);
+
+                            if (viewModelItem != null)
+                            {
+                                viewModelCollection.Add(viewModelItem);
+                            }
+                        }
+                    }
+                }
+            }
+
+            ApplicationExtentions.Invoke(this.viewModel.SyncRoot,
+                () =>
+                {
+                    // The first item's selection follows the filter's AutoComplete.
+                    if (viewModelCollection.Count > 0)
+                    {
+                        ((BaseViewModelCollectionItem)viewModelCollection[0]).IsSelected = filter.AutoComplete;
+                    }
+
+                    if (filter.Id != null)
+                    {
+                        if (filter.Text.Value != null &&
+                            filter.Text.Value.Length > 0)
+                        {
+                            var resultItem =
+                                     collection.FirstOrDefault(viewModel.ItemId,
+                                                               (a1, s) => s != null && s.Equals(a1.ItemId),
+                                                           null);
+
+                            if (resultItem != null)
+                            {
+                                viewModel.ItemId = resultItem.ItemId;
+                            }
+                        }
+                    }
+                });
         }
     }
 
