@@ -64,8 +64,10 @@ namespace TORMENEX.VideoDownloader
             var downloadPresenter = kernel.Get<DownloadPresenter>();
             downloadPresenter.Init();
             downloadPresenter.LoadUserSettings();
+            var youtubePresenter = kernel.Get<YoutubePresenter>();
+            youtubePresenter.Init();
 
-            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, null, downloadPresenter.CreateView(), settingsPresenter.CreateView());
+            MainWindow = new YouTubeDownloaderWindow(mainWindowViewModel, youtubePresenter.CreateView(), downloadPresenter.CreateView(), settingsPresenter.CreateView());
             kernel.Get<DownloadViewModel>().LoadStoredDownloadsCommand.Execute(null);
             MainWindow.Show();
             if (RemoteController.PassedUrl != null)

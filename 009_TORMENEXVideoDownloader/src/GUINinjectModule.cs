@@ -36,13 +36,13 @@ namespace TORMENEX.VideoDownloader
 
             // Settings dialog.
             Bind<SettingsViewModel>().ToSelf().InSingletonScope();
-            Bind<Presenters.SettingsPresenter>().ToSelf().InSingletonScope();
+            Bind<SettingsPresenter>().ToSelf().InSingletonScope();
             Bind<SettingsMediaPresetViewModel>().ToSelf().InSingletonScope();
-            Bind<Presenters.SettingsMediaPresetPresenter>().ToSelf().InSingletonScope();
+            Bind<SettingsMediaPresetPresenter>().ToSelf().InSingletonScope();
 
             // YouTube screen.
             Bind<YoutubeViewModel>().ToSelf().InSingletonScope();
-            Bind<Presenters.YoutubePresenter>().ToSelf().InSingletonScope();
+            Bind<YoutubePresenter>().ToSelf().InSingletonScope();
         }
     }
 }
