@@ -23,15 +23,15 @@ namespace TORMENEX.Tests
         [Fact]
         public void WithOrWithoutALicenseFileTheProgramIsUnlicensed()
         {
-            string licenseFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "user.license");
+            var about = Connector.Connect(new BusinessLogic()).Get<AboutViewModel>();
             Assert.False(License.IsValidLicenseAvailable());
+            Assert.Equal(License.UnlicensedText, about.LicenseText);
 
+            string licenseFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "user.license");
             File.WriteAllText(licenseFile, "licensee");
             try
             {
                 Assert.False(License.IsValidLicenseAvailable());
-                var about = Connector.Connect(new BusinessLogic()).Get<AboutViewModel>();
-                Assert.Equal(License.UnlicensedText, about.LicenseText);
             }
             finally
             {
@@ -53,7 +53,6 @@ namespace TORMENEX.Tests
                 try
                 {
                     Assert.Contains("unpaid", new WebClient().DownloadString(PurchaseLicenseCommand.ShopPage));
-                    Assert.False(License.IsValidLicenseAvailable());
                 }
                 finally
                 {

@@ -1,8 +1,6 @@
 using System;
-using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Ninject;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.VideoDownloader;
@@ -34,7 +32,6 @@ namespace TORMENEX.Tests
         {
             this.sites = sites;
             Directory.CreateDirectory(folder);
-            Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
             IKernel kernel = Connector.Connect(logic);
             logic.SettingsModule.LoadMediaFormatsAndSettings();
             kernel.Get<DownloadPresenter>().Init();
@@ -63,7 +60,8 @@ namespace TORMENEX.Tests
         void Search(System.Windows.Input.ICommand command)
         {
             command.Execute(null);
-            WebTests.WaitUntil(() => !screen.IsSearching && screen.LoadWatchesProgress.StartsWith("Loaded all"));
+            // The search ends its flags under the view model's lock.
+            WebTests.WaitUntil(() => { lock (screen.SyncRoot) return !screen.IsSearching && screen.LoadWatchesProgress.StartsWith("Loaded all"); });
         }
 
         [Fact]
@@ -117,8 +115,8 @@ namespace TORMENEX.Tests
             WebTests.WaitUntil(() => screen.WatchesHintList.Count == 3);
             Assert.Equal("https://www.youtube.com/watch?v=gTrLsn01aAa", screen.WatchesHintList[0].Value);
 
-            WebTests.WaitUntil(() => screen.ActiveMediaInfo != null && !screen.IsMediaInfoSourceExtracting);
             var media = screen.MediaInfoSourceHelperForDownloading;
+            WebTests.WaitUntil(() => screen.ActiveMediaInfo != null && !screen.IsMediaInfoSourceExtracting && media.SelectedVideoFormat != null);
             Assert.Equal(DownloadTaskSourceType.PlaylistID, screen.ActiveMediaInfo.Source.SourceType);
             Assert.Equal((int)MediaType.Video, media.MediaTypeForDownloadingCode);
             Assert.Equal("fMP4.mp4", media.SelectedVideoFormat);

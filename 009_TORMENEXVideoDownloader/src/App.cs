@@ -26,19 +26,20 @@ namespace TORMENEX.VideoDownloader
         {
             if (RemoteController.ProcessingCmdArguments(args))
                 return;
-            RemoteController.RunWCFService();
 
             Instance = new App();
             Instance.Run();
         }
 
         /// <summary>
+        /// The remote control is hosted here, on the screen's thread, where its calls then run.
         /// The business logic configures the threads and the proxy its web clients use; its one
         /// kernel holds the presenters and view models.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            RemoteController.RunWCFService();
             Localizator.LocalizationAssembliesFolder = AppDomain.CurrentDomain.BaseDirectory;
             Localizator.AppNamespace = typeof(App).Namespace;
             Localizator.AppResources = Resources;
@@ -63,7 +64,6 @@ namespace TORMENEX.VideoDownloader
             settingsPresenter.Init();
             var downloadPresenter = kernel.Get<DownloadPresenter>();
             downloadPresenter.Init();
-            downloadPresenter.LoadUserSettings();
             var youtubePresenter = kernel.Get<YoutubePresenter>();
             youtubePresenter.Init();
 

@@ -42,7 +42,7 @@ namespace Shop
                 {
                     return;
                 }
-                byte[] page = Encoding.UTF8.GetBytes("<html><body>Order for " + WebUtility.HtmlEncode(context.Request.Url.Query) + ": unpaid</body></html>");
+                byte[] page = Encoding.UTF8.GetBytes("<html><body>Order: unpaid</body></html>");
                 context.Response.ContentType = "text/html; charset=utf-8";
                 context.Response.OutputStream.Write(page, 0, page.Length);
                 context.Response.Close();

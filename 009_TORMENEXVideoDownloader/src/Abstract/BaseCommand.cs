@@ -1,4 +1,3 @@
-using System;
 using System.Windows.Input;
 using TORMENEX.GUI.Commands;
 
@@ -8,7 +7,7 @@ namespace TORMENEX.VideoDownloader.Abstract
     /// Base of the program's commands. While a command runs, the parameter it was run with stays
     /// readable as command.CommandParameter (the window, for the main window's commands).
     /// </summary>
-    public abstract class BaseCommand : Command, ICommand, IDisposable
+    public abstract class BaseCommand : Command, ICommand
     {
         public object CommandParameter { get; private set; }
 
@@ -36,15 +35,6 @@ namespace TORMENEX.VideoDownloader.Abstract
         }
 
         public virtual void Cancel()
-        {
-        }
-
-        public void Dispose()
-        {
-            Dispose(true);
-        }
-
-        protected virtual void Dispose(bool isDisposing)
         {
         }
     }

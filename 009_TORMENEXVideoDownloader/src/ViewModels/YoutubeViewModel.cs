@@ -471,6 +471,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
             channelsHintList.DataLoaderFilter = newText;
             channelsHintList.AsyncLoad();
             ((Command)YoutubeSearchCommand).RaiseCanExecuteChanged();
+            ((Command)YoutubeClearCommand).RaiseCanExecuteChanged();
         }
 
         private void ActiveWatchHintPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -486,6 +487,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
 
             WatchesHintList.Clear();
             ((Command)YoutubeSearchCommand).RaiseCanExecuteChanged();
+            ((Command)YoutubeClearCommand).RaiseCanExecuteChanged();
 
             string normalizedText;
             DownloadTaskSource source = youtubeModule.DetectDownloadTaskSourceForText(newText, out normalizedText);

@@ -63,7 +63,6 @@ namespace TORMENEX.VideoDownloader.GUI.Controls
             this.btnClear = ribbon.CreateButton("btnClear", Localizator.CreateStringAndImage("Clear"), null);
             searchGroup.AddRibbonItem(this.btnClear);
             this.btnBrowse = ribbon.CreateButton("btnBrowse", Localizator.CreateStringAndImage("Browse"), null);
-            this.btnBrowse.CommandParameter = this.lvWatches.SelectedItems;
             searchGroup.AddRibbonItem(this.btnBrowse);
             this.btnDownload = ribbon.CreateButton("btnDownload", Localizator.CreateStringAndImage("Download"), null);
             this.btnDownload.CommandParameter = this.lvWatches.SelectedItems;

@@ -19,7 +19,6 @@ namespace TORMENEX.VideoDownloader.GUI.Views
             this.lblSourceQuality.Text = Localizator.CreateString("Quality");
             this.chbShouldConvertToFormat.Title = Localizator.CreateString("ConvertToFormat");
             this.lblTargetFormat.Text = Localizator.CreateString("Format");
-            this.btnShowFormatSettings.Title = Localizator.CreateString("FormatSettings");
             this.lblTargetPreset.Text = Localizator.CreateString("Preset");
             this.lblTargetFolder.Text = Localizator.CreateString("TargetFolder");
             this.chbShouldDownloadLater.Title = Localizator.CreateString("DownloadLater");

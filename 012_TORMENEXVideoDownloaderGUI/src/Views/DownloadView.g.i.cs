@@ -218,9 +218,6 @@ namespace TORMENEX.VideoDownloader.GUI.Views {
             btnViews.AddRibbonItem(rsImageSize);
             TORMENEX.GUI.Controls.Interfaces.IRibbonDropDownButton btnDownloadOptions = ribbon.CreateDropDownButton("btnDownloadOptions", TORMENEX.GUI.Localizator.CreateStringAndImage("Options"));
             btnDownloadOptions.ContentWidth = 265d;
-            TORMENEX.GUI.Controls.Interfaces.IRibbonCheckBox chbAccelerateDownloads = ribbon.CreateCheckBox("chbAccelerateDownloads", TORMENEX.GUI.Localizator.CreateString("AccelerateDownloads"), null);
-            chbAccelerateDownloads.BindCheckedToPropertyFromDataContext(accelerateDownloadsPropertyName);
-            btnDownloadOptions.AddRibbonItem(chbAccelerateDownloads);
             TORMENEX.GUI.Controls.Interfaces.IRibbonCheckBox chbAutoRemoveCompletedItems = ribbon.CreateCheckBox("chbAutoRemoveCompletedItems", TORMENEX.GUI.Localizator.CreateString("AutoRemoveCompletedItems"), null);
             chbAutoRemoveCompletedItems.BindCheckedToPropertyFromDataContext(autoRemoveCompletedItemsPropertyName);
             btnDownloadOptions.AddRibbonItem(chbAutoRemoveCompletedItems);

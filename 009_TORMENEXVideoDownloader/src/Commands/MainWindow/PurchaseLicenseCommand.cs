@@ -13,14 +13,14 @@ namespace TORMENEX.VideoDownloader.Commands.MainWindow
         public const string ShopSettingName = "TORMENEX_SHOP_URL";
 
         /// <summary>
-        /// The shop's page for this product, or null without the setting.
+        /// The shop's page, or null without the setting.
         /// </summary>
         public static string ShopPage
         {
             get
             {
                 string shop = Environment.GetEnvironmentVariable(ShopSettingName);
-                return string.IsNullOrEmpty(shop) ? null : shop + "?product=" + Uri.EscapeDataString(typeof(PurchaseLicenseCommand).Assembly.GetName().Name);
+                return string.IsNullOrEmpty(shop) ? null : shop;
             }
         }
 

@@ -21,9 +21,7 @@ namespace TORMENEX.VideoDownloader.Commands.MainWindow
                 window.Hide();
                 return;
             }
-            window.Show();
-            window.WindowState = System.Windows.WindowState.Normal;
-            window.Activate();
+            ((YouTubeDownloaderWindow)window).BringToFront();
         }
     }
 }
