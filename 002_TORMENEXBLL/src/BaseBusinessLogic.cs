@@ -19,7 +19,8 @@ namespace TORMENEX.BLL
 
         /// <summary>
         /// The derived class supplies the kernel; the data store is resolved once here, during
-        /// construction, and the heartbeat hook is joined to AppHeart.
+        /// construction.
+        /// The heartbeat hook is joined to AppHeart there too.
         /// </summary>
         public BaseBusinessLogic(NinjectModule module)
         {

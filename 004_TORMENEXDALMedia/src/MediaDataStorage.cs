@@ -167,9 +167,9 @@ namespace TORMENEX.DAL.Media
 				Regex regex = new Regex(@"description[ ]*=[ ]*'(?<descriptionFilter>.+)'$");
 				if (regex.IsMatch(filter))
 				{
-					// Quotes the caller doubled are undone. Lower-casing matches the stored *LC
-					// columns, giving a case-insensitive contains search over folder, file name or
-					// description.
+					// Quotes the caller doubled are undone.
+					// Lower-casing matches the stored *LC columns, giving a case-insensitive
+					// contains search over folder, file name or description.
 					var descriptionFilterValue = regex.Match(filter).Groups["descriptionFilter"].Value.Replace("''", "'").ToLower();
 
 					processingFiles = processingFiles.Where(pf => (pf.TargetFileFolderLC != null && pf.TargetFileFolderLC != "" && pf.TargetFileFolderLC.Contains(descriptionFilterValue)) ||

@@ -200,7 +200,9 @@ namespace TORMENEX.VideoDownloader.WEB
         {
             lock (loadWatchesHintsLocker)
             {
-                // If construction fails the URI is null, and the download then gives no hints.
+                // The search text is escaped; if construction fails the URI is
+                // null, and that null is passed straight to the download.
+                // The download then gives no hints.
                 Uri watchesHintsUri = GenerateUriForWatchesHints(youtube);
 
                 DownloadedResult downloadedResult = this.watchesHintsDownloader.DownloadAsString(cookies, watchesHintsUri, cancellationToken);

@@ -113,7 +113,8 @@ namespace TORMENEX.GUI.Controls
         {
             if (Click != null)
             {
-                // The event args are always null, so handlers must not read them.
+                // Raised from the inner box's Click, so checking and unchecking both raise it; the
+                // event args are always null, so handlers must not read them.
                 Click(this, null);
             }
         }

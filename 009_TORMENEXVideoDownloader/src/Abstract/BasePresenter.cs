@@ -1,6 +1,7 @@
 using Ninject;
 using System;
 using System.Linq;
+using TORMENEX.Common;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.VideoDownloader.BLL;

@@ -1,12 +1,14 @@
 using Ninject;
 using TORMENEX.GUI;
 using TORMENEX.GUI.Abstract;
+using TORMENEX.GUI.Helpers;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.GUI.Views;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.VideoDownloader.Abstract;
 using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.GUI.Views;
 using TORMENEX.VideoDownloader.Commands.Download;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.ViewModels;
@@ -14,6 +16,7 @@ using TORMENEX.VideoDownloader.ViewModels.Download;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 using System;
 using System.IO;
+using System.Windows;
 using System.Windows.Forms;
 
 namespace TORMENEX.VideoDownloader.Presenters
@@ -187,7 +190,8 @@ namespace TORMENEX.VideoDownloader.Presenters
         }
         /// <summary>
         /// The dialog always opens in My Videos, not in the processing file's folder. Cancelling
-        /// leaves the file name unchanged; a chosen file gives the target's folder and name.
+        /// leaves the file name unchanged.
+        /// A chosen file gives the target's folder and name.
         /// </summary>
         private void RenameFile(ProcessingFile processingFile)
         {

@@ -4,6 +4,7 @@ using TORMENEX.GUI;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.Forms;
 using TORMENEX.GUI.ViewModels;
+using TORMENEX.Model;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.Model.Media.DomainModels.EncodeParts;
@@ -16,10 +17,13 @@ using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels.DownloadTask;
+using TORMENEX.VideoDownloader.WEB;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Threading;
 using Ninject;
 
@@ -32,7 +36,7 @@ namespace TORMENEX.VideoDownloader.Presenters
     {
         private DownloadTaskViewModel downloadTaskViewModel;
         private Model.DomainModels.DownloadTask downloadTask;
-
+        
         public DownloadTaskPresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
             : base(businessLogic, viewsFactory)
         {
@@ -108,7 +112,8 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// <summary>
         /// Turns the source text into one download for each video it names: a link is checked on
         /// its site, a playlist or a user's page gives its videos, and quick-add text is told its
-        /// kind first. Returns an empty array if anything throws, and the dialog shows why.
+        /// kind first. The dialog shows what went wrong, and the method returns an
+        /// empty array if anything throws.
         /// </summary>
         public ProcessingFile[] CreateProcessingFiles(DownloadTaskSourceType sourceType, string defaultValueForSource = null, ProcessingFile existingProcessingFile = null)
         {
@@ -148,19 +153,6 @@ namespace TORMENEX.VideoDownloader.Presenters
                     urls.Add(item);
             }
             return urls.ToArray();
-        }
-
-        /// <summary>
-        /// A new task takes the settings' default quality and folder.
-        /// </summary>
-        private Model.DomainModels.DownloadTask CreateDownloadTask(DownloadTaskSourceType sourceType)
-        {
-            return new Model.DomainModels.DownloadTask
-            {
-                SourceType = sourceType,
-                SourceQuality = settingsModule.Settings.DefaultVideoQuality,
-                TargetFolder = settingsModule.Settings.DefaultFolderToSaveDownloads
-            };
         }
 
         /// <summary>
@@ -230,6 +222,19 @@ namespace TORMENEX.VideoDownloader.Presenters
             }
         }
 
+        /// <summary>
+        /// A new task takes the settings' default quality and folder.
+        /// </summary>
+        private Model.DomainModels.DownloadTask CreateDownloadTask(DownloadTaskSourceType sourceType)
+        {
+            return new Model.DomainModels.DownloadTask
+            {
+                SourceType = sourceType,
+                SourceQuality = settingsModule.Settings.DefaultVideoQuality,
+                TargetFolder = settingsModule.Settings.DefaultFolderToSaveDownloads
+            };
+        }
+
         private static bool IsYoutubeUri(Uri uri)
         {
             return uri.Host.EndsWith("youtube.com", StringComparison.OrdinalIgnoreCase) || uri.Host.EndsWith("youtu.be", StringComparison.OrdinalIgnoreCase);
@@ -241,6 +246,8 @@ namespace TORMENEX.VideoDownloader.Presenters
         private List<ViewModelCollectionItem> GetViewModelFormats(string filter)
         {
             var termText = filter?.Trim() ?? String.Empty;
+            // Empty or blank filter keeps all formats; otherwise a case-insensitive substring
+            // match on the name.
             return settingsModule.MediaFormatsAndPresets.GetAllFormats().Where(it => it.IsActive && it.Description.ContainsCaseInsensitive(termText))
                                         .Select(it => new ViewModelCollectionItem(it.ID, it.Description) { Value = it }).ToList();
         }
@@ -250,12 +257,15 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         private List<ViewModelCollectionItem> GetViewModelPresets(MediaFormat mediaFormat, string filter)
         {
-            var termText = filter?.Trim() ?? String.Empty;
-            if (mediaFormat == null)
-                return new List<ViewModelCollectionItem>();
-
-            return mediaFormat.Presets.Items.Where(it => it.Name.ContainsCaseInsensitive(termText))
-                                            .Select(it => new ViewModelCollectionItem(it.ID, it.Name) { Value = it }).ToList();
+            var termText = filter?.Trim();
+            var list = new List<ViewModelCollectionItem>();
+            
+            if (mediaFormat != null)
+            {
+                list.AddRange(mediaFormat.Presets.Items.Where(it => it.Name.ContainsCaseInsensitive(termText))
+                                                       .Select(it => new ViewModelCollectionItem(it.ID, it.Name) { Value = it }));
+            }
+            return list;
         }
     }
 }

@@ -2,13 +2,16 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
+using System.Windows.Forms;
 using Ninject;
 using TORMENEX.GUI;
 using TORMENEX.GUI.Abstract;
+using TORMENEX.GUI.Helpers;
 using TORMENEX.GUI.Forms;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.GUI.Views;
 using TORMENEX.VideoDownloader.Abstract;
+using TORMENEX.VideoDownloader.GUI.Views;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.Commands.Settings;
 using TORMENEX.VideoDownloader.ViewModels;
@@ -126,6 +129,9 @@ namespace TORMENEX.VideoDownloader.Presenters
 
             viewModel.CancelCommand.Execute(mediaPresetViewModel);
         }
+        /// <summary>
+        /// The codec chosen in the preset dialog, or null; the video one likewise.
+        /// </summary>
         private AudioFormatCodec GetSelectedAudioFormatCodec()
         {
             return viewModel.AudioFormatCodec == null ? null : (AudioFormatCodec)viewModel.AudioFormatCodec.Value;

@@ -1,4 +1,5 @@
 using Ninject;
+using TORMENEX.GUI.Helpers;
 using TORMENEX.GUI;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.VideoDownloader.Abstract;

@@ -158,7 +158,10 @@ namespace TORMENEX.VideoDownloader.Presenters
 
                         mediaInfoForDownloading.Update(m);
                         mediaInfoForDownloading.IsMediaInfoSourceExtracted = true;
-                    }
+                    },
+                     System.Threading.CancellationToken.None,
+                     TaskCreationOptions.None,
+                     TaskScheduler.Current
                     ).ContinueWith((t) =>
                     {
                         youtubeViewModel.IsMediaInfoSourceExtracting = false;

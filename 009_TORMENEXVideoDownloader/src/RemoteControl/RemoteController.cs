@@ -21,7 +21,8 @@ namespace TORMENEX.VideoDownloader.RemoteControl
         public static string PassedUrl { get; private set; }
         /// <summary>
         /// Index 1 is taken as the URL, so at least two arguments are needed; returns true once it
-        /// has been forwarded to the running copy. With no copy running, PassedUrl keeps it.
+        /// has been forwarded to the running copy.
+        /// With no copy running, PassedUrl keeps it.
         /// </summary>
         public static bool ProcessingCmdArguments(string[] cmdArguments)
         {

@@ -15,7 +15,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
         private static String licenseText = License.IsValidLicenseAvailable() ? License.GetUserInfo() : License.CheckEvaluationLock();
         private string _ProductName;
         private string _Version;
-        private string _LicenseText = licenseText;
+        private string _LicenseText;
         private ICommand _LoadLicenseCommand;
         private ICommand _PurchaseLicenseCommand;
 
@@ -58,6 +58,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
         /// </summary>
         public AboutViewModel()
         { 
+            _LicenseText = licenseText;
         
         }
     }

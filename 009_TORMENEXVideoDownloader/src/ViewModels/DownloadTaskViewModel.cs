@@ -6,8 +6,11 @@ using System.Text.RegularExpressions;
 using System.Windows.Input;
 using TORMENEX.VideoDownloader.Models.AppSettings;
 using System.Linq;
+using TORMENEX.VideoDownloader.BLL;
+using TORMENEX.VideoDownloader.ViewModels.Settings;
 using TORMENEX.VideoDownloader.ViewModels.DownloadTask;
 using System.Threading;
+using System.Windows;
 
 namespace TORMENEX.VideoDownloader.ViewModels
 {
@@ -202,6 +205,10 @@ namespace TORMENEX.VideoDownloader.ViewModels
             // from the app settings for the current source type and detected URIs.
             this.FormatsLoader = DataLoaderForFormats;
             this.PresetsLoader = DataLoaderForPresets;
+
+
+
+
             // The lists load through the loader fields as they are when a list loads.
             this.SourceQuality = new ViewModelSelector();
             this.TargetFormat = new ViewModelSelector((filter, token) => FormatsLoader(filter, token));

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows.Controls;
+using Ninject;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.Commands;
 using TORMENEX.GUI.ViewModels;
@@ -7,6 +9,7 @@ using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.VideoDownloader.Abstract;
 using TORMENEX.VideoDownloader.ViewModels.Download;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
+using OpenFileDialog = Microsoft.Win32.OpenFileDialog;
 
 namespace TORMENEX.VideoDownloader.ViewModels
 {

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Text;
 using TORMENEX.GUI.ViewModels;
+using System.Windows;
 
 namespace TORMENEX.VideoDownloader.ViewModels
 {
@@ -64,16 +65,6 @@ namespace TORMENEX.VideoDownloader.ViewModels
 		/// </summary>
 		public bool AudioUseSameAudioQualityAsSource { get; set; }
 
-		public MediaPresetViewModel() {
-		}
-
-		/// <summary>
-		/// The ID is the preset's in the settings model.
-		/// </summary>
-		public MediaPresetViewModel(string id)
-			: base(id) {
-		}
-
 		/// <summary>
 		/// Sets Description to the enabled settings, such as "H.264, 1280x720, 2500, AAC, Stereo".
 		/// </summary>
@@ -101,6 +92,16 @@ namespace TORMENEX.VideoDownloader.ViewModels
 			Description = builder.ToString();
 		}
 
+		public MediaPresetViewModel() {
+		}
+
+		/// <summary>
+		/// The ID is the preset's in the settings model.
+		/// </summary>
+		public MediaPresetViewModel(string id)
+			: base(id) {
+		}
+
 		public override string ToString()
 		{
 			return Name;
@@ -115,6 +116,10 @@ namespace TORMENEX.VideoDownloader.ViewModels
 			return modelDescription == null ? null : modelDescription.ToString().Substring(3);
 		}
 
+		/// <summary>
+		/// The two append helpers add their text, after a comma when the builder holds some already:
+		/// the first when its flag is set, the second unless the value is empty or "auto".
+		/// </summary>
 		private void AppendWithCommaIfTrue(StringBuilder builder, bool value, string text)
 		{
 			if (value)

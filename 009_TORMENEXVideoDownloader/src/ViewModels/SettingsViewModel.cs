@@ -66,6 +66,9 @@ namespace TORMENEX.VideoDownloader.ViewModels
         /// Nullable so the checkbox can show a third, indeterminate state as well as on and off.
         /// </summary>
         private bool? enableIEExtension;
+        /// <summary>
+        /// Reads and writes the enableIEExtension field above, and raises its change.
+        /// </summary>
         public bool? EnableIEExtension { get { return enableIEExtension; } set { enableIEExtension = value; RaisePropertyChanged("EnableIEExtension"); } }
         
         /// <summary>
@@ -80,6 +83,9 @@ namespace TORMENEX.VideoDownloader.ViewModels
         public bool IsAdministrator { get { return WinAPI.IsUserAnAdmin(); } }               
         
         private bool? enableFirefoxExtension;
+        /// <summary>
+        /// Like EnableIEExtension, it reads and writes the enableFirefoxExtension field above.
+        /// </summary>
         public bool? EnableFirefoxExtension { get { return enableFirefoxExtension; } set { enableFirefoxExtension = value; RaisePropertyChanged("EnableFirefoxExtension"); } }
 
         private bool enableChromeExtension;

@@ -114,7 +114,8 @@ namespace TORMENEX.VideoDownloader.Model.DomainModels
 
         /// <summary>
         /// Uses the selected country, otherwise the second part of the UI culture name, for example
-        /// "US" from "en-US", or none for a culture without a region; "UA" is then replaced by "RU".
+        /// "US" from "en-US"; "UA" is then replaced by "RU".
+        /// A culture without a region gives none.
         /// </summary>
         public String GetCountryCode()
         {

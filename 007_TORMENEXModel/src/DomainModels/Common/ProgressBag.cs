@@ -41,10 +41,10 @@ namespace TORMENEX.Model.DomainModels.Common
                 if (lastChangedItems[item.ID].ProcessingDataHash == itemHash)
                     return;
             }
-
-            // The first sighting and every change are recorded and queued; an unpopped older
-            // entry is replaced, so only the newest state per item is passed on.
+            
+            // The first sighting and every change are recorded and queued.
             lastChangedItems[item.ID] = bagItem;
+            // Drops an unpopped older entry so only the newest state per item is passed on.
             changedItems[item.ID] = bagItem;
         }
 
@@ -54,6 +54,7 @@ namespace TORMENEX.Model.DomainModels.Common
         public void Remove(T item)
         {
             lastChangedItems.Remove(item.ID);
+
             changedItems.Remove(item.ID);
         }
 

@@ -1,4 +1,5 @@
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {

@@ -1,6 +1,13 @@
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
+using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Download;
+using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.GUI;
+using TORMENEX.GUI.Misc;
+using System.Windows;
+using TORMENEX.Model;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {

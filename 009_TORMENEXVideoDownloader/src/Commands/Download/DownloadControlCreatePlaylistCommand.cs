@@ -1,7 +1,15 @@
-using System.IO;
+using System.Windows;
 
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
+using TORMENEX.Common.Tremble;
 using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Download;
+using TORMENEX.Model.DomainModels.Common;
+using TORMENEX.GUI;
+using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.GUI.Misc;
+using System.IO;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {

@@ -1,8 +1,14 @@
 using System.IO;
 using System.Linq;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
+using TORMENEX.Common.Tremble;
+using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Download;
 using TORMENEX.GUI;
+using TORMENEX.GUI.Misc;
+using TORMENEX.Model.DomainModels.Abstract;
 
 
 namespace TORMENEX.VideoDownloader.Commands.Download

@@ -1,6 +1,7 @@
 using System.IO;
 using TORMENEX.GUI;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels.Download;
 
 namespace TORMENEX.VideoDownloader.Commands.Download

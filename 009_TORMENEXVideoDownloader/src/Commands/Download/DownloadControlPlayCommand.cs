@@ -1,4 +1,13 @@
+using System.Windows;
+using TORMENEX.Model;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
+using TORMENEX.Common.Tremble;
+using TORMENEX.Model.DomainModels.Common;
+using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.GUI;
+using TORMENEX.GUI.Misc;
+using TORMENEX.VideoDownloader.Abstract;
 
 
 namespace TORMENEX.VideoDownloader.Commands.Download

@@ -1,6 +1,12 @@
 using System.Linq;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Download;
+using TORMENEX.Model.DomainModels.Common;
+using TORMENEX.Model.DomainModels.Abstract;
+using TORMENEX.GUI;
+using TORMENEX.Model;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {

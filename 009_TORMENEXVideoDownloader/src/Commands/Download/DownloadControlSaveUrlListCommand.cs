@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Download;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
 {

@@ -4,11 +4,14 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Windows;
 using System.IO;
+using TORMENEX.Common.Tremble;
 using System.Windows.Controls;
 using TORMENEX.GUI;
 using TORMENEX.GUI.Misc;
 using TORMENEX.GUI.ViewModels;
+using TORMENEX.Model;
 using TORMENEX.GUI.Views;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.Model.DomainModels.Common;
@@ -20,9 +23,10 @@ using TORMENEX.VideoDownloader.ViewModels.Download;
 namespace TORMENEX.VideoDownloader.Commands.Download
 {
 	/// <summary>
-	/// Reports download progress to the view model, and turns finished items into a balloon,
-	/// opened folders and an optional shutdown. The business layer's progress report carries only
-	/// the items that changed since the one before, so each finished download is told once.
+	/// Reports download progress to the view model, and turns finished items
+	/// into a balloon, opened folders and an optional shutdown.
+	/// The business layer's progress report carries only the items that changed since the one
+	/// before, so each finished download is told once.
 	/// </summary>
 	public class DownloadShowProgressCommand : DownloadCommand, IAsyncCommand
 	{
@@ -332,6 +336,7 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 					}
 
 
+					// %% LOCALIZATION
 					TORMENEX.GUI.Misc.Windows.ShowBalloon
 					(
 						Localizator.Localizate(Localizator.CreateString("DownloadsCompleted")),
@@ -342,6 +347,7 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 						{ },
 						this.BroadcastForViewRefresh
 					);
+					// %%
 
 				}
 			);

@@ -1,4 +1,5 @@
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.GUI.ViewModels;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 
 namespace TORMENEX.VideoDownloader.Commands.Download

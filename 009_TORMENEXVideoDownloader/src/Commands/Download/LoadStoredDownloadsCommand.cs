@@ -1,9 +1,16 @@
 using System;
 using System.Linq;
 using System.Threading;
+using System.Collections.ObjectModel;
 
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
+using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.Common.Tremble;
+using TORMENEX.GUI;
+using TORMENEX.GUI.ViewModels;
+using TORMENEX.VideoDownloader.ViewModels.Download;
+using TORMENEX.Model.DomainModels.Common;
+using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.Model.DomainModels.ProcessingFileParts;
 using TORMENEX.VideoDownloader.Abstract;
 

@@ -5,6 +5,7 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
     using TORMENEX.GUI.ViewModels;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
     using TORMENEX.VideoDownloader.ViewModels;
+    using System.Windows;
     using TORMENEX.VideoDownloader.ViewModels.Settings;
 
     /// <summary>

@@ -1,6 +1,10 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
+    using TORMENEX.GUI.ViewModels;
+    using TORMENEX.VideoDownloader.Commands.Youtube;
     using TORMENEX.VideoDownloader.Commands.SettingsMediaPreset.Abstract;
+    using TORMENEX.VideoDownloader.Abstract;
+    using TORMENEX.Common.Tremble;
     using TORMENEX.VideoDownloader.Presenters;
     using TORMENEX.VideoDownloader.ViewModels;
 

@@ -4,7 +4,9 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
     using global::TORMENEX.GUI.ViewModels;
     using global::TORMENEX.Model.Media.DomainModels.SettingsParts;
     using global::TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using global::TORMENEX.VideoDownloader.Model.DomainModels.Common;
     using global::TORMENEX.VideoDownloader.ViewModels;
+    using global::TORMENEX.VideoDownloader.ViewModels.Common;
     using global::TORMENEX.VideoDownloader.ViewModels.Settings;
     using global::System;
     using global::System.Collections.Generic;
@@ -45,6 +47,9 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
             viewModel.SaveRecentFolders = settingsModel.SaveRecentFolders;
             viewModel.SaveRecentSearchKeywords = settingsModel.SaveRecentSearchKeywords;
             #endregion
+            #region update
+            viewModel.CheckForUpdatesAutomatically = settingsModel.CheckForUpdatesAutomatically;
+            #endregion
             #region integration
             viewModel.EnableIEExtension = settingsModel.EnableIEExtension;
             viewModel.EnableFirefoxExtension = settingsModel.EnableFirefoxExtension;
@@ -63,9 +68,6 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
             viewModel.DoubleClickSearchResultOpenOriginalWebPage = settingsModel.DoubleClickSearchResultOpenOriginalWebPage;
             viewModel.DoubleClickSearchDownloadVideo = settingsModel.DoubleClickSearchDownloadVideo;
             viewModel.DoubleClickSearchPlayVideo = settingsModel.DoubleClickSearchPlayVideo;
-            #endregion
-            #region update
-            viewModel.CheckForUpdatesAutomatically = settingsModel.CheckForUpdatesAutomatically;
             #endregion
 
             // The licence check runs only when no valid licence is installed, and a passing check
@@ -105,7 +107,10 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
                 viewModel.DefaultVideoQualities.Cast<DefaultVideoQualityViewModel>().Last();
         }
 
-        private void FillUpdatePeriods()
+		/// <summary>
+		/// Lists the update periods of the settings in their order.
+		/// </summary>
+		private void FillUpdatePeriods()
         {
             var model = settingsModule.Settings;
             var viewModel = this.viewModel;

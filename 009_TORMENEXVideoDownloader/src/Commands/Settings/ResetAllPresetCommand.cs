@@ -2,6 +2,7 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 {
     using TORMENEX.GUI.ViewModels;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using System.Windows;
 
     /// <summary>
     /// Shows the built-in catalogue of formats and presets again, without the user's own presets.

@@ -2,6 +2,7 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
 {
     using TORMENEX.GUI.ViewModels;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using System.Windows;
     using TORMENEX.VideoDownloader.ViewModels;
 
     /// <summary>

@@ -1,5 +1,6 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
+    using TORMENEX.VideoDownloader.Commands.Youtube;
     using TORMENEX.VideoDownloader.Commands.SettingsMediaPreset.Abstract;
     using TORMENEX.VideoDownloader.ViewModels;
 

@@ -7,8 +7,11 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
     using global::TORMENEX.VideoDownloader.ViewModels;
     using global::TORMENEX.VideoDownloader.ViewModels.Settings;
     using global::System;
+    using global::System.Collections.Generic;
     using global::System.Linq;
+    using global::System.Text;
     using global::TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using global::TORMENEX.VideoDownloader.ViewModels.Common;
 
     /// <summary>
     /// Writes the view model back to storage: the media formats, then the settings, into the

@@ -1,11 +1,16 @@
 namespace TORMENEX.VideoDownloader.Commands.Settings
 {
+    using TORMENEX.Common.Tremble;
+    using TORMENEX.GUI.ViewModels;
+    using TORMENEX.VideoDownloader.Abstract;
+    using TORMENEX.VideoDownloader.BLL;
     using System;
     using TORMENEX.Common;
     using TORMENEX.GUI;
     using TORMENEX.GUI.Views;
     using TORMENEX.Model.DomainModels.Common;
     using TORMENEX.VideoDownloader.Commands.Settings.Abstract;
+    using System.Windows;
     using TORMENEX.VideoDownloader.WEB.Model.Core;
 
     /// <summary>

@@ -3,6 +3,7 @@ using System.Windows.Data;
 using TORMENEX.Common;
 using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels.Settings;
+using TORMENEX.Model.Media.DomainModels.SettingsParts;
 
 namespace TORMENEX.VideoDownloader.Controls.Converters
 {

@@ -1,3 +1,4 @@
+using TORMENEX.Model.Media.DomainModels.SettingsParts;
 using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels.Settings;
 using System;

@@ -1,6 +1,8 @@
 using System;
 using System.Windows.Data;
+using TORMENEX.GUI.Helpers;
 using TORMENEX.GUI.ViewModels;
+using TORMENEX.Model.Media.DomainModels.SettingsParts;
 using TORMENEX.Model.DomainModels.Abstract;
 
 namespace TORMENEX.VideoDownloader.Controls.Converters

@@ -6,6 +6,7 @@ using TORMENEX.GUI;
 using TORMENEX.GUI.Commands;
 using TORMENEX.GUI.ViewModels;
 using TORMENEX.Model.DomainModels.Common;
+using TORMENEX.VideoDownloader.Model.DomainModels;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
 using TORMENEX.VideoDownloader.ViewModels.Common;
@@ -167,8 +168,8 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
         }
 
         /// <summary>
-        /// Anything other than Stopped, including null, may be stopped, so stopping is offered
-        /// even for ended items.
+        /// Anything other than Stopped, including null, may be stopped, so stopping is
+        /// offered even for ended items.
         /// </summary>
         public static bool GetCanStopFromStatus(ProcessingStatus? status)
         {

@@ -8,8 +8,8 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Templates
         {
             InitializeComponent();
 
-            // Start and Stop share the row; the markup shows each while the item's CanStart or
-            // CanStop is set.
+            // Start and Stop both sit in the row at once; this constructor sets no visibility
+            // between them: the markup shows each while the item's CanStart or CanStop is set.
             this.btnStart.Title = Localizator.CreateStringAndImage("Start");
             this.btnStop.Title = Localizator.CreateStringAndImage("Stop");
         }

@@ -93,7 +93,8 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
             }
             else
             {
-                // Runs on a dedicated thread so the caller returns at once.
+                // Runs on a dedicated thread so the caller returns at once; exceptions there are
+                // logged and end the download.
                 Task.Factory.StartNew(StartDownload, TaskCreationOptions.LongRunning);
             }
 

@@ -4,8 +4,8 @@ using System.Net;
 namespace TORMENEX.VideoDownloader.WEB.Model.Core
 {
     /// <summary>
-    /// Adds an optional per-request timeout in milliseconds to the standard web client, and sends
-    /// requests for the video sites where the site setting points (SiteAddress).
+    /// Adds an optional per-request timeout in milliseconds to the standard web client.
+    /// Requests for the video sites go where the site setting points (SiteAddress).
     /// </summary>
     internal class WebClient : System.Net.WebClient
     {

@@ -238,8 +238,8 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
                         long downloadingContentLength = resumableFileDownloadingParameter == null ? httpWebResponse.ContentLength : resumableFileDownloadingParameter.From + httpWebResponse.ContentLength;
                         using (var responseStream = httpWebResponse.GetResponseStream())
                         {
-                            // OpenOrCreate keeps the existing bytes up to From, and the position
-                            // moves there so new data lands after them.
+                            // OpenOrCreate keeps the bytes before From, and the position moves to
+                            // From so new data lands after them.
                             using (var targetFileStream = new FileStream(targetFile, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                             {
                                 if (resumableFileDownloadingParameter != null)
