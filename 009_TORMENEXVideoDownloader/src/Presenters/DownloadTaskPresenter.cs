@@ -40,7 +40,6 @@ namespace TORMENEX.VideoDownloader.Presenters
         public DownloadTaskPresenter(BusinessLogic businessLogic, IViewsFactory viewsFactory)
             : base(businessLogic, viewsFactory)
         {
-            downloadTask = CreateDownloadTask(DownloadTaskSourceType.URL);
         }
 
         /// <summary>
@@ -84,12 +83,13 @@ namespace TORMENEX.VideoDownloader.Presenters
             downloadTask = CreateDownloadTask(sourceType);
             downloadTaskViewModel = new DownloadTaskViewModel();
             AssignModelToViewModel(downloadTask, true);
-            IView view = CreateView("DownloadTask", downloadTaskViewModel);
 
             var processingFiles = new ProcessingFile[0];
             bool? result;
             do
             {
+                // A new view each time reads the error of the text before.
+                IView view = CreateView("DownloadTask", downloadTaskViewModel);
                 var dialog = new DialogWindow(true, false) { EmbeddedControl = view, Title = Localizator.Localizate(Localizator.CreateString("Download")) };
                 dialog.SizeToContent = System.Windows.SizeToContent.WidthAndHeight;
                 dialog.Owner = System.Windows.Application.Current.MainWindow;
@@ -103,8 +103,6 @@ namespace TORMENEX.VideoDownloader.Presenters
             }
             while (result == true && processingFiles.Length == 0);
 
-            // Files made outside the dialog take a new task's defaults again.
-            downloadTask = CreateDownloadTask(DownloadTaskSourceType.URL);
             downloadTaskViewModel = null;
             serviceReceiver.Get<DownloadPresenter>().Download(processingFiles);
         }
@@ -119,6 +117,10 @@ namespace TORMENEX.VideoDownloader.Presenters
         {
             try
             {
+                // Files made outside the dialog take a new task's defaults, the settings' folder
+                // and quality as they are now.
+                if (downloadTaskViewModel == null)
+                    downloadTask = CreateDownloadTask(sourceType);
                 downloadTask.SourceType = sourceType;
                 downloadTask.SourceValue = defaultValueForSource;
                 if (sourceType == DownloadTaskSourceType.QuickAdd)

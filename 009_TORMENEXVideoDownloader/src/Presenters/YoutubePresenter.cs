@@ -52,7 +52,7 @@ namespace TORMENEX.VideoDownloader.Presenters
             FillFormats(youtubeViewModel.MediaInfoSourceHelperForDownloading.AudioFormatCollection, mediaFormats.Where(f => f.VideoFormatCodecIDs.IDs.Count == 0));
             FillFormats(youtubeViewModel.MediaInfoSourceHelperForDownloading.VideoFormatCollection, mediaFormats.Where(f => f.VideoFormatCodecIDs.IDs.Count > 0));
 
-            // Listening from the start, the first link's formats are chosen too.
+            // One subscription, made at the start, so the first link's formats are chosen too.
             youtubeViewModel.ActiveWatchHint.PropertyChanged += ActiveEntityPropertyTextOrSelectedItemChanged;
             youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
         }
@@ -136,9 +136,6 @@ namespace TORMENEX.VideoDownloader.Presenters
                         // gives its underlying integer value.
                         youtubeViewModel.MediaInfoSourceHelperForDownloading.MediaTypeForDownloadingCode = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.MediaType.GetHashCode();
 
-                        // The handler is added again on every cache hit and every successful
-                        // extraction, so the same helper can collect duplicate subscriptions.
-                        youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
                         return;
                     }
 
@@ -172,8 +169,6 @@ namespace TORMENEX.VideoDownloader.Presenters
 
                             youtubeViewModel.MediaInfoSourceHelperForDownloading.MediaTypeForDownloadingCode = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo.MediaType.GetHashCode();
 
-
-                            youtubeViewModel.MediaInfoSourceHelperForDownloading.PropertyChanged += ActiveEntityPropertySelectedItemChanged;
 
                             youtubeViewModel.ActiveMediaInfo = youtubeViewModel.MediaInfoSourceHelperForDownloading.DownloadingMediaInfo;
                             return;

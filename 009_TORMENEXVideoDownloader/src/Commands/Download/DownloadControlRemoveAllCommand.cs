@@ -20,10 +20,7 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 			// Every listed download is stopped and deleted from the store, so none comes back on
 			// the next load, and its row leaves the list. Unlike removing completed items, this
 			// broadcasts no refresh.
-			var rows = GetRows(ViewModel.Items);
-			DownloadsModule.Remove(rows.Select(it => it.ID).ToArray());
-			foreach (var row in rows)
-				ViewModel.Items.Remove(row);
+			RemoveRows(GetRows(ViewModel.Items));
 		}
 	}
 }

@@ -10,10 +10,7 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 	{
 		public override void Execute(object parameter)
 		{
-			var rows = GetRows(parameter);
-			DownloadsModule.Remove(GetIDs(parameter));
-			foreach (var row in rows)
-				DownloadViewModel.Items.Remove(row);
+			RemoveRows(GetRows(parameter));
 		}
 	}
 }

@@ -25,10 +25,7 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 			// Only downloads whose every stage finished without errors are removed, from the store
 			// as well, so they don't come back on the next load. Running and errored ones stay.
-			var completedRows = GetRows(ViewModel.Items).Where(it => DownloadsModule.IsProcessingFileCompleted(it.ID)).ToArray();
-			DownloadsModule.Remove(completedRows.Select(it => it.ID).ToArray());
-			foreach (var row in completedRows)
-				ViewModel.Items.Remove(row);
+			RemoveRows(GetRows(ViewModel.Items).Where(it => DownloadsModule.IsProcessingFileCompleted(it.ID)).ToArray());
 
 			BroadcastForViewRefresh();
 		}

@@ -94,7 +94,7 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 							if (ViewModel.Settings.AutoRemoveCompletedItems)
 							{
-								this.RemoveCompletedDownloads(completedItems);
+								this.ViewModel.DownloadControlRemoveCompletedCommand.Execute(null);
 							}
 
 							// Only once no download is left running.
@@ -184,20 +184,6 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 		{
 			if (ViewModel.Settings.AutoShutdownThisComputerWhenAllDone)
 				TORMENEX.GUI.Misc.Windows.ShutdownThisComputer();
-		}
-
-		/// <summary>
-		/// Takes the finished downloads' rows off the list; the downloads stay stored.
-		/// </summary>
-		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		private void RemoveCompletedDownloads(List<ProgressBagItem<VideoFileProcessingData>> completedProgressBagItems)
-		{
-					foreach (var completedProgressBagItem in completedProgressBagItems)
-					{
-						this.ViewModel.Items.Remove(this.ViewModel.FindProcessingFileViewModelByProcessingDataID(completedProgressBagItem.ProcessingData.ID) as ViewModelCollectionItem);
-					}
-
-					this.BroadcastForViewRefresh();
 		}
 
 		/// <summary>

@@ -68,9 +68,13 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
         public String Stage { get; set; }
         public String Error { get; set; }
         public bool UseSpeedCalculation { get; set; }
-        public object StageImage { get; set; }
-        public object StageSelectedImage { get; set; }
-        public object ErrorImage { get; set; }
+        /// <summary>
+        /// The images follow the stage and the error; they are read on the screen's thread.
+        /// </summary>
+        public object StageImage { get { return stage.HasValue ? GetStageImage(stage.Value) : null; } }
+        public object StageSelectedImage { get { return stage.HasValue ? GetStageImage(stage.Value, true) : null; } }
+        public object ErrorImage { get { return Error == null ? null : GetErrorImage(); } }
+        private ProcessingFileStage? stage;
         /// <summary>
         /// Blanked when the download data it named is mapped to another row.
         /// </summary>
@@ -110,6 +114,7 @@ namespace TORMENEX.VideoDownloader.ViewModels.Download
             Status = GetStatusDescription(processingData.Status);
             CanStart = GetCanStartFromStatus(processingData.Status);
             CanStop = GetCanStopFromStatus(processingData.Status);
+            stage = processingData.Stage;
             Stage = GetStageDescription(processingData.Stage);
             Error = String.IsNullOrEmpty(processingData.Error) ? null : processingData.Error;
             UseSpeedCalculation = processingData.UseSpeedCalculation;

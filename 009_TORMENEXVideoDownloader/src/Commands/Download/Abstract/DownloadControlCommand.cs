@@ -35,6 +35,17 @@ namespace TORMENEX.VideoDownloader.Commands.Download.Abstract
         }
 
         /// <summary>
+        /// Stops and deletes the rows' downloads, so none comes back on the next load, and takes
+        /// the rows off the list.
+        /// </summary>
+        protected void RemoveRows(ProcessingFileViewModel[] rows)
+        {
+            DownloadsModule.Remove(rows.Select(row => row.ID).ToArray());
+            foreach (var row in rows)
+                DownloadViewModel.Items.Remove(row);
+        }
+
+        /// <summary>
         /// The files of the listed downloads whose every stage has finished.
         /// </summary>
         protected string[] GetCompletedFiles()
