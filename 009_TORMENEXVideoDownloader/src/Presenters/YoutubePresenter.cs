@@ -215,7 +215,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// <summary>
         /// A text that the module reads as a link of something to download.
         /// </summary>
-        private static bool IsLink(DownloadTaskSource source)
+        public static bool IsLink(DownloadTaskSource source)
         {
             return source.SourceType != DownloadTaskSourceType.YTBSearchPhrase && source.SourceType != DownloadTaskSourceType.Unknown;
         }

@@ -20,6 +20,7 @@ using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.BLL.Modules;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
+using TORMENEX.VideoDownloader.Presenters;
 using TORMENEX.VideoDownloader.ViewModels.Youtube;
 
 namespace TORMENEX.VideoDownloader.ViewModels
@@ -495,8 +496,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
             // Text that the module reads as a link (a video, a playlist, a user's page, a file or
             // several links), such as a link that a browser hands in, lists the videos behind it.
             // Anything else gets the site's suggestions of search text, read in the background.
-            bool shouldSearchViaUri = source.SourceType != DownloadTaskSourceType.YTBSearchPhrase
-                                      && source.SourceType != DownloadTaskSourceType.Unknown;
+            bool shouldSearchViaUri = YoutubePresenter.IsLink(source);
 
             var watchesHintList = (ViewModelCollectionWithDataLoader)WatchesHintList;
             if (shouldSearchViaUri)
