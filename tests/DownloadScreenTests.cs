@@ -97,6 +97,31 @@ namespace TORMENEX.Tests
         }
 
         [Fact]
+        public void BatchOfTwoLinesGivesTwoDownloadsThatComplete()
+        {
+            // As the add-download dialog's multi-line box gives it to OK.
+            var files = kernel.Get<DownloadTaskPresenter>().CreateProcessingFiles(DownloadTaskSourceType.BatchURLs, "https://www.dailymotion.com/video/x1pgl4a\r\nhttps://www.facebook.com/video.php?v=10153231379946729");
+            Assert.Equal(2, files.Length);
+
+            presenter.Download(files);
+            Assert.Equal(files.Select(file => file.ID), ListedIDs());
+            Assert.All(files, file => WebTests.WaitUntil(() => logic.DownloadsModule.IsProcessingFileCompleted(file.ID)));
+        }
+
+        [Fact]
+        public void StoppedRowHasItsStartButtonAskedAgainAndEnabled()
+        {
+            var clip = AddDirect("clip.mp4");
+            int requeries = 0;
+            clip.DownloadControlStartCommand.CanExecuteChanged += (sender, e) => requeries++;
+            WebTests.WaitUntil(() => clip.ProcessedSize > 0);
+
+            clip.DownloadControlStopCommand.Execute(null);
+            WebTests.WaitUntil(() => requeries > 0);
+            Assert.True(clip.DownloadControlStartCommand.CanExecute(null));
+        }
+
+        [Fact]
         public void PlaylistAndUserPageGiveADownloadForEachVideoAndBadTextGivesNone()
         {
             var taskPresenter = kernel.Get<DownloadTaskPresenter>();

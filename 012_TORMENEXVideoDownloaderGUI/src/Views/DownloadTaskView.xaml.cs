@@ -1,6 +1,7 @@
 using System.Windows.Controls;
 using TORMENEX.GUI;
 using TORMENEX.GUI.Abstract;
+using TORMENEX.GUI.Controls.Interfaces;
 
 namespace TORMENEX.VideoDownloader.GUI.Views
 {
@@ -27,7 +28,14 @@ namespace TORMENEX.VideoDownloader.GUI.Views
         public IViewModel ViewModel
         {
             get { return this.DataContext as IViewModel; }
-            set { this.DataContext = value; }
+            set
+            {
+                // A batch, and quick-add text, may hold several links, one a line; the mode is
+                // chosen before the text is bound, so the text goes into the box shown.
+                string sourceType = value == null ? null : ((dynamic)value).SourceType;
+                this.selSourceValue.Mode = sourceType == "BatchURLs" || sourceType == "QuickAdd" ? SelectorMode.Multiple : SelectorMode.Single;
+                this.DataContext = value;
+            }
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Windows;
 using System.IO;
+using Ninject;
 using TORMENEX.Common.Tremble;
 using System.Windows.Controls;
 using TORMENEX.GUI;
@@ -18,6 +19,7 @@ using TORMENEX.Model.DomainModels.Common;
 using TORMENEX.VideoDownloader.Abstract;
 using TORMENEX.VideoDownloader.Commands.Download.Abstract;
 using TORMENEX.VideoDownloader.GUI.Controls.Templates;
+using TORMENEX.VideoDownloader.ViewModels;
 using TORMENEX.VideoDownloader.ViewModels.Download;
 
 namespace TORMENEX.VideoDownloader.Commands.Download
@@ -99,7 +101,10 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 
 							// Only once no download is left running.
 							if (progressBagState.ProcessingItemsCount == 0)
+							{
+								this.AutoCloseThisWindowWhenDone();
 								this.AutoShutdownThisComputerWhenAllDone();
+							}
 						}
 					}
 
@@ -117,7 +122,10 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 						if (processingFileVM == null)
 							continue;
 
+						bool couldStart = processingFileVM.CanStart, couldStop = processingFileVM.CanStop;
 						processingFileVM.SetProcessingData(progressBagItem.ProcessingData, progressBagItem.TargetFileFolder, progressBagItem.TargetFileName, progressBagItem.FileDuration);
+						if (processingFileVM.CanStart != couldStart || processingFileVM.CanStop != couldStop)
+							this.RequeryStartAndStop(processingFileVM);
 
 						if (itemHasError && !itemIsFinished)
 						{
@@ -174,9 +182,26 @@ namespace TORMENEX.VideoDownloader.Commands.Download
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void AutoCloseThisWindowWhenDone()
 		{
-			// Both branches of this check end the method, so the setting changes nothing here.
+			// The main window closes as the tray menu's Exit closes it.
 			if (ViewModel.Settings.AutoCloseThisWindowWhenDone)
-				return;
+				DispatchAsync(() => Connector.Kernel.Get<MainWindowViewModel>().ExitWindowCommand.Execute(YouTubeDownloaderWindow.Instance));
+		}
+
+		/// <summary>
+		/// The row's own Start and Stop buttons ask again whether they are enabled: on the screen's
+		/// thread, or at once while no screen has been built.
+		/// </summary>
+		private void RequeryStartAndStop(ProcessingFileViewModel row)
+		{
+			Action requery = () =>
+			{
+				row.DownloadControlStartCommand.RaiseCanExecuteChanged();
+				row.DownloadControlStopCommand.RaiseCanExecuteChanged();
+			};
+			if (Presenter.View != null)
+				GUIUtils.BeginInvokeInMainThread(requery);
+			else
+				requery();
 		}
 
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
