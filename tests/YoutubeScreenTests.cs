@@ -98,11 +98,16 @@ namespace TORMENEX.Tests
             screen.ActiveWatchHint.Text = "how";
             WebTests.WaitUntil(() => screen.WatchesHintList.Any(h => h.Description == "how rockets reach orbit"));
 
+            screen.ActiveWatchHint.Text = "";
             screen.ActiveChannel.Text = "space";
             WebTests.WaitUntil(() => screen.ChannelsHintList.Count == 1 && screen.ChannelsHintList[0].Description == "Space Science Hub");
+            int requeries = 0;
+            screen.YoutubeSearchCommand.CanExecuteChanged += (sender, e) => requeries++;
             screen.ActiveChannel.SelectedItem = screen.ChannelsHintList[0];
             screen.ActiveChannel.Text = "Space Science Hub";
-            screen.ActiveWatchHint.Text = "";
+            // With no search text, the chosen channel alone enables Search.
+            Assert.Equal(1, requeries);
+            Assert.True(screen.YoutubeSearchCommand.CanExecute(null));
             Search(screen.YoutubeSearchCommand);
             Assert.Equal(new[] { "spcSci02kKk", "spcSci03lLl", "spcSci01jJj" }, Ids(screen.Watches));
             Assert.False(screen.DoesSupportPagingForTheSelectedFilters);

@@ -2,6 +2,7 @@ using Ninject;
 using System;
 using System.Windows;
 using TORMENEX.GUI;
+using TORMENEX.GUI.Views;
 using TORMENEX.VideoDownloader.BLL;
 using TORMENEX.VideoDownloader.Commands.MainWindow;
 using TORMENEX.VideoDownloader.Presenters;
@@ -39,6 +40,13 @@ namespace TORMENEX.VideoDownloader
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            // An error on the screen's thread, such as a folder that is gone or a setting that is no
+            // number, is shown to the user, and the program goes on.
+            DispatcherUnhandledException += (sender, args) =>
+            {
+                MessageBoxView.ShowError(args.Exception);
+                args.Handled = true;
+            };
             RemoteController.RunWCFService();
             Localizator.LocalizationAssembliesFolder = AppDomain.CurrentDomain.BaseDirectory;
             Localizator.AppNamespace = typeof(App).Namespace;

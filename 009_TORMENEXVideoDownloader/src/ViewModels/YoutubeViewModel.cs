@@ -455,6 +455,10 @@ namespace TORMENEX.VideoDownloader.ViewModels
                 return;
             }
 
+            // A chosen channel, like typed text, may change whether there is something to search.
+            ((Command)YoutubeSearchCommand).RaiseCanExecuteChanged();
+            ((Command)YoutubeClearCommand).RaiseCanExecuteChanged();
+
             // A channel chosen from the list puts its name in the box, and the list stays.
             if (ActiveChannel.SelectedItem != null && ActiveChannel.SelectedItem.Description == newText)
             {
@@ -471,8 +475,6 @@ namespace TORMENEX.VideoDownloader.ViewModels
             // replaces it.
             channelsHintList.DataLoaderFilter = newText;
             channelsHintList.AsyncLoad();
-            ((Command)YoutubeSearchCommand).RaiseCanExecuteChanged();
-            ((Command)YoutubeClearCommand).RaiseCanExecuteChanged();
         }
 
         private void ActiveWatchHintPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
