@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Threading;
 using TORMENEX.GUI.Abstract;
 using TORMENEX.GUI.Commands;
 using TORMENEX.GUI.ViewModels;
@@ -9,7 +11,7 @@ namespace TORMENEX.Tests
 {
     /// <summary>
     /// The parts of TORMENEX.GUI that load under Mono: those that need PresentationFramework
-    /// (Localizator, ViewModelCollection and its items, the controls) do not.
+    /// (the views and controls) do not.
     /// </summary>
     public class GuiTests
     {
@@ -54,6 +56,23 @@ namespace TORMENEX.Tests
             Assert.True(model.IsChanged);
             Assert.Equal(new[] { "IsChanged", "Caption", "Size", "Status" }, names);
             Assert.Equal(names, model.After);
+            Assert.True(new ViewModelCollection { IsChanged = true }.IsChanged);
+        }
+
+        [Fact]
+        public void ListWhoseLoadFailsOrIsCancelledIsNoLongerLoading()
+        {
+            var failing = new ViewModelCollectionWithDataLoader((filter, token) => { throw new InvalidOperationException(); });
+            failing.Load();
+            Assert.False(failing.IsLoading);
+
+            var loading = new ManualResetEventSlim();
+            var cancelled = new ViewModelCollectionWithDataLoader((filter, token) => { loading.Set(); Thread.Sleep(300); return null; });
+            cancelled.AsyncLoad();
+            Assert.True(loading.Wait(5000));
+            cancelled.Cancel();
+            Thread.Sleep(500);
+            Assert.False(cancelled.IsLoading);
         }
 
         [Fact]

@@ -145,6 +145,8 @@ namespace TORMENEX.Tests
                 var arguments = new FFMpegCmdLineArguments();
                 arguments.Parse(catalogue.FindFormatByID("fMKV.mkv"), catalogue.FindPresetByID("mkv_h265"));
                 Assert.Contains(" -r 23.976/1 ", arguments.Generate());
+                arguments.Parse(arguments.Generate());
+                Assert.Equal("23.976/1", arguments.CmdVideoFrameRate);
             }
             finally
             {

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading;
 using TORMENEX.Model.DomainModels.Abstract;
@@ -58,6 +59,21 @@ namespace TORMENEX.Tests
         }
 
         [Fact]
+        public void JobRemovedBeforeItsThreadBeginsIsStopped()
+        {
+            ProcessingProvider.DegreeOfParallelismResolver = () => 1;
+            for (int i = 0; i < 20; i++)
+            {
+                var data = new StageData(ProcessingFileStage.Download);
+                var provider = new WaitingProvider();
+                provider.Push(new ProcessingFile(data), data);
+                provider.Remove(data.ID);
+                WebTests.WaitUntil(() => !data.IsProcessing);
+                Assert.Equal(ProcessingStatus.Stopped, data.Status);
+            }
+        }
+
+        [Fact]
         public void ProviderDropsAQueuedJobWithoutStartingIt()
         {
             ProcessingProvider.DegreeOfParallelismResolver = () => 1;
@@ -95,6 +111,9 @@ namespace TORMENEX.Tests
             Complete(encode);
             Assert.True(file.IsCompleted());
             Assert.False(file.CanStart());
+
+            // A file with no stages yet, as storage makes it, can be hashed.
+            new ProcessingFile().GetHashCode();
         }
 
         [Fact]
@@ -110,6 +129,14 @@ namespace TORMENEX.Tests
             Assert.True(file.CanStart());
             download.IsProcessing = true;
             Assert.Equal(ProcessingStatus.Started, download.Status);
+
+            // Reset during the run: the run goes on and stops as usual.
+            download.ProcessedSize = 5;
+            download.Reset();
+            Assert.NotNull(download.ElapsedTime);
+            download.IsProcessing = false;
+            Assert.Equal(ProcessingStatus.Stopped, download.Status);
+            Assert.Null(new StageData(ProcessingFileStage.Download) { ProcessedSize = 5, LastElapsedTime = TimeSpan.Zero }.GetSpeedInBytesPerSecond());
         }
     }
 }

@@ -117,9 +117,8 @@ namespace TORMENEX.DAL
                 }
                 catch
                 {
-                    // The error is swallowed after rollback, so callers cannot tell a failed
-                    // delete from a successful one.
                     transaction.Rollback();
+                    throw;
                 }
             }
         }
@@ -145,6 +144,7 @@ namespace TORMENEX.DAL
                 catch
                 {
                     transaction.Rollback();
+                    throw;
                 }
             }
         }
@@ -161,9 +161,8 @@ namespace TORMENEX.DAL
                 }
                 catch (Exception)
                 {
-                    // Failures are swallowed after rollback; the caller gets no signal that the
-                    // save did not happen.
                     transaction.Rollback();
+                    throw;
                 }
             }
         }
@@ -181,6 +180,7 @@ namespace TORMENEX.DAL
                 catch
                 {
                     transaction.Rollback();
+                    throw;
                 }
             }
         }

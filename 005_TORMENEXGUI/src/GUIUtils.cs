@@ -540,7 +540,7 @@ namespace TORMENEX.GUI
 
 		static Boolean CopyFiles(String[] sourceFiles, String[] targetFiles)
 		{
-			bool res = false;
+			bool res = true;
 
 			var fileOp = new InteropSHFileOperation();
 			// Paths are separated by null characters. With FOF_MULTIDESTFILES the n-th target

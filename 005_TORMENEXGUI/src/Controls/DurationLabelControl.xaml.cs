@@ -32,8 +32,8 @@ namespace TORMENEX.GUI.Controls
                 }
                 else
                 {
-                    (d as DurationLabelControl).innerLabel.Background = null;
-                    (d as DurationLabelControl).innerLabel.Foreground = null;
+                    (d as DurationLabelControl).innerLabel.ClearValue(Label.BackgroundProperty);
+                    (d as DurationLabelControl).innerLabel.ClearValue(Label.ForegroundProperty);
                 }
             }));
 

@@ -24,7 +24,7 @@ namespace TORMENEX.GUI.Controls
             = DependencyProperty.Register("Value"
                                           , typeof(double)
                                           , typeof(ProgressBarControl)
-                                          , new UIPropertyMetadata(0.0, (d, e) =>
+                                          , new UIPropertyMetadata(double.NaN, (d, e) =>
                                                                           {
                                                                               // A double property never carries null here; the
                                                                               // check only guards the unboxing.
@@ -69,8 +69,8 @@ namespace TORMENEX.GUI.Controls
                 }
                 else
                 {
-                    (d as ProgressBarControl).innerProgressBar.Background = null;
-                    (d as ProgressBarControl).innerProgressBar.Foreground = null;
+                    (d as ProgressBarControl).innerProgressBar.ClearValue(ProgressBar.BackgroundProperty);
+                    (d as ProgressBarControl).innerProgressBar.ClearValue(ProgressBar.ForegroundProperty);
                 }
             }));
 
@@ -105,7 +105,7 @@ namespace TORMENEX.GUI.Controls
             InitializeComponent();
 
             // Setting Value here runs the change callback so the tooltip has content from the
-            // start; 0 equals the default, so the callback only fires if the value differs.
+            // start; the default is NaN, so 0 differs from it and the callback fires.
             this.Value = 0;
         }
         #endregion /Constructor

@@ -52,7 +52,7 @@ namespace TORMENEX.GUI.Controls
 
         void innerTabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (sender == innerTabControl)
+            if (e.OriginalSource == innerTabControl)
             {
                 TabItem tabItem = innerTabControl.SelectedItem as TabItem;
                 System.Windows.Controls.Image negativeImage = GetNegativeImageFromTabItem(tabItem);

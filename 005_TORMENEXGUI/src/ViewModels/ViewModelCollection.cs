@@ -29,12 +29,13 @@ namespace TORMENEX.GUI.ViewModels
             get { return isChanged;}
             set
             {
-                if ((isChanged != value) && (!LockIsChangedPropertyModifyingAndEventRaisingForIt) && (PropertyChanged != null))
+                if ((isChanged != value) && (!LockIsChangedPropertyModifyingAndEventRaisingForIt))
                 {
                     isChanged = value;
 
                     LogPropertyChanging("IsChanged");
-                    PropertyChanged(this, new PropertyChangedEventArgs("IsChanged"));
+                    if (PropertyChanged != null)
+                        PropertyChanged(this, new PropertyChangedEventArgs("IsChanged"));
                     LogPropertyChanged("IsChanged");
                 }
             }

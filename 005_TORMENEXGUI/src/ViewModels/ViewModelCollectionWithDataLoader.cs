@@ -44,6 +44,7 @@ namespace TORMENEX.GUI.ViewModels
         public    void   Cancel           ()
         {
             trembleTask.Cancel();
+            SetIsLoading(false);
         }
 
         public    void   Load             ()
@@ -112,6 +113,12 @@ namespace TORMENEX.GUI.ViewModels
                 {
                     result = new ViewModelCollectionItem[] { };
                 }
+            }
+            catch
+            {
+                // A failed or cancelled load fills nothing, so it ends the loading here.
+                SetIsLoading(false);
+                throw;
             }
             finally
             {

@@ -16,7 +16,7 @@ namespace TORMENEX.Media.Model
 		/// checks every group on every match. Values stop at the first space, except the preset
 		/// file name, which must be in double quotes.
 		/// </summary>
-		private static readonly Regex regexCommandLineParser = new Regex(@"-f (?<format>[^ ]+)|(?<disableVideo>-vn)|-vcodec (?<videoCodec>[^ ]+)|-q:v (?<videoVBRScale>[\d.]+)|-vpre ""(?<presetFileName>[^""]+)""|-s (?<videoWidthHeight>[\dx]+)|-r (?<videoFrameRate>[\d/]+)|-b:v (?<videoBitRate>[\d.]+)|(?<disableAudio>-an)|-acodec (?<audioCodec>[^ ]+)|-q:a (?<audioVBRScale>[^ ]+)|-ac (?<audioChannels>[\d.]+)|-ar (?<audioSampleRate>[\d.]+)|-b:a (?<audioBitRate>[\d.]+)|(?<useForWeb>[-]movflags[ ][+]faststart)|(?<shouldOverwrite>-y)");
+		private static readonly Regex regexCommandLineParser = new Regex(@"-f (?<format>[^ ]+)|(?<disableVideo>-vn)|-vcodec (?<videoCodec>[^ ]+)|-q:v (?<videoVBRScale>[\d.]+)|-vpre ""(?<presetFileName>[^""]+)""|-s (?<videoWidthHeight>[\dx]+)|-r (?<videoFrameRate>[\d./]+)|-b:v (?<videoBitRate>[\d.]+)|(?<disableAudio>-an)|-acodec (?<audioCodec>[^ ]+)|-q:a (?<audioVBRScale>[^ ]+)|-ac (?<audioChannels>[\d.]+)|-ar (?<audioSampleRate>[\d.]+)|-b:a (?<audioBitRate>[\d.]+)|(?<useForWeb>[-]movflags[ ][+]faststart)|(?<shouldOverwrite>-y)");
 
 		// keep form: vwhWIDTHxHEIGHT
 		private static readonly Regex widthHeightRegex = new Regex(@"vwh(?<width>[\d]+)x(?<height>[\d]+)");

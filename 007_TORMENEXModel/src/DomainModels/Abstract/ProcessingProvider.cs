@@ -95,7 +95,7 @@ namespace TORMENEX.Model.DomainModels.Abstract
                         // CancellationTokenSource, so the token read next is the new one.
                         processingData.IsProcessing = true;
 
-                        ThreadsManager.StartNewTaskAsThread(() => InternalExecute(processingFile, processingData), processingData.CancellationTokenSource.Token, taskScheduler);                        
+                        ThreadsManager.StartNewTaskAsThread(() => InternalExecute(processingFile, processingData), CancellationToken.None, taskScheduler);                        
                     }                    
                 }
                 else
@@ -213,7 +213,11 @@ namespace TORMENEX.Model.DomainModels.Abstract
         {
             // A job cancelled before it begins is skipped and never counted.
             if (processingData.CancellationTokenSource.Token.IsCancellationRequested)
+            {
+                lock (locker)
+                    processingData.IsProcessing = false;
                 return;
+            }
 
             try
             {

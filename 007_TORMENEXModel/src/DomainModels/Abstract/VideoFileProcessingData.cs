@@ -102,11 +102,11 @@ namespace TORMENEX.Model.DomainModels.Abstract
 
         /// <summary>
         /// Clears timing and progress but keeps StartTimeUTC, Error and Size, so Status stays
-        /// Paused rather than null.
+        /// Paused rather than null. A running item goes on, timed from the reset.
         /// </summary>
         public void Reset()
         {
-            StartProcessingTimeUTC = null;
+            StartProcessingTimeUTC = isProcessing ? DateTime.Now.ToUniversalTime() : (DateTime?)null;
             StopTimeUTC = null;
             LastElapsedTime = null;
             ResumeTimeUTC = null;
@@ -181,11 +181,10 @@ namespace TORMENEX.Model.DomainModels.Abstract
 
         public int? GetSpeedInBytesPerSecond()
         {
-            if (ProcessedSize == null || ElapsedTime == null)
+            if (ProcessedSize == null || ElapsedTime == null || ElapsedTime.Value.Ticks == 0)
                 return null;
 
-            // Average over all elapsed time; zero elapsed time divides by zero, giving infinity
-            // before the int cast.
+            // Average over all elapsed time, none before any time has passed.
             return (int)((double)ProcessedSize / ElapsedTime.Value.TotalSeconds);
         }
 

@@ -249,7 +249,7 @@ namespace TORMENEX.Model.DomainModels.ProcessingFileParts
         public override int GetHashCode()
         {
             int hash = base.GetHashCode();
-            var activePData = this.GetActiveProcessingData();
+            var activePData = this.ProcessingDatas == null || this.ProcessingDatas.Count == 0 ? null : this.GetActiveProcessingData();
 
             if (activePData == null)
             {
