@@ -131,6 +131,8 @@ namespace TORMENEX.Tests
             Assert.All(playlist, file => Assert.Equal(new[] { ProcessingFileStage.Download, ProcessingFileStage.Merge }, file.ProcessingDatas.Select(data => data.Stage).ToArray()));
             Assert.Equal(6, taskPresenter.CreateProcessingFiles(DownloadTaskSourceType.UserIDUploads, "https://www.youtube.com/user/GuitarLessonsDaily").Length);
             Assert.Empty(taskPresenter.CreateProcessingFiles(DownloadTaskSourceType.URL, "https://www.youtube.com/watch?v=noSuchVid01"));
+            // A dialog that converts lacks its required fields until a format and a preset are chosen.
+            Assert.True(new DownloadTaskViewModel { SourceType = "URL", SourceValue = "x", ShouldHideSourceQuality = true, ShouldConvertToFormat = true }.AreRequiredFieldsNotFilled);
         }
 
         [Fact]

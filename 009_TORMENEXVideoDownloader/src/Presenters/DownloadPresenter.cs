@@ -206,6 +206,7 @@ namespace TORMENEX.VideoDownloader.Presenters
                 processingFile.TargetFileFolder = Path.GetDirectoryName(saveFileDialog.FileName);
                 processingFile.TargetFileName = Path.GetFileName(saveFileDialog.FileName);
             }
+            saveFileDialog.Dispose();
         }
         #endregion
         /// <summary>

@@ -89,7 +89,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         }
 
         /// <summary>
-        /// A change to either codec refills both the audio and the video dependent lists.
+        /// A change to a codec refills the lists that depend on that codec alone.
         /// </summary>
         private void SettingsMediaPresetViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -100,8 +100,10 @@ namespace TORMENEX.VideoDownloader.Presenters
                 var audioFormatCodec = GetSelectedAudioFormatCodec();
                 var videoFormatCodec = GetSelectedVideoFormatCodec();
 
-                FillCollectionsDependentFromAudioCodec(audioFormatCodec);
-                FillCollectionsDependentFromVideoCodec(videoFormatCodec);
+                if (e.PropertyName == "AudioFormatCodec")
+                    FillCollectionsDependentFromAudioCodec(audioFormatCodec);
+                if (e.PropertyName == "VideoFormatCodec")
+                    FillCollectionsDependentFromVideoCodec(videoFormatCodec);
             }
         }
 

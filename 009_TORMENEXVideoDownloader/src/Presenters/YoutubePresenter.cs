@@ -148,7 +148,9 @@ namespace TORMENEX.VideoDownloader.Presenters
                     var text = searchTextControlViewModel.Text;
 
                     Task extractingTask = null;
-                    // The extraction runs off the caller's thread.
+                    // The extraction runs off the caller's thread; its result goes to the view
+                    // model on the caller's thread where that has a context, as the screen's has.
+                    var callerScheduler = System.Threading.SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default;
                     extractingTask = Task.Factory.StartNew(() =>
                     {
                         var m = ExtractMediaInfo(text);
@@ -158,7 +160,7 @@ namespace TORMENEX.VideoDownloader.Presenters
                     },
                      System.Threading.CancellationToken.None,
                      TaskCreationOptions.None,
-                     TaskScheduler.Current
+                     TaskScheduler.Default
                     ).ContinueWith((t) =>
                     {
                         youtubeViewModel.IsMediaInfoSourceExtracting = false;
@@ -174,7 +176,7 @@ namespace TORMENEX.VideoDownloader.Presenters
                             return;
                         }
                         Log.Error(t.Exception.InnerException);
-                    }
+                    }, callerScheduler
                     );
                     #endregion
                 }

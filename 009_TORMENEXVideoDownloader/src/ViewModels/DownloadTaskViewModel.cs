@@ -148,11 +148,11 @@ namespace TORMENEX.VideoDownloader.ViewModels
             {
 
                 // A task can start only when source type and value are set, quality is valid
-                // unless hidden, and format and preset are valid unless conversion is chosen.
+                // unless hidden, and format and preset are valid when conversion is chosen.
                 return String.IsNullOrEmpty(SourceType) ||
                                 String.IsNullOrEmpty(SourceValue) ||
                                 (ShouldHideSourceQuality == false && (SourceQuality == null || SourceQuality.IsValidValueForDownload == false)) ||
-                                (ShouldConvertToFormat == false && ((TargetFormat != null && TargetFormat.IsValidValueForDownload == false || TargetPreset != null && TargetPreset.IsValidValueForDownload == false)));
+                                (ShouldConvertToFormat && ((TargetFormat != null && TargetFormat.IsValidValueForDownload == false || TargetPreset != null && TargetPreset.IsValidValueForDownload == false)));
 
             }
         }

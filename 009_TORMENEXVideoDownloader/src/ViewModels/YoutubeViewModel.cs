@@ -566,6 +566,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                 Task.Factory.StartNew(
                     () =>
                     {
+                        bool failed = false;
                         try
                         {
                             youtubeModule.Search(provider.Token);
@@ -616,8 +617,10 @@ namespace TORMENEX.VideoDownloader.ViewModels
                         }
                         catch(Exception exception)
                         {
-                            // just eat the exception and log
+                            // The failure is logged and shown in place of the progress.
                             Log.Error(exception);
+                            failed = true;
+                            LoadWatchesProgress = string.Format("The search has failed: {0}", exception.Message);
                         }
                         finally
                         {
@@ -631,14 +634,14 @@ namespace TORMENEX.VideoDownloader.ViewModels
                                 RaiseCanExecuteChanged(uiContext, YoutubeSearchCommand);
                             }
 
-                            // Paging is offered only when the search was not aborted, which
-                            // matches the condition for listing the pages, and the site pages the
-                            // filters chosen.
+                            // Paging is offered only when the search was not aborted and did not
+                            // fail, which matches the condition for listing the pages, and the site
+                            // pages the filters chosen.
                             lock (SyncRoot)
                             {
                                 //the whole search operation can be interrupted by user browse command
                                 IsSearching = false;
-                                DoesSupportPagingForTheSelectedFilters = !provider.IsCancellationRequested && youtubeModule.Youtube.DoesSupportPagingForTheSelectedFilters;
+                                DoesSupportPagingForTheSelectedFilters = !failed && !provider.IsCancellationRequested && youtubeModule.Youtube.DoesSupportPagingForTheSelectedFilters;
                             }
                         }
                     });

@@ -42,6 +42,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
                 foreach (var watchViewModel in Connector.Kernel.Get<YoutubeViewModel>().SelectedWatches(parameter, WatchViewModel))
                     watchViewModel.Folder = folderBrowserDialog.SelectedPath;
             }
+            folderBrowserDialog.Dispose();
         }
 
         #endregion

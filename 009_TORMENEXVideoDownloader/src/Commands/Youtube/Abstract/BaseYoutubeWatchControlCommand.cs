@@ -22,8 +22,9 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
     public abstract class BaseYoutubeWatchControlCommand : BaseYoutubeCommand
     {
         /// <summary>
-        /// Opens the active watch in the player. It subscribes to item changes for the duration,
-        /// and only the player action's finally block unsubscribes.
+        /// Opens the active watch in the player. It subscribes to item changes for the duration;
+        /// the player action's finally block unsubscribes, or the opening itself where it fails
+        /// or opens nothing.
         /// </summary>
         public override void Execute(object parameter)
         {
@@ -72,6 +73,19 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                      }
                  };
 
+            // Where the player action does not run to its end, the subscription ends here.
+            Action unsubscribe =
+                 () =>
+                 {
+                     if (watchViewModel != null)
+                     {
+                         lock (watchViewModel)
+                         {
+                             watchViewModel.ActiveWatchItemChanged -= ChangedActiveWatchItem;
+                         }
+                     }
+                 };
+
             // Loads the playlist HTML. The loading text is set and always cleared.
             Func<YoutubeWatch, CancellationToken, PlayListHtmlResult> youtubePlayList =
                 (playList, cancellationToken) =>
@@ -104,8 +118,8 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                             var callback =
                                    this.viewModel.Context.YoutubeWatchPlayListCallbacks.FirstOrDefault(
                                         (c) =>
-                                            c.ItemId.Equals(
-                                                ((YoutubeWatchPlayListCallback)c).ParentModel.ItemId,
+                                            ((YoutubeWatchPlayListCallback)c).ParentModel.ItemId.Equals(
+                                                watchModel.ItemId,
                                                 StringComparison.InvariantCulture));
 
                             if (callback == null)
@@ -151,7 +165,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
             try
             {
                 // OpenIM opens a single item. OpenPGP and OpenPGI open a playlist item. Any other
-                // state does nothing.
+                // state opens nothing.
                 switch (viewModel.SecondaryWindowState)
                 {
                     case EnumSecondaryWindowState.OpenIM:
@@ -176,12 +190,18 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                             true }
                             , ViewCommandExtention.CommandOperations.OpenWatchPlayListItem);
                         break;
+
+                    default:
+                        unsubscribe();
+                        break;
                 }
             }
             catch (Exception exception)
             {
-                // Only IndexOutOfRangeException shows the error dialog. Other exceptions end here
-                // with no message.
+                unsubscribe();
+
+                // Every failure shows the dialog; an IndexOutOfRangeException makes it an error,
+                // any other leaves it the information dialog made above.
                 if (exception is IndexOutOfRangeException)
                 {
                     validationDialog.Buttons = MessageDialogType.EnumButtons.Cancel;
@@ -189,13 +209,13 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                     validationDialog.Type = MessageDialogType.EnumType.Error;
                     validationDialog.Severity = MessageDialogType.EnumSeverity.High;
                     validationDialog.Icon = MessageDialogType.EnumIcon.Error;
-
-                    base.viewModel.Context.MessageDialog.ShowDialog(
-                        PathProvider.MessageDialogMain,
-                        validationDialog,
-                        base.viewModel.Translator.Translate("Message:Youtube:PlayerWatchError"),
-                        Exceptional.Create(ErrorHandlingProvider.ERROR_FAIL_WATCH_PLAYING, exception));
                 }
+
+                base.viewModel.Context.MessageDialog.ShowDialog(
+                    PathProvider.MessageDialogMain,
+                    validationDialog,
+                    base.viewModel.Translator.Translate("Message:Youtube:PlayerWatchError"),
+                    Exceptional.Create(ErrorHandlingProvider.ERROR_FAIL_WATCH_PLAYING, exception));
             }
         }
 

@@ -72,6 +72,18 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
         }
 
         /// <summary>
+        /// The hints of a channel or watch hint command's result, a list that holds its own hints
+        /// first; null while there is no such result.
+        /// </summary>
+        protected ViewModelCollection OwnHints(object result)
+        {
+            var results = result as List<object>;
+
+            return results == null ? null :
+                new ViewModelCollection(this.viewModel, (IEnumerable<ViewModelCollectionItem>)results[0]);
+        }
+
+        /// <summary>
         /// Replaces the bound items under lock. A null result leaves the list empty. The model
         /// cleaner is scheduled either way.
         /// </summary>
@@ -87,7 +99,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                     lock (task.Result)
                     {
                         var collectionViewModel =
-                               task.Result as ViewModelCollection;
+                               task.Result as ViewModelCollection ?? this.OwnHints(task.Result);
 
                         if (collectionViewModel != null)
                         {

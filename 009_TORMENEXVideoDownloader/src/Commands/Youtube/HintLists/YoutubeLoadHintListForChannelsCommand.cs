@@ -35,7 +35,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
 
             ViewModelCollection watchHintLists =
                  this.Owner.Watch.TrembleTask != null ?
-                 (ViewModelCollection)this.Owner.Watch.TrembleTask.Result : null;
+                 this.OwnHints(this.Owner.Watch.TrembleTask.Result) : null;
 
             /*By default channel executed before watch*/
             bool org = watchHintLists == null;
@@ -61,7 +61,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                         {
                             watchHintLists =
                                 task.TrembleTask != null ? 
-                                (ViewModelCollection)task.TrembleTask.Result : null;
+                                this.OwnHints(task.TrembleTask.Result) : null;
                         }
                     }
                 }
@@ -82,9 +82,10 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
             var resultHintList = hintListFilterApplier.ApplyFilterForChannel(this.Owner.Context.FilterSearchProvider.SearchModel.Channel);
 
             /*The source of watch hint list will be updated after channel hint list updating*/
+            // No watch hints, when the wait for them was cancelled.
             var resultWatchItemsHint =
-                            org ? 
-                                resultHintList : 
+                            watchHintLists == null ? 
+                                null : 
                                 watchHintLists.Where(i =>
                                 {
                                     YoutubeChannelViewModel viewModelChannel = 
@@ -111,6 +112,9 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                                     return true;
                                 });
 
+            var results = new List<object>{ resultHintList,
+                                            resultWatchItemsHint };
+
             if (org)
             {
                 /*We don't need update from here. The next command will be executed after quit from the current but update is needed. 
@@ -133,13 +137,13 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                                     resultHintListForWithWatches);
 
                             this.SortResults(watchHintLists);
+                            results[1] = watchHintLists;
                         }
                     },
                     WatchHintListCommand.CommandName);
             }
 
-            return new List<object>{ resultHintList,
-                                     resultWatchItemsHint };
+            return results;
         }
     }
 }

@@ -34,7 +34,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
 
             ViewModelCollection channelHintLists =
                  this.Owner.Channel.TrembleTask != null ? 
-                 (ViewModelCollection)this.Owner.Channel.TrembleTask.Result : null;
+                 this.OwnHints(this.Owner.Channel.TrembleTask.Result) : null;
 
             /*By default channel executed before watch*/
             bool org = channelHintLists == null;
@@ -54,7 +54,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                         if (task != null)
                         {
                             channelHintLists =
-                                task.TrembleTask != null ? (ViewModelCollection)task.TrembleTask.Result :
+                                task.TrembleTask != null ? this.OwnHints(task.TrembleTask.Result) :
                                                                                  null;
                         }
                     }
@@ -79,6 +79,10 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
             var resultHintList =
                 hintListFilterApplier.ApplyFilterForWatch(this.Owner.Context.FilterSearchProvider.SearchModel.Watch);
 
+            // Index 1 is the channel list as read here. The pending rebuild replaces it later.
+            var results = new List<object>{ resultHintList,
+                                            channelHintLists };
+
             if (org)
             {
 
@@ -98,14 +102,13 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                                     resultHintListForWithChannels);
 
                             this.SortResults(channelHintLists);
+                            results[1] = channelHintLists;
                         }
                     },
                     YoutubeLoadHintListForChannelsCommand.CommandName);
             }
 
-            // Index 1 is the channel list as read here. The pending rebuild assigns it later.
-            return new List<object>{ resultHintList,
-                                     channelHintLists };
+            return results;
 
         }
     }
