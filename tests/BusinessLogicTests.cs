@@ -108,6 +108,18 @@ namespace TORMENEX.Tests
             logic.DownloadsModule.Remove(file.ID);
             Assert.Equal(0, logic.DownloadsModule.ProcessingItemsCount);
             Assert.Null(logic.DownloadsModule.FindByIDInDataStorage(file.ID));
+
+            // Jobs waiting for a free slot leave the queue when they are stopped or removed.
+            TORMENEX.Model.DomainModels.Abstract.ProcessingProvider.DegreeOfParallelismResolver = () => 1;
+            string removedFolder = Directory.CreateDirectory(Path.Combine(folder, "removed")).FullName;
+            var jobs = new[] { folder, folder, removedFolder }.Select(f => AddJob(sites.Site.BaseUrl + "media/clip.mp4", null, null, f)).ToArray();
+            Assert.True(logic.DownloadsModule.Start(jobs.Select(job => job.ID).ToArray()));
+            logic.DownloadsModule.Stop(jobs[1].ID);
+            logic.DownloadsModule.Remove(jobs[2].ID);
+            logic.DownloadsModule.Stop(jobs[0].ID);
+            WebTests.WaitUntil(() => logic.DownloadsModule.ProcessingItemsCount == 0);
+            Assert.Null(Stored(jobs[1]).GetActiveProcessingData().Status);
+            Assert.Empty(Directory.GetFiles(removedFolder));
         }
 
         [Fact]

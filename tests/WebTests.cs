@@ -164,6 +164,12 @@ namespace TORMENEX.Tests
 
             Assert.Equal(ProcessingStatus.Completed, data.Status);
             Assert.Equal(File.ReadAllBytes(Path.Combine(sites.Site.MediaFolder, "thumb.jpg")), File.ReadAllBytes(file.GetTargetFile()));
+
+            // A page ignores the range and comes whole, so it replaces the part on disk.
+            string page = sites.Site.BaseUrl + "www.youtube.com/user/KitchenCorner";
+            File.WriteAllBytes(Path.Combine(folder, "KitchenCorner"), new byte[10]);
+            Assert.Equal(ProcessingStatus.Completed, Download(page, null, out file).Status);
+            Assert.Equal(new WebClient().DownloadData(page), File.ReadAllBytes(file.GetTargetFile()));
         }
 
         [Fact]

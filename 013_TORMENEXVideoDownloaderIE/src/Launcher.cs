@@ -21,7 +21,7 @@ namespace TORMENEX.VideoDownloader.IE
                 WorkingDirectory = ExtensionManager.GetVideoDownloaderPath(),
                 FileName = ExtensionManager.GetVideoDownloaderExe(),
                 Arguments = string.Format("/url {0}", QuoteArgument(text))
-            });
+            }).Dispose();
         }
 
         /// <summary>

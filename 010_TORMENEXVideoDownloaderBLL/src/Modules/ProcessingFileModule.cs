@@ -218,6 +218,8 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
                     else
                     {
                         processingFile = FindByIDInDataStorage(processingFileID);
+                        // A queued file is listed by no provider, but is taken from its queue.
+                        StopProcessingFile(processingFile);
                     }
 
                     if (processingFile != null)
@@ -260,8 +262,8 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
         }
 
         /// <summary>
-        /// Only files held by a provider are stopped; files found only in storage are left
-        /// unchanged.
+        /// A running file is stopped; a queued file, which no provider lists, is found in storage
+        /// and taken from its queue.
         /// </summary>
         public void Stop(params string[] processingFileIDs)
         {
@@ -269,7 +271,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
             {
                 foreach (var processingFileID in processingFileIDs)
                 {
-                    var processingFile = FindByIDInProviders(processingFileID);
+                    var processingFile = FindByIDInProviders(processingFileID) ?? FindByIDInDataStorage(processingFileID);
                     if (processingFile != null)
                     {
                         StopProcessingFile(processingFile);
@@ -492,7 +494,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
 
                 var processingFile = processingProvider.GetProcessingFileByProcessingDataID(processingData.ID);
                 // Completion of the last stage saves the whole file.
-                if (processingData.Status == ProcessingStatus.Completed && 
+                if (processingFile != null && processingData.Status == ProcessingStatus.Completed && 
                     processingFile.ActiveStage == processingFile.ProcessingDatas.Last().Stage)
                 {
                     this.SaveOrUpdate(processingFile);

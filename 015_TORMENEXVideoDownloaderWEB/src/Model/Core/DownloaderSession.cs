@@ -20,6 +20,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
         private DateTime? lastProgressNotificationTime;
         private object disposingLocker = new object();
         private IWebClient webClient;
+        private CancellationTokenRegistration cancellationRegistration;
 
         public string ID { get; private set; }
         public DownloadedResult DownloadedResult { get; private set; }
@@ -40,7 +41,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
             }
             // The callback may fire on another thread at any time after registration, so Cancel
             // guards itself against a disposed session.
-            sessionParameters.CancellationToken.Register(() =>
+            cancellationRegistration = sessionParameters.CancellationToken.Register(() =>
             {
                 try
                 {
@@ -140,6 +141,10 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
         {
             try
             {
+                // Released outside the lock, as it waits for a running callback, which takes the
+                // lock in Cancel.
+                cancellationRegistration.Dispose();
+
                 lock (disposingLocker)
                 {
                     if (IsDisposed)
