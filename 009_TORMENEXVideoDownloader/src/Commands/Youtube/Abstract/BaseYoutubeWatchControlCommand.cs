@@ -42,6 +42,20 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
             /*Fill filter with current filter data*/
             this.FillViewModelFiltersFromModelFilters();
 
+            // Ends the subscription: the player action's finally calls it, and so does the opening
+            // where it fails or opens nothing.
+            Action unsubscribe =
+                 () =>
+                 {
+                     if (watchViewModel != null)
+                     {
+                         lock (watchViewModel)
+                         {
+                             watchViewModel.ActiveWatchItemChanged -= ChangedActiveWatchItem;
+                         }
+                     }
+                 };
+
             // Restores the filters, shows the loading text, opens the player window, and always
             // clears the text and unsubscribes.
             Action<YoutubeWatchViewModel> action =
@@ -63,26 +77,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                      {
                          this.viewModel.ActiveLoadingNotifyDialogDescription = null;
 
-                         if (watchViewModel != null)
-                         {
-                             lock (watchViewModel)
-                             {
-                                 watchViewModel.ActiveWatchItemChanged -= ChangedActiveWatchItem;
-                             }
-                         }
-                     }
-                 };
-
-            // Where the player action does not run to its end, the subscription ends here.
-            Action unsubscribe =
-                 () =>
-                 {
-                     if (watchViewModel != null)
-                     {
-                         lock (watchViewModel)
-                         {
-                             watchViewModel.ActiveWatchItemChanged -= ChangedActiveWatchItem;
-                         }
+                         unsubscribe();
                      }
                  };
 
