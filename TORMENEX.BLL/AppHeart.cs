@@ -35,13 +35,13 @@ namespace TORMENEX.BLL
         {
             heartbeatCancellationToken = new CancellationToken();
             // Period Infinite makes the timer fire once, so callbacks never overlap.
-            heartbeatTimer = new Timer(hearbeatTimer_Elapsed, null, heartbeatTimerPeriodInMs, Timeout.Infinite);
+            heartbeatTimer = new Timer(heartbeatTimer_Elapsed, null, heartbeatTimerPeriodInMs, Timeout.Infinite);
         }
         /// <summary>
         /// Timer elapsed event handler.
         /// </summary>
         /// <param name="state"></param>
-        private static void hearbeatTimer_Elapsed(object state)
+        private static void heartbeatTimer_Elapsed(object state)
         {
             // Start time is taken before subscribers run so their run time can be subtracted from
             // the next wait.
@@ -59,12 +59,12 @@ namespace TORMENEX.BLL
                 // pulse keeps going.
                 Log.Error(ex);
             }
-            TimeSpan timerWorks = DateTime.Now.ToUniversalTime() - timerStartedAt;
+            TimeSpan elapsed = DateTime.Now.ToUniversalTime() - timerStartedAt;
             // If subscribers took 120 ms, the next beat is due in 380 ms; a run of 500 ms or more
             // waits a full period instead.
-            if (timerWorks.TotalMilliseconds < heartbeatTimerPeriodInMs)
+            if (elapsed.TotalMilliseconds < heartbeatTimerPeriodInMs)
             {
-                heartbeatTimer.Change(heartbeatTimerPeriodInMs - (int)timerWorks.TotalMilliseconds,
+                heartbeatTimer.Change(heartbeatTimerPeriodInMs - (int)elapsed.TotalMilliseconds,
                     Timeout.Infinite);
             }
             else
