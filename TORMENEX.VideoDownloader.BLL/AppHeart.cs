@@ -32,13 +32,13 @@ namespace TORMENEX.VideoDownloader.BLL
             heartbeatCancellationToken = new CancellationToken();
             // One-shot timer (period Infinite); the callback re-arms it, so a slow handler never
             // overlaps the next tick.
-            heartbeatTimer = new Timer(hearbeatTimer_Elapsed, null, heartbeatTimerPeriodInMs, Timeout.Infinite);
+            heartbeatTimer = new Timer(heartbeatTimer_Elapsed, null, heartbeatTimerPeriodInMs, Timeout.Infinite);
         }
 
         #endregion
         #region Private Methods
 
-        private static void hearbeatTimer_Elapsed(object state)
+        private static void heartbeatTimer_Elapsed(object state)
         {
             // Measure handler time so the next tick lands about 500 ms after this one started,
             // e.g. 120 ms spent gives a 380 ms wait.

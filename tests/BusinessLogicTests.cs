@@ -134,7 +134,7 @@ namespace TORMENEX.Tests
             {
                 File.WriteAllText(Path.Combine(folder, "thumb.jpg"), "mine");
                 string checkedFile = null;
-                logic.DownloadsModule.CheckingFileExisiting = pf => !File.Exists(checkedFile = pf.GetTargetFile());
+                logic.DownloadsModule.CheckingFileExisting = pf => !File.Exists(checkedFile = pf.GetTargetFile());
                 var file = AddJob(sites.Site.BaseUrl + "media/thumb.jpg", null, null, null);
                 logic.DownloadsModule.Start(file.ID);
 

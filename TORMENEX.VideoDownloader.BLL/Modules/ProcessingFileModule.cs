@@ -42,7 +42,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
         /// When set, decides before a download runs whether it may go ahead; null lets every
         /// download run.
         /// </summary>
-        public Func<ProcessingFile, bool> CheckingFileExisiting;
+        public Func<ProcessingFile, bool> CheckingFileExisting;
         public event Action<ProcessingFileProgressData> ProgressDataCallback;
 
         #endregion
@@ -340,7 +340,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
 
         private bool downloaderProviderBeforeExecute(ProcessingFile processingFile)
         {
-            return CheckingFileExisiting == null || CheckingFileExisiting(processingFile);
+            return CheckingFileExisting == null || CheckingFileExisting(processingFile);
         }
 
         private ProcessingFile FindByIDInProviders(string processingFileID)

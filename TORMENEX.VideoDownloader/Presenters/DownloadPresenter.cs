@@ -86,7 +86,7 @@ namespace TORMENEX.VideoDownloader.Presenters
             downloadViewModel.DownloadControlCopyAllToFolderCommand = new DownloadControlCopyAllToFolderCommand();
 
             downloadsModule.ProgressDataCallback += DownloadsModule_ProgressBagStateCallback;
-            downloadsModule.CheckingFileExisiting = DownloadsModuleCheckingFileExisiting;
+            downloadsModule.CheckingFileExisting = DownloadsModuleCheckingFileExisiting;
         }
 
         /// <summary>
