@@ -66,7 +66,7 @@ namespace TORMENEX.DAL
 
         public abstract void Update<T>(T model) where T : BaseDomainModel;
 
-        public abstract void Update<T>(IEnumerable<T> model) where T : BaseDomainModel;
+        public abstract void Update<T>(IEnumerable<T> models) where T : BaseDomainModel;
 
         public abstract void Delete<T>(string modelID) where T : BaseDomainModel;
 
@@ -134,9 +134,9 @@ namespace TORMENEX.DAL
             {
                 try
                 {
-                    foreach (var m in models)
+                    foreach (var model in models)
                     {
-                        session.SaveOrUpdate(m);
+                        session.SaveOrUpdate(model);
                     }
                     // All models are committed together; one failure rolls back the whole batch.
                     transaction.Commit();
@@ -185,14 +185,14 @@ namespace TORMENEX.DAL
             }
         }
 
-        protected T ReadModel<T>(string filter) where T : BaseDomainModel
+        protected T ReadModel<T>(string modelID) where T : BaseDomainModel
         {
             T model = null;
             using (var session = sessionFactory.OpenSession())
             {
-                // The filter is used as the primary key, so this returns null when no record has
+                // The modelID is used as the primary key, so this returns null when no record has
                 // that id.
-                model = session.Get<T>(filter);
+                model = session.Get<T>(modelID);
             }
             return model;
         }

@@ -16,7 +16,7 @@ namespace TORMENEX.DAL.Abstract
         string Create<T>(T model) where T : BaseDomainModel;
         IEnumerable<T> Read<T>(string filter) where T : BaseDomainModel;
         void Update<T>(T model) where T : BaseDomainModel;
-        void Update<T>(IEnumerable<T> model) where T : BaseDomainModel;
+        void Update<T>(IEnumerable<T> models) where T : BaseDomainModel;
         void Delete<T>(string modelID) where T : BaseDomainModel;
     }
 }
