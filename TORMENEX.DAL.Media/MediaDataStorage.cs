@@ -73,23 +73,23 @@ namespace TORMENEX.DAL.Media
 			Update<T>(new T[] { model });
 		}
 
-		public override void Update<T>(IEnumerable<T> model)
+		public override void Update<T>(IEnumerable<T> models)
 		{
 			if (typeof(T) == typeof(MediaFormatsAndPresets))
 			{
 				// Only the first item is used, so passing several formats-and-presets or
 				// processing files saves just one, and an empty sequence throws from First().
-				UpdateMediaFormatsAndPresets((model as IEnumerable<MediaFormatsAndPresets>).First());
+				UpdateMediaFormatsAndPresets((models as IEnumerable<MediaFormatsAndPresets>).First());
 			}
 			else if (typeof(T) == typeof(ProcessingFile))
 			{
-				UpdateProcessingFile((model as IEnumerable<ProcessingFile>).First());
+				UpdateProcessingFile((models as IEnumerable<ProcessingFile>).First());
 			}
 			else if (typeof(VideoFileProcessingData).IsAssignableFrom(typeof(T)))
 			{
 				// Progress data is the one type written as a whole batch rather than a single
 				// item.
-				UpdateVideoFileProcessingData(model as IEnumerable<VideoFileProcessingData>);
+				UpdateVideoFileProcessingData(models as IEnumerable<VideoFileProcessingData>);
 			}
 		}
 
