@@ -92,20 +92,20 @@ namespace TORMENEX.VideoDownloader.DAL
 		/// Обновляет существующую запись в источнике данных.
 		/// </summary>
 		/// <typeparam name="T">Тип обновляемого объекта</typeparam>
-		/// <param name="model">Обновленная модель</param>
-		public override void Update<T>(IEnumerable<T> model)
+		/// <param name="models">Обновленная модель</param>
+		public override void Update<T>(IEnumerable<T> models)
 		{
 			// Only the first element is saved, so callers should pass a sequence holding one
 			// Settings object; an empty sequence makes First throw.
 			if (typeof(T) == typeof(Settings))
 			{
-				this.UpdateSettings((model as IEnumerable<Settings>).First());
+				this.UpdateSettings((models as IEnumerable<Settings>).First());
 			}
 			else if (typeof(T) == typeof(MediaFormatsAndPresets) ||
 			         typeof(T) == typeof(ProcessingFile) ||
 			         typeof(TORMENEX.Model.DomainModels.Abstract.VideoFileProcessingData).IsAssignableFrom(typeof(T)))
 			{
-				base.Update(model);
+				base.Update(models);
 			}
 			else
 			{
