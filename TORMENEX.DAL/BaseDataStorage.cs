@@ -251,7 +251,7 @@ namespace TORMENEX.DAL
         {
             LoggerProvider.SetLoggersFactory(new NLogFactory());
             globalSessionFactory = Fluently.Configure()
-                .Database((IPersistenceConfigurer)SQLiteConfiguration
+                .Database(SQLiteConfiguration
                 .Standard.UsingFile(databaseFile).FormatSql())
                 .Mappings(m => 
                     {
