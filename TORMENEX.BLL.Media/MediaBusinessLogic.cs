@@ -19,7 +19,7 @@ namespace TORMENEX.BLL.Media
         {
             // Resolving the encoder during construction means a missing binding fails when the
             // object is created.
-            var encoderHost = GetKernel(module).Get<Model.DomainModels.Abstract.ProcessingProvider<TORMENEX.Model.Media.DomainModels.EncodeParts.EncodeData>>();
+            GetKernel(module).Get<Model.DomainModels.Abstract.ProcessingProvider<TORMENEX.Model.Media.DomainModels.EncodeParts.EncodeData>>();
         }
     }
 }
