@@ -91,7 +91,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
             this.encoderProvider = encoder;
 
             // Only the download stage gets the BeforeExecute check.
-            downloaderProvider.BeforeExecute = new Func<ProcessingFile, bool>(downloaderProviderBeforeExecute);
+            downloaderProvider.BeforeExecute = downloaderProviderBeforeExecute;
         }
         
         #endregion
@@ -421,7 +421,7 @@ namespace TORMENEX.VideoDownloader.BLL.Modules
                 var encodeData = processingData as EncodeData;
                 AssignPropertiesFromPreviousProcessingData(previousProcessingData, encodeData);
 
-                encoderProvider.Push(processingFile, processingData as EncodeData);
+                encoderProvider.Push(processingFile, encodeData);
                 return;
             }
         }
