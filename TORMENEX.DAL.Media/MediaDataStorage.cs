@@ -115,10 +115,9 @@ namespace TORMENEX.DAL.Media
 
 		private IEnumerable<MediaFormatsAndPresets> ReadMediaFormatsAndPresets(string filter)
 		{
-			string enablePresetDataLoading = filter;
 			// Here the filter is only a switch: any non-empty text, whatever it says, turns on
 			// preset data loading, and null or "" turns it off.
-			var mediaFormatsAndSettings = mediaPresetsLoader.Load(string.IsNullOrEmpty(enablePresetDataLoading) == false);
+			var mediaFormatsAndSettings = mediaPresetsLoader.Load(string.IsNullOrEmpty(filter) == false);
 			return new MediaFormatsAndPresets[] { mediaFormatsAndSettings };
 		}
 
