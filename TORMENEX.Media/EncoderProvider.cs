@@ -57,17 +57,17 @@ namespace TORMENEX.Media
 			var temporaryTargetFile = Path.Combine(processingFile.TargetFileFolder, string.Format(@"{0}{1}{2}", Path.GetFileNameWithoutExtension(processingFile.TargetFileName), encodeData.EncoderSettings.BasedOnFormatFileExtension, encodingSuffix));
 
 			// Generate arguments
-			var fFMpegCmdLineArguments = new FFMpegCmdLineArguments();
+			var cmdLineArguments = new FFMpegCmdLineArguments();
 			// The cast assumes the encoder settings object is a MediaPreset; any other type throws
 			// here before the encoder starts.
-			fFMpegCmdLineArguments.Parse(encodeData.EncoderSettings.BasedOnFormatID, encodeData.EncoderSettings.BasedOnFormatFileExtension, (MediaPreset)encodeData.EncoderSettings);
-			var additionalArguments = fFMpegCmdLineArguments.Generate();
+			cmdLineArguments.Parse(encodeData.EncoderSettings.BasedOnFormatID, encodeData.EncoderSettings.BasedOnFormatFileExtension, (MediaPreset)encodeData.EncoderSettings);
+			var additionalArguments = cmdLineArguments.Generate();
 
 			using (var mediaEncoder = new MediaEncoder(pathToFFmpeg, currentTargetFile, temporaryTargetFile, additionalArguments, encodeData.CancellationTokenSource.Token))
 			{
 				// Size is only an estimate while encoding runs; both values are overwritten with
 				// the real processed size once Encode returns.
-				mediaEncoder.OnProgress += merger =>
+				mediaEncoder.OnProgress += encoder =>
 				{
 					encodeData.Size = mediaEncoder.GetEstimatedSize();
 					encodeData.ProcessedSize = mediaEncoder.ProcessedSize;

@@ -580,7 +580,7 @@ namespace TORMENEX.Media.Model
 				// Parsed with the invariant culture so a dot decimal separator works whatever the
 				// system locale.
 				var rate = double.Parse(match.Groups[@"rate"].Value, CultureInfo.InvariantCulture);
-				var num = "1";
+				var denominator = "1";
 				// 29.97 is written as the exact ratio 30000/1001 instead of a rounded decimal.
 				if (rate != 29.97)
 				{
@@ -591,12 +591,12 @@ namespace TORMENEX.Media.Model
 						// "23976/1000" rather than "23.976/1".
 						if (mediaPreset.GeneratedDataForEncoder.Contains("000/"))
 						{
-							num = "1000";
+							denominator = "1000";
 						}
 					}
-					// With num "1" a rate of 25 gives "25/1". The invariant culture keeps the dot
+					// With denominator "1" a rate of 25 gives "25/1". The invariant culture keeps the dot
 					// of a fractional rate, which ffmpeg needs.
-					result = string.Format(CultureInfo.InvariantCulture, "{0}/{1}", rate * int.Parse(num), num);
+					result = string.Format(CultureInfo.InvariantCulture, "{0}/{1}", rate * int.Parse(denominator), denominator);
 				}
 				else
 				{
