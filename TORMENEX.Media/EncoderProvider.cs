@@ -58,9 +58,7 @@ namespace TORMENEX.Media
 
 			// Generate arguments
 			var cmdLineArguments = new FFMpegCmdLineArguments();
-			// The cast assumes the encoder settings object is a MediaPreset; any other type throws
-			// here before the encoder starts.
-			cmdLineArguments.Parse(encodeData.EncoderSettings.BasedOnFormatID, encodeData.EncoderSettings.BasedOnFormatFileExtension, (MediaPreset)encodeData.EncoderSettings);
+			cmdLineArguments.Parse(encodeData.EncoderSettings.BasedOnFormatID, encodeData.EncoderSettings.BasedOnFormatFileExtension, encodeData.EncoderSettings);
 			var additionalArguments = cmdLineArguments.Generate();
 
 			using (var mediaEncoder = new MediaEncoder(pathToFFmpeg, currentTargetFile, temporaryTargetFile, additionalArguments, encodeData.CancellationTokenSource.Token))
