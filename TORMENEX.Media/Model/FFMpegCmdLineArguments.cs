@@ -299,11 +299,10 @@ namespace TORMENEX.Media.Model
 
 			if (string.IsNullOrEmpty(mediaFormatID)) throw new Exception("mediaFormatID cannot be null");
 			if (string.IsNullOrEmpty(mediaFormatFileExtension)) throw new Exception("mediaFormatFileExtension cannot be null");
-			var fileExtension = mediaFormatFileExtension;
 			if (string.IsNullOrEmpty(mediaFormatFileExtension)) throw new Exception("fileExtension cannot be null");
 			// The extension must include its leading dot, matching the keys of FileExtensions such
 			// as ".mp4".
-			if (!fileExtension.StartsWith(".")) throw new Exception("fileExtension has to be started from '.'");
+			if (!mediaFormatFileExtension.StartsWith(".")) throw new Exception("fileExtension has to be started from '.'");
 			if (mediaPreset == null) throw new Exception("mediaPreset cannot be null");
 
 			// Container / Format
@@ -472,14 +471,12 @@ namespace TORMENEX.Media.Model
 
 		private static string GetCmdFormatArgumentFromMediaFormat(string mediaFormatID, string mediaFormatFileExtension)
 		{
-			var fileExtension = mediaFormatFileExtension;
-
 			var argument = string.Empty;
-			if (string.IsNullOrEmpty(fileExtension)) return argument;
+			if (string.IsNullOrEmpty(mediaFormatFileExtension)) return argument;
 
-			if (FileExtensions.Items.ContainsKey(fileExtension))
+			if (FileExtensions.Items.ContainsKey(mediaFormatFileExtension))
 			{
-				var extensionArgument = FileExtensions.Items[fileExtension];
+				var extensionArgument = FileExtensions.Items[mediaFormatFileExtension];
 
 				// This single format ID overrides the ".mpg" mapping so the VCD profile is used
 				// instead of plain mpeg.
