@@ -29,7 +29,7 @@ namespace TORMENEX.Model.DomainModels.Abstract
         /// <summary>
         /// Lock object guarding TotalProcessingDatas across all generic providers.
         /// </summary>
-        protected static object totalProcessingDatas = new object();
+        protected static object totalProcessingDatasLocker = new object();
     }
 
     /// <summary>
@@ -118,10 +118,10 @@ namespace TORMENEX.Model.DomainModels.Abstract
             {
                 if (processingDatas.ContainsKey(processingDataID))
                 {
-                    var pd = GetProcessingDataByProcessingDataID(processingDataID);
+                    var processingData = GetProcessingDataByProcessingDataID(processingDataID);
                     // Cancelling first lets the running Execute stop at its next cancellation
                     // check.
-                    pd.CancellationTokenSource.Cancel();
+                    processingData.CancellationTokenSource.Cancel();
                     processingDatas.Remove(processingDataID);
                     result = true;
 
@@ -129,12 +129,12 @@ namespace TORMENEX.Model.DomainModels.Abstract
                     if (pendingProcessingDatas.Count > 0)
                     {
                         var firstPair = pendingProcessingDatas.First();
-                        var pfPending = firstPair.Value;
-                        var pdPending = firstPair.Value.ProcessingDatas.Where(pd2 => pd2.ID == firstPair.Key).FirstOrDefault() as T;
+                        var pendingFile = firstPair.Value;
+                        var pendingData = firstPair.Value.ProcessingDatas.Where(p => p.ID == firstPair.Key).FirstOrDefault() as T;
                         pendingProcessingDatas.Remove(firstPair.Key);
                         // Re-entrant Push is allowed because C# locks are reentrant on the same
                         // thread.
-                        Push(pfPending, pdPending);
+                        Push(pendingFile, pendingData);
                     }
                 }
                 else if (pendingProcessingDatas.Count > 0 && pendingProcessingDatas.ContainsKey(processingDataID))
@@ -196,7 +196,7 @@ namespace TORMENEX.Model.DomainModels.Abstract
             return null;
         }
 
-        private void CheckDegressOfParallelism()
+        private void CheckDegreeOfParallelism()
         {
             if (DegreeOfParallelism < 1)
             {
@@ -221,7 +221,7 @@ namespace TORMENEX.Model.DomainModels.Abstract
 
             try
             {
-                lock (ProcessingProvider.totalProcessingDatas)
+                lock (ProcessingProvider.totalProcessingDatasLocker)
                     ProcessingProvider.TotalProcessingDatas += 1;
 
                 processingData.ThrowIfProcessingIsStopped();
@@ -250,7 +250,7 @@ namespace TORMENEX.Model.DomainModels.Abstract
                     processingData.IsProcessing = false;
                 }
 
-                lock (ProcessingProvider.totalProcessingDatas)
+                lock (ProcessingProvider.totalProcessingDatasLocker)
                     ProcessingProvider.TotalProcessingDatas -= 1;
             }
         }

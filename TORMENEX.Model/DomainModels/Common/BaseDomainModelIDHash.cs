@@ -34,14 +34,14 @@ namespace TORMENEX.Model.DomainModels.Common
         public T GetModelByID(string id)
         {
             // Null or empty IDs and unknown IDs all return null rather than throwing.
-            T taskStatus = null;
+            T model = null;
 
             if (!string.IsNullOrEmpty(id))
             {
                 if (Pairs.ContainsKey(id))
-                    taskStatus = Pairs[id];
+                    model = Pairs[id];
             }
-            return taskStatus;
+            return model;
         }
     }
 }

@@ -113,11 +113,11 @@ namespace TORMENEX.Model.DomainModels.Common
         public TimeSpan? FileDuration { get; private set; }
         public bool ShouldRemove { get; private set; }
 
-        public ProgressBagItem(T progressingData, string progressingDataHash, bool isProcessingFileCompleted, string targetFileFolder, string targetFileName,
+        public ProgressBagItem(T processingData, string processingDataHash, bool isProcessingFileCompleted, string targetFileFolder, string targetFileName,
             VideoScreenShot screenShot, TimeSpan? fileDuration, bool shouldRemove)
         {
-            ProcessingData = progressingData;
-            ProcessingDataHash = progressingDataHash;
+            ProcessingData = processingData;
+            ProcessingDataHash = processingDataHash;
             TargetFileFolder = targetFileFolder;
             TargetFileName = targetFileName;
             ScreenShot = screenShot;
