@@ -91,11 +91,7 @@ namespace TORMENEX.Model.DomainModels.Common
         /// </summary>
         private string GetHash(T item)
         {
-            var hash = string.Empty;
-
-            hash = item.GetHashCode().ToString();
-
-            return hash;
+            return item.GetHashCode().ToString();
         }
     }
 
