@@ -59,8 +59,8 @@ namespace TORMENEX.Model.DomainModels.Abstract
                 TimeSpan? result = LastElapsedTime;
                 if (StartProcessingTimeUTC != null && StopTimeUTC == null)
                 {
-                    var currentTime = DateTime.Now.ToUniversalTime() - StartProcessingTimeUTC.Value;
-                    result = LastElapsedTime == null ? currentTime : LastElapsedTime.Value + currentTime;
+                    var currentRunTime = DateTime.Now.ToUniversalTime() - StartProcessingTimeUTC.Value;
+                    result = LastElapsedTime == null ? currentRunTime : LastElapsedTime.Value + currentRunTime;
                 }
 
                 return result;
