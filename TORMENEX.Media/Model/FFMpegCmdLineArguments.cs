@@ -299,11 +299,10 @@ namespace TORMENEX.Media.Model
 
 			if (string.IsNullOrEmpty(mediaFormatID)) throw new Exception("mediaFormatID cannot be null");
 			if (string.IsNullOrEmpty(mediaFormatFileExtension)) throw new Exception("mediaFormatFileExtension cannot be null");
-			var fileExtension = mediaFormatFileExtension;
 			if (string.IsNullOrEmpty(mediaFormatFileExtension)) throw new Exception("fileExtension cannot be null");
 			// The extension must include its leading dot, matching the keys of FileExtensions such
 			// as ".mp4".
-			if (!fileExtension.StartsWith(".")) throw new Exception("fileExtension has to be started from '.'");
+			if (!mediaFormatFileExtension.StartsWith(".")) throw new Exception("fileExtension has to be started from '.'");
 			if (mediaPreset == null) throw new Exception("mediaPreset cannot be null");
 
 			// Container / Format
@@ -472,14 +471,12 @@ namespace TORMENEX.Media.Model
 
 		private static string GetCmdFormatArgumentFromMediaFormat(string mediaFormatID, string mediaFormatFileExtension)
 		{
-			var fileExtension = mediaFormatFileExtension;
-
 			var argument = string.Empty;
-			if (string.IsNullOrEmpty(fileExtension)) return argument;
+			if (string.IsNullOrEmpty(mediaFormatFileExtension)) return argument;
 
-			if (FileExtensions.Items.ContainsKey(fileExtension))
+			if (FileExtensions.Items.ContainsKey(mediaFormatFileExtension))
 			{
-				var extensionArgument = FileExtensions.Items[fileExtension];
+				var extensionArgument = FileExtensions.Items[mediaFormatFileExtension];
 
 				// This single format ID overrides the ".mpg" mapping so the VCD profile is used
 				// instead of plain mpeg.
@@ -580,7 +577,7 @@ namespace TORMENEX.Media.Model
 				// Parsed with the invariant culture so a dot decimal separator works whatever the
 				// system locale.
 				var rate = double.Parse(match.Groups[@"rate"].Value, CultureInfo.InvariantCulture);
-				var num = "1";
+				var denominator = "1";
 				// 29.97 is written as the exact ratio 30000/1001 instead of a rounded decimal.
 				if (rate != 29.97)
 				{
@@ -591,12 +588,12 @@ namespace TORMENEX.Media.Model
 						// "23976/1000" rather than "23.976/1".
 						if (mediaPreset.GeneratedDataForEncoder.Contains("000/"))
 						{
-							num = "1000";
+							denominator = "1000";
 						}
 					}
-					// With num "1" a rate of 25 gives "25/1". The invariant culture keeps the dot
+					// With denominator "1" a rate of 25 gives "25/1". The invariant culture keeps the dot
 					// of a fractional rate, which ffmpeg needs.
-					result = string.Format(CultureInfo.InvariantCulture, "{0}/{1}", rate * int.Parse(num), num);
+					result = string.Format(CultureInfo.InvariantCulture, "{0}/{1}", rate * int.Parse(denominator), denominator);
 				}
 				else
 				{

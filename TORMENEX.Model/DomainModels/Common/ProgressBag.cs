@@ -91,11 +91,7 @@ namespace TORMENEX.Model.DomainModels.Common
         /// </summary>
         private string GetHash(T item)
         {
-            var hash = string.Empty;
-
-            hash = item.GetHashCode().ToString();
-
-            return hash;
+            return item.GetHashCode().ToString();
         }
     }
 
@@ -113,11 +109,11 @@ namespace TORMENEX.Model.DomainModels.Common
         public TimeSpan? FileDuration { get; private set; }
         public bool ShouldRemove { get; private set; }
 
-        public ProgressBagItem(T progressingData, string progressingDataHash, bool isProcessingFileCompleted, string targetFileFolder, string targetFileName,
+        public ProgressBagItem(T processingData, string processingDataHash, bool isProcessingFileCompleted, string targetFileFolder, string targetFileName,
             VideoScreenShot screenShot, TimeSpan? fileDuration, bool shouldRemove)
         {
-            ProcessingData = progressingData;
-            ProcessingDataHash = progressingDataHash;
+            ProcessingData = processingData;
+            ProcessingDataHash = processingDataHash;
             TargetFileFolder = targetFileFolder;
             TargetFileName = targetFileName;
             ScreenShot = screenShot;
