@@ -17,7 +17,7 @@ namespace TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts
         {
             // Starts from whatever ObjectID.Create returns for a null input, which the paging and
             // language checks test with IsNullOrEmpty.
-            SelectedItemID = ObjectID.Create((String)null);
+            SelectedItemID = ObjectID.Create(null);
         }
     }
 }
