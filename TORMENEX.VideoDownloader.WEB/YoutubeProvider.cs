@@ -183,15 +183,15 @@ namespace TORMENEX.VideoDownloader.WEB
             {
                 // The channel hint list is cleared even when no URI is built, so an empty channel
                 // text leaves no stale hints.
-                Uri watchesHintsUri = GenerateUriForChannelsHints(youtube, this.channelsHintsDownloader);
+                Uri channelsHintsUri = GenerateUriForChannelsHints(youtube, this.channelsHintsDownloader);
 
                 youtube.ChannelsHintList.Items.Clear();
-                if (null != watchesHintsUri)
+                if (null != channelsHintsUri)
                 {
-                    DownloadedResult downloadedResult = this.channelsHintsDownloader.DownloadAsString(cookies, watchesHintsUri, cancellationToken);
-                    string watchesHintsString = null == downloadedResult ? string.Empty : downloadedResult.Result;
+                    DownloadedResult downloadedResult = this.channelsHintsDownloader.DownloadAsString(cookies, channelsHintsUri, cancellationToken);
+                    string channelsHintsString = null == downloadedResult ? string.Empty : downloadedResult.Result;
 
-                    youtube.ChannelsHintList.Items.AddRange(pageParser.ParseChannelsHints(watchesHintsString));
+                    youtube.ChannelsHintList.Items.AddRange(pageParser.ParseChannelsHints(channelsHintsString));
                 }
             }
         }
@@ -350,14 +350,14 @@ namespace TORMENEX.VideoDownloader.WEB
 
         private void ParseDownloadedPage(VideoDownloader.Model.DomainModels.Youtube youtube, YoutubePageType pageType, string downloadedPage)
         {
-            int watchesCount = 0;
+            int pagesCount = 0;
 
-            // watchesCount is used as the number of pages, which are numbered from 1 up to and
+            // pagesCount is used as the number of pages, which are numbered from 1 up to and
             // including that value.
-            YoutubeWatch[] watches = pageParser.Parse(pageType, downloadedPage, out watchesCount);
+            YoutubeWatch[] watches = pageParser.Parse(pageType, downloadedPage, out pagesCount);
 
             youtube.Pages.Items.Clear();
-            for (int i = 1; i <= watchesCount; i++)
+            for (int i = 1; i <= pagesCount; i++)
             {
                 youtube.Pages.Items.Add(new YoutubePage(i.ToString(), i.ToString()));
             }

@@ -9,7 +9,7 @@ namespace TORMENEX.VideoDownloader.WEB.Abstract
 {
     abstract class VideoLinksExtractor
     {
-        public abstract IEnumerable<VideoLink> ResolveDownloadLinkByQuantity(string watchId, string title, string cookies, string watchPage, VideoQuality? quality, CancellationToken cancellationToken);
+        public abstract IEnumerable<VideoLink> ResolveDownloadLinkByQuality(string watchId, string title, string cookies, string watchPage, VideoQuality? quality, CancellationToken cancellationToken);
 
         /// <summary>
         /// Throws on an empty list, from Min or First. On a tie the earlier link wins: with links

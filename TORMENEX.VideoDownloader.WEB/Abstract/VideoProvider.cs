@@ -88,7 +88,7 @@ namespace TORMENEX.VideoDownloader.WEB.Abstract
         protected void FillDownloadUrlAndTargetFileName(VideoLinksExtractor linksExtractor, DownloadData downloadData, ProcessingFile processingFile, string webPageOfWatch, CancellationToken cancellationToken)
         {
             string watchId = GetWatchIdFromUrl(downloadData.Url);
-            VideoLink[] downloadLinks = linksExtractor.ResolveDownloadLinkByQuantity(watchId, 
+            VideoLink[] downloadLinks = linksExtractor.ResolveDownloadLinkByQuality(watchId, 
                                                                                      downloadData.Description, 
                                                                                      downloadData.Cookies,
                                                                                      webPageOfWatch,
@@ -113,11 +113,11 @@ namespace TORMENEX.VideoDownloader.WEB.Abstract
             downloadData.VideoQuality = downloadLink.Resolution > 0 ? (VideoQuality?)downloadLink.Resolution : null;
 
             //WatchId hash
-            string watchThumbailUrlId = GetWatchIdFromUrl(downloadData.Url);
+            string watchThumbnailUrlId = GetWatchIdFromUrl(downloadData.Url);
             //URL for screenshot of page
-            string thumbnailUrl = GenerateThumbnailUrlFromWatchId(watchThumbailUrlId, linksExtractor, processingFile);
+            string thumbnailUrl = GenerateThumbnailUrlFromWatchId(watchThumbnailUrlId, linksExtractor, processingFile);
 
-            processingFile.ScreenShot = new VideoScreenShot(ObjectID.Create(VideoScreenShot.GenerateUniqueCode(watchThumbailUrlId)), thumbnailUrl);
+            processingFile.ScreenShot = new VideoScreenShot(ObjectID.Create(VideoScreenShot.GenerateUniqueCode(watchThumbnailUrlId)), thumbnailUrl);
             
             // Blocks on the returned wait handle until the thumbnail session signals. The target
             // file name is set only after this.

@@ -23,16 +23,16 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
         /// <summary>
         /// Counts items not yet handled; the UI polling loop stops when it reaches zero or below.
         /// </summary>
-        private volatile int notDownloadImages;
+        private volatile int notDownloadedImages;
 
-        public int NotDownloadedImages { get { return notDownloadImages; } }
+        public int NotDownloadedImages { get { return notDownloadedImages; } }
 
         public ImagesDownloader(IEnumerable<VideoScreenShot> screenShots, CancellationToken cancellationToken)
         {
             this.screenShots = screenShots.ToArray();
             this.cancellationToken = cancellationToken;
 
-            notDownloadImages = this.screenShots.Length;
+            notDownloadedImages = this.screenShots.Length;
         }
 
         public void Download(Action<VideoScreenShot[], CancellationToken> guiUpdater)
@@ -49,7 +49,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
                 Task.Factory.StartNew(() =>
                 {
                     // Polls every 500 ms and pushes only the items finished since the last poll.
-                    while (!(cancellationToken.IsCancellationRequested || notDownloadImages <= 0))
+                    while (!(cancellationToken.IsCancellationRequested || notDownloadedImages <= 0))
                     {
                         var items = GetDownloadedImages();
                         if (items.Length > 0)
@@ -122,7 +122,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
                             lock (downloadedImagesLocker)
                             {
                                 downloadedImages.Add(screenShot);
-                                notDownloadImages--;
+                                notDownloadedImages--;
                             }
                         }
                     }
@@ -143,7 +143,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
             {
                 // Forces the polling loop to end even when items were skipped or the loop stopped
                 // early.
-                notDownloadImages = 0;
+                notDownloadedImages = 0;
             }
         }
 

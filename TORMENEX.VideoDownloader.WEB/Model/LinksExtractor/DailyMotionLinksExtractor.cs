@@ -19,7 +19,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.LinksExtractor
         /// </summary>
         private readonly Regex jsonParserRegex = new Regex("\"stream_[^_]+?_(?<quality>[^\"_]+?)_[^ \"]+?\":\"(?<url>[^\"]+?cdn\\\\/(?<resolution>[^\\\\]+?)\\\\/video[^.]+?(?<extension>[.]mp4)[^\"]+?)\"");
 
-        public override IEnumerable<VideoLink> ResolveDownloadLinkByQuantity(string watchId, string title, string cookies, string watchPage, VideoQuality? quality, CancellationToken cancellationToken)
+        public override IEnumerable<VideoLink> ResolveDownloadLinkByQuality(string watchId, string title, string cookies, string watchPage, VideoQuality? quality, CancellationToken cancellationToken)
         {
             var result = new List<VideoLink>();
             using (var client = DownloaderSession.CreateWebClient(cookies))

@@ -24,7 +24,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.LinksExtractor
         public string ThumbnailUrl { get; private set; }
         public TimeSpan? Duration { get; private set; }
 
-        public override IEnumerable<VideoLink> ResolveDownloadLinkByQuantity(string watchId, string title, string cookies, string watchPage, VideoQuality? quality, CancellationToken cancellationToken)
+        public override IEnumerable<VideoLink> ResolveDownloadLinkByQuality(string watchId, string title, string cookies, string watchPage, VideoQuality? quality, CancellationToken cancellationToken)
         {
             var result = new List<VideoLink>();
 

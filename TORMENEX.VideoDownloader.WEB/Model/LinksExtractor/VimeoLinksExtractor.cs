@@ -27,7 +27,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.LinksExtractor
         #region Вспомогательные свойства
 
         /// <summary>
-        /// Set only as a side effect of ResolveDownloadLinkByQuantity and kept until the next call.
+        /// Set only as a side effect of ResolveDownloadLinkByQuality and kept until the next call.
         /// </summary>
         public string ThumbnailUrl { get; private set; }
 
@@ -37,7 +37,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.LinksExtractor
 
         #region Методы
 
-        public override IEnumerable<VideoLink> ResolveDownloadLinkByQuantity(string watchId, string title,
+        public override IEnumerable<VideoLink> ResolveDownloadLinkByQuality(string watchId, string title,
                                                                              string cookies, string watchPage,
                                                                              VideoQuality? quality,
                                                                              System.Threading.CancellationToken
@@ -63,15 +63,15 @@ namespace TORMENEX.VideoDownloader.WEB.Model.LinksExtractor
 
                 //Ссылки
                 IEnumerable<dynamic> jsonVideos = json.request.files.progressive;
-                var download = new MediaMimeTypes();
-                download.Load();
+                var mimeTypes = new MediaMimeTypes();
+                mimeTypes.Load();
                 // Only the progressive files are listed; each becomes one link with its numeric
                 // quality and extension.
                 videoLinks.AddRange(jsonVideos.Select(p =>
                                                           {
                                                               string videoQuality = p.quality;
                                                               string mime = p.mime;
-                                                              MediaDictionaryLine mimeLine = download.GetLine(mime);
+                                                              MediaDictionaryLine mimeLine = mimeTypes.GetLine(mime);
                                                               // Mime types missing from the dictionary fall back
                                                               // to ".mp4".
                                                               string extension = mimeLine == null

@@ -26,7 +26,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.LinksExtractor
         /// video stream followed by the best AAC audio stream. Other formats are taken only when a
         /// page has no mp4 stream.
         /// </summary>
-        public override IEnumerable<VideoLink> ResolveDownloadLinkByQuantity(string watchId, string title, string cookies, string watchPage, VideoQuality? quality, CancellationToken cancellationToken)
+        public override IEnumerable<VideoLink> ResolveDownloadLinkByQuality(string watchId, string title, string cookies, string watchPage, VideoQuality? quality, CancellationToken cancellationToken)
         {
             List<YoutubeLink> links = ParseLinks(watchPage, title);
 
