@@ -311,9 +311,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
         {
             if (DownloadProgressChanged != null)
             {
-                var utilizedDownloadProgressEventArgs = new DownloadProgressEventArgs(bytesReceived, totalBytesToReceive);
-                DownloadProgressChanged(this, new DownloadProgressEventArgs(utilizedDownloadProgressEventArgs.BytesReceived,
-                                                                            utilizedDownloadProgressEventArgs.TotalBytesToReceive));
+                DownloadProgressChanged(this, new DownloadProgressEventArgs(bytesReceived, totalBytesToReceive));
             }
         }
         #endregion Private methods
