@@ -70,11 +70,11 @@ namespace TORMENEX.VideoDownloader.IE
                 // Opened read-only, so a user without write access to HKLM can read the state.
                 using (var registryKey = Registry.LocalMachine.OpenSubKey(PreprocessLocalMachineKey(LOCAL_MACHINE_EXTENSIONS_KEY_NAME)))
                 {
-                    var registryKey2 = registryKey?.OpenSubKey(addinGuid);
-                    if (registryKey2 != null)
+                    var subKey = registryKey?.OpenSubKey(addinGuid);
+                    if (subKey != null)
                     {
                         result = true;
-                        registryKey2.Dispose();
+                        subKey.Dispose();
                     }
                     else
                     {
@@ -129,26 +129,26 @@ namespace TORMENEX.VideoDownloader.IE
                 {
                     if (isAdding)
                     {
-                        using (var registryKey2 = registryKey.OpenSubKey(addinGuid))
+                        using (var subKey = registryKey.OpenSubKey(addinGuid))
                         {
-                            if (registryKey2 != null)
+                            if (subKey != null)
                             {
                                 return;
                             }
                         }
-                        using (var registryKey2 = registryKey.CreateSubKey(addinGuid))
+                        using (var subKey = registryKey.CreateSubKey(addinGuid))
                         {
-                            registryKey2.SetValue("AppName", VideoDownloader_EXE_FILE_NAME);
-                            registryKey2.SetValue("AppPath", GetVideoDownloaderPath());
+                            subKey.SetValue("AppName", VideoDownloader_EXE_FILE_NAME);
+                            subKey.SetValue("AppPath", GetVideoDownloaderPath());
                             // Policy 3 sits with the launcher's name and path under IE's Low
                             // Rights elevation policy key.
-                            registryKey2.SetValue("Policy", 3);
+                            subKey.SetValue("Policy", 3);
                         }
                         return;
                     }
-                    using (var registryKey2 = registryKey.OpenSubKey(addinGuid))
+                    using (var subKey = registryKey.OpenSubKey(addinGuid))
                     {
-                        if (registryKey2 != null)
+                        if (subKey != null)
                         {
                             registryKey.DeleteSubKey(addinGuid, false);
                         }
@@ -168,28 +168,28 @@ namespace TORMENEX.VideoDownloader.IE
                 {
                     if (isAdding)
                     {
-                        using (var registryKey2 = registryKey.OpenSubKey(DEFAULT_CONTEXT_MENU_ITEM_TEXT))
+                        using (var subKey = registryKey.OpenSubKey(DEFAULT_CONTEXT_MENU_ITEM_TEXT))
                         {
-                            if (registryKey2 != null)
+                            if (subKey != null)
                             {
                                 return;
                             }
                         }
-                        using (var registryKey2 = registryKey.CreateSubKey(DEFAULT_CONTEXT_MENU_ITEM_TEXT))
+                        using (var subKey = registryKey.CreateSubKey(DEFAULT_CONTEXT_MENU_ITEM_TEXT))
                         {
                             // The default value points IE at an HTML resource inside the dll.
-                            registryKey2.SetValue("", GetVideoDownloaderHtmlResource("555"));
+                            subKey.SetValue("", GetVideoDownloaderHtmlResource("555"));
                             // Contexts 1 shows the entry on the page's default menu.
-                            registryKey2.SetValue("Contexts", 1);
+                            subKey.SetValue("Contexts", 1);
                         }
                         return;
                     }
                     // CreateSubKey either returns a key or throws, so this null check never fails.
                     if (registryKey != null)
                     {
-                        using (var registryKey2 = registryKey.OpenSubKey(DEFAULT_CONTEXT_MENU_ITEM_TEXT))
+                        using (var subKey = registryKey.OpenSubKey(DEFAULT_CONTEXT_MENU_ITEM_TEXT))
                         {
-                            if (registryKey2 != null)
+                            if (subKey != null)
                             {
                                 // DeleteSubKey without the false flag would throw on a missing
                                 // key; the existence check above guards it.
@@ -210,26 +210,26 @@ namespace TORMENEX.VideoDownloader.IE
                 {
                     if (isAdding)
                     {
-                        using (var registryKey2 = registryKey.OpenSubKey(LINK_CONTEXT_MENU_ITEM_TEXT))
+                        using (var subKey = registryKey.OpenSubKey(LINK_CONTEXT_MENU_ITEM_TEXT))
                         {
-                            if (registryKey2 != null)
+                            if (subKey != null)
                             {
                                 return;
                             }
                         }
-                        using (var registryKey2 = registryKey.CreateSubKey(LINK_CONTEXT_MENU_ITEM_TEXT))
+                        using (var subKey = registryKey.CreateSubKey(LINK_CONTEXT_MENU_ITEM_TEXT))
                         {
-                            registryKey2.SetValue("", GetVideoDownloaderHtmlResource("702"));
+                            subKey.SetValue("", GetVideoDownloaderHtmlResource("702"));
                             // Contexts 32 shows the entry on link menus only.
-                            registryKey2.SetValue("Contexts", 32);
+                            subKey.SetValue("Contexts", 32);
                         }
                         return;
                     }
                     if (registryKey != null)
                     {
-                        using (var registryKey2 = registryKey.OpenSubKey(LINK_CONTEXT_MENU_ITEM_TEXT))
+                        using (var subKey = registryKey.OpenSubKey(LINK_CONTEXT_MENU_ITEM_TEXT))
                         {
-                            if (registryKey2 != null)
+                            if (subKey != null)
                             {
                                 registryKey.DeleteSubKey(LINK_CONTEXT_MENU_ITEM_TEXT);
                             }
@@ -252,34 +252,34 @@ namespace TORMENEX.VideoDownloader.IE
                 {
                     if (isAdding)
                     {
-                        using (var registryKey2 = registryKey.OpenSubKey(addinGuid))
+                        using (var subKey = registryKey.OpenSubKey(addinGuid))
                         {
-                            if (registryKey2 != null)
+                            if (subKey != null)
                             {
                                 return;
                             }
                         }
-                        using (var registryKey2 = registryKey.CreateSubKey(addinGuid))
+                        using (var subKey = registryKey.CreateSubKey(addinGuid))
                         {
                             // This CLSID is the one IE uses for script-backed toolbar buttons; the
                             // Script value says what runs.
-                            registryKey2.SetValue("CLSID", "{1FBA04EE-3024-11d2-8F1F-0000F87ABD16}");
-                            registryKey2.SetValue("", APP_NAME);
-                            registryKey2.SetValue("ButtonText", DEFAULT_CONTEXT_MENU_ITEM_TEXT);
+                            subKey.SetValue("CLSID", "{1FBA04EE-3024-11d2-8F1F-0000F87ABD16}");
+                            subKey.SetValue("", APP_NAME);
+                            subKey.SetValue("ButtonText", DEFAULT_CONTEXT_MENU_ITEM_TEXT);
                             // Icon values take the "dll path,resource id" form.
-                            registryKey2.SetValue("Icon", GetVideoDownloaderImageResource("123"));
-                            registryKey2.SetValue("HotIcon", GetVideoDownloaderImageResource("123"));
-                            registryKey2.SetValue("Default Visible", "Yes");
-                            registryKey2.SetValue("MenuCustomize", "Tools");
-                            registryKey2.SetValue("MenuText", DEFAULT_CONTEXT_MENU_ITEM_TEXT);
-                            registryKey2.SetValue("MenuStatusBar", DEFAULT_CONTEXT_MENU_ITEM_TEXT);
-                            registryKey2.SetValue("Script", GetVideoDownloaderHtmlResource("555"));
+                            subKey.SetValue("Icon", GetVideoDownloaderImageResource("123"));
+                            subKey.SetValue("HotIcon", GetVideoDownloaderImageResource("123"));
+                            subKey.SetValue("Default Visible", "Yes");
+                            subKey.SetValue("MenuCustomize", "Tools");
+                            subKey.SetValue("MenuText", DEFAULT_CONTEXT_MENU_ITEM_TEXT);
+                            subKey.SetValue("MenuStatusBar", DEFAULT_CONTEXT_MENU_ITEM_TEXT);
+                            subKey.SetValue("Script", GetVideoDownloaderHtmlResource("555"));
                         }
                         return;
                     }
-                    using (var registryKey2 = registryKey.OpenSubKey(addinGuid))
+                    using (var subKey = registryKey.OpenSubKey(addinGuid))
                     {
-                        if (registryKey2 != null)
+                        if (subKey != null)
                         {
                             registryKey.DeleteSubKey(addinGuid, false);
                         }

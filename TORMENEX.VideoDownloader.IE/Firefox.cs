@@ -14,16 +14,16 @@ namespace TORMENEX.VideoDownloader.IE
             // Writes the entry under both the Wow6432Node path and the plain path, so on 64-bit
             // Windows both the 32-bit and 64-bit registry views carry it; on 32-bit both calls hit
             // the same key.
-            RegisterOnUnregister(true, true);
-            RegisterOnUnregister(true);
+            RegisterOrUnregister(true, true);
+            RegisterOrUnregister(true);
         }
 
         public static void UnRegister()
         {
             // Removes from both paths, mirroring Register; deleting a missing value is skipped, so
             // repeated calls are harmless.
-            RegisterOnUnregister(false, true);
-            RegisterOnUnregister(false);
+            RegisterOrUnregister(false, true);
+            RegisterOrUnregister(false);
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace TORMENEX.VideoDownloader.IE
             return result;
         }
 
-        private static void RegisterOnUnregister(bool isAdding, bool shouldProcessKey = false)
+        private static void RegisterOrUnregister(bool isAdding, bool shouldProcessKey = false)
         {
             try
             {
