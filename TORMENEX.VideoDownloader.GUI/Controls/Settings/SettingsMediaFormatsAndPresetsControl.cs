@@ -44,7 +44,7 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Settings
             this.SizeChanged += (s, e) => 
             {
                 double maxSizeForLeftContentOfGrid = this.ActualWidth / 2;
-                this.spliiterGrid.ColumnDefinitions[0].MaxWidth = maxSizeForLeftContentOfGrid;
+                this.splitterGrid.ColumnDefinitions[0].MaxWidth = maxSizeForLeftContentOfGrid;
             };
         }
         #endregion
@@ -56,19 +56,19 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Settings
         /// </summary>
         private void tvFormats_FilterChanged(BaseControl sender, string filter)
         {
-            var cvm = this.tvFormats.ItemsSource as ViewModelCollection;
-            if (cvm != null)
+            var formats = this.tvFormats.ItemsSource as ViewModelCollection;
+            if (formats != null)
             {
-                cvm.Filter = filter;
+                formats.Filter = filter;
             }
         }
 
         private void lvPresets_FilterChanged(BaseControl sender, string filter)
         {
-            var cvm = this.lvPresets.ItemsSource as ViewModelCollection;
-            if (cvm != null)
+            var presets = this.lvPresets.ItemsSource as ViewModelCollection;
+            if (presets != null)
             {
-                cvm.Filter = filter;
+                presets.Filter = filter;
             }
         }
         #endregion

@@ -21,8 +21,8 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Settings
             // Captions come only from Localizator keys; each key string must match an entry in the
             // localization resources, and none of the captions is set in the XAML.
             lblHowToConnectToInternet.Text = Localizator.CreateString("HowToConnectToInternet");
-            chbDirectInternetConnection.Text = Localizator.CreateString("DirectInternetConnection");
-            chbManualProxyConfiguration.Text = Localizator.CreateString("ManualProxyConfiguration");
+            rbDirectInternetConnection.Text = Localizator.CreateString("DirectInternetConnection");
+            rbManualProxyConfiguration.Text = Localizator.CreateString("ManualProxyConfiguration");
             lblProxy.Text = Localizator.CreateString("Proxy");
             lblPort.Text = Localizator.CreateString("Port");
             lblProxyUser.Text = Localizator.CreateString("ProxyUser");

@@ -21,9 +21,9 @@ namespace TORMENEX.VideoDownloader.GUI.Controls.Settings
             // The three radio buttons share one parent and are captioned here only; their checked
             // state is not set in this constructor.
             lblDoubleClickSearchResultItemTo.Text = Localizator.CreateString("DoubleClickSearchResultItemTo");
-            chbOpenOriginalWebPage.Text = Localizator.CreateString("OpenOriginalWebPage");
-            chbDownloadVideo.Text = Localizator.CreateString("DownloadVideo");
-            chbPlayVideoOnline.Text = Localizator.CreateString("PlayVideoOnline");
+            rbOpenOriginalWebPage.Text = Localizator.CreateString("OpenOriginalWebPage");
+            rbDownloadVideo.Text = Localizator.CreateString("DownloadVideo");
+            rbPlayVideoOnline.Text = Localizator.CreateString("PlayVideoOnline");
         }
         #endregion
     }
