@@ -39,8 +39,8 @@ namespace TORMENEX.VideoDownloader.GUI.Views {
             set {
                 this.viewModel = value;
                 this.DataContext = value;
-                this.FilterCommand = ((System.Windows.Input.ICommand)(((dynamic)(dynamic)(value)).LoadStoredDownloadsCommand));
-                this.OpenCommand = ((System.Windows.Input.ICommand)(((dynamic)(dynamic)(value)).DownloadUrlCommand));
+                this.FilterCommand = ((System.Windows.Input.ICommand)(((dynamic)(value)).LoadStoredDownloadsCommand));
+                this.OpenCommand = ((System.Windows.Input.ICommand)(((dynamic)(value)).DownloadUrlCommand));
                 this.FillRibbon(((dynamic)(value)).DownloadUrlCommand, ((dynamic)(value)).DownloadPlaylistCommand, ((dynamic)(value)).DownloadUserUploadsCommand, ((dynamic)(value)).DownloadUserFavoritesCommand, ((dynamic)(value)).DownloadBatchCommand, ((dynamic)(value)).DownloadDirectCommand, ((dynamic)(value)).DownloadQuickAddCommand, ((dynamic)(value)).DownloadControlStartCommand, ((dynamic)(value)).DownloadControlStartAllCommand, ((dynamic)(value)).DownloadControlStopCommand, ((dynamic)(value)).DownloadControlStopAllCommand, ((dynamic)(value)).DownloadControlRemoveCommand, ((dynamic)(value)).DownloadControlRemoveAllCommand, ((dynamic)(value)).DownloadControlRemoveCompletedCommand, ((dynamic)(value)).DownloadControlLoadUrlListCommand, ((dynamic)(value)).DownloadControlSaveUrlListCommand, ((dynamic)(value)).DownloadControlCopyAllToFolderCommand, "Settings.AccelerateDownloads", "Settings.AutoRemoveCompletedItems", "Settings.AutoOpenOutputFolderWhenDone", "Settings.AutoCloseThisWindowWhenDone", "Settings.AutoShutdownThisComputerWhenAllDone");
                 if ((((dynamic)(this.DataContext)).CustomSettings as TORMENEX.GUI.Abstract.IGridTileViewSwitcher).ShowTiles) {
                     this.rbTileView.IsChecked = true;
@@ -202,10 +202,9 @@ namespace TORMENEX.VideoDownloader.GUI.Views {
             ribbon.AddGroup(downloadControlGroup);
             
             TORMENEX.GUI.Controls.Interfaces.IRibbonGroup downloadOptionsGroup = ribbon.CreateGroup("rgDownloadOptions");
-            int viewsContentWidth = 130;
             TORMENEX.GUI.Controls.Interfaces.IRibbonDropDownButton btnViews = ribbon.CreateDropDownButton("btnViews", TORMENEX.GUI.Localizator.CreateStringAndImage("Views"));
             btnViews.Width = 70d;
-            btnViews.ContentWidth = viewsContentWidth;
+            btnViews.ContentWidth = 130d;
             downloadOptionsGroup.AddRibbonItem(btnViews);
             this.rbTileView = ribbon.CreateRadioButton("rbTileView", TORMENEX.GUI.Localizator.CreateString("TileView"), "TileGridView", new System.EventHandler(this.rbDownloadViewListTileViewClick));
             btnViews.AddRibbonItem(this.rbTileView);
