@@ -25,7 +25,7 @@ namespace TORMENEX.GUI.Controls
         public BaseControl()
         {
             if (styles == null)
-                styles = new ResourceDictionary { Source = new Uri("/TORMENEX.GUI;component/src/Themes/Styles.xaml", UriKind.Relative) };
+                styles = new ResourceDictionary { Source = new Uri("/TORMENEX.GUI;component/Themes/Styles.xaml", UriKind.Relative) };
             Resources.MergedDictionaries.Add(styles);
         }
     }
