@@ -390,8 +390,8 @@ namespace TORMENEX.GUI
 		{
 			CheckDeniedAccessToFolder(targetFolder);
 			var filesList = new List<String>();
-			var fileses = sourceFiles.GroupBy(f => f).Where(g => File.Exists(g.Key)).Select(g => g.Key).ToArray();
-			foreach (var fileName in fileses)
+			var existingFiles = sourceFiles.GroupBy(f => f).Where(g => File.Exists(g.Key)).Select(g => g.Key).ToArray();
+			foreach (var fileName in existingFiles)
 			{
 				Path.GetDirectoryName(fileName);
 
@@ -403,7 +403,7 @@ namespace TORMENEX.GUI
 				}
 			}
 
-			CopyFiles(fileses, filesList.ToArray());
+			CopyFiles(existingFiles, filesList.ToArray());
 		}
 
 		/// <summary>

@@ -26,10 +26,10 @@ namespace TORMENEX.GUI.Controls
         {
             // group.NativeControl must be a ToolBar. Any other object turns the cast into null,
             // and the next line then throws.
-            System.Windows.Controls.ToolBar toobar = (group.NativeControl as ToolBar);
+            System.Windows.Controls.ToolBar toolBar = (group.NativeControl as ToolBar);
             // Stretch lets each toolbar fill the full height of its tray band.
-            toobar.VerticalAlignment = VerticalAlignment.Stretch;
-            toolBarTray.ToolBars.Add(toobar);
+            toolBar.VerticalAlignment = VerticalAlignment.Stretch;
+            toolBarTray.ToolBars.Add(toolBar);
         }
 
         public IRibbonButton CreateButton(string name, Localizator.Object title, System.EventHandler OnClick)

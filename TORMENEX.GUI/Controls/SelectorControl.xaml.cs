@@ -110,7 +110,7 @@ namespace TORMENEX.GUI.Controls
         public static readonly DependencyProperty TextProperty = DependencyProperty.Register("Text", typeof(string), typeof(SelectorControl), new PropertyMetadata(string.Empty, (d, e) =>
         {
             // Изменен текст
-            SelectorControl sellectorControl = d as SelectorControl;
+            SelectorControl selectorControl = d as SelectorControl;
             string text = e.NewValue as string;
 
             // A null value is written to the inner box as empty text.
@@ -119,27 +119,27 @@ namespace TORMENEX.GUI.Controls
                 text = string.Empty;
             }
 
-            if (sellectorControl.Mode == SelectorMode.Combo)
+            if (selectorControl.Mode == SelectorMode.Combo)
             {
                 // This check stops a loop. The inner box's TextChanged handler writes Text back,
                 // which calls this callback again.
-                if (!string.Equals(sellectorControl.innerComboBox.Text, text))
+                if (!string.Equals(selectorControl.innerComboBox.Text, text))
                 {
-                    sellectorControl.innerComboBox.Text = text;
+                    selectorControl.innerComboBox.Text = text;
                 }
             }
-            else if (sellectorControl.Mode == SelectorMode.Text)
+            else if (selectorControl.Mode == SelectorMode.Text)
             {
-                if (!string.Equals(sellectorControl.innerTextBox.Text, text))
+                if (!string.Equals(selectorControl.innerTextBox.Text, text))
                 {
-                    sellectorControl.innerTextBox.Text = text;
+                    selectorControl.innerTextBox.Text = text;
                 }
             }
             else
             {
-                if (!string.Equals(sellectorControl.innerMultilineTextBox.Text, text))
+                if (!string.Equals(selectorControl.innerMultilineTextBox.Text, text))
                 {
-                    sellectorControl.innerMultilineTextBox.Text = text;
+                    selectorControl.innerMultilineTextBox.Text = text;
                 }
             }
         }));

@@ -27,8 +27,8 @@ namespace TORMENEX.GUI.ViewModels
 
       public event Action<int> WidthChanged;
 
-      public const double MinMultipierForThumbnailSize = 0.7d;
-      public const double MaxMultipierForThumbnailSize = 1.0d;
+      public const double MinMultiplierForThumbnailSize = 0.7d;
+      public const double MaxMultiplierForThumbnailSize = 1.0d;
 
       private const int defaultWidth = 195;
       private int? width;
