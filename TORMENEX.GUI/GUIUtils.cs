@@ -136,9 +136,9 @@ namespace TORMENEX.GUI
 
 		#region CreateDataTemplateForListViewItemData (string binding, Action<DataTemplate> formatDataTemplate)
 
-		public static DataTemplate CreateDataTemplateForListViewItemData(Type controlTemplate, Action<FrameworkElementFactory> PropertySetter)
+		public static DataTemplate CreateDataTemplateForListViewItemData(Type controlTemplate, Action<FrameworkElementFactory> propertySetter)
 		{
-			return CreateDataTemplateForTileViewItemData(controlTemplate, true, PropertySetter);
+			return CreateDataTemplateForTileViewItemData(controlTemplate, true, propertySetter);
 		}
 
 		#endregion
@@ -149,13 +149,13 @@ namespace TORMENEX.GUI
 		/// The optional border draws only right and bottom 1px lines, so neighbouring items share a
 		/// single separator.
 		/// </summary>
-		public static DataTemplate CreateDataTemplateForTileViewItemData(Type controlTemplate, Boolean isUseBorder, Action<FrameworkElementFactory> PropertySetter)
+		public static DataTemplate CreateDataTemplateForTileViewItemData(Type controlTemplate, Boolean isUseBorder, Action<FrameworkElementFactory> propertySetter)
 		{
-			var val = new DataTemplate();
+			var dataTemplate = new DataTemplate();
 
-			var uceTemplate = new FrameworkElementFactory(controlTemplate);
-			if (PropertySetter != null)
-				PropertySetter(uceTemplate);
+			var controlFactory = new FrameworkElementFactory(controlTemplate);
+			if (propertySetter != null)
+				propertySetter(controlFactory);
 
 			if (isUseBorder)
 			{
@@ -166,16 +166,16 @@ namespace TORMENEX.GUI
 				border.SetValue(Border.BorderBrushProperty, Brushes.Silver);
 				border.SetValue(FrameworkElement.MarginProperty, new Thickness(-8, -2, -4, -2));
 				border.SetValue(Border.PaddingProperty, new Thickness(2, 2, 4, 2));
-				border.AppendChild(uceTemplate);
+				border.AppendChild(controlFactory);
 
-				val.VisualTree = border;
+				dataTemplate.VisualTree = border;
 			}
 			else
 			{
-				val.VisualTree = uceTemplate;
+				dataTemplate.VisualTree = controlFactory;
 			}
 
-			return val;
+			return dataTemplate;
 		}
 
 		#endregion

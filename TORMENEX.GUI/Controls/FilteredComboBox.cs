@@ -22,25 +22,25 @@ namespace TORMENEX.GUI.Controls
             DependencyProperty.Register("IsWaiting", typeof (bool), typeof (FilteredComboBox),
                                         new PropertyMetadata(false, (d, e) =>
                                             {
-                                                var cnt=d as FilteredComboBox;
+                                                var comboBox=d as FilteredComboBox;
                                                 var isWaiting = (bool) e.NewValue;
 
                                                 // Before the template is applied the parts are
                                                 // absent, so a change made then is not shown until
                                                 // IsWaiting changes again.
-                                                if (cnt.PartWaitImage != null)
+                                                if (comboBox.PartWaitImage != null)
                                                 {
                                                     // Arrow and wait image share a slot: exactly one of
                                                     // them is visible at a time.
                                                     if (isWaiting == true)
                                                     {
-                                                        cnt.PartArrow.Visibility = Visibility.Collapsed;
-                                                        cnt.PartWaitImage.Visibility = Visibility.Visible;
+                                                        comboBox.PartArrow.Visibility = Visibility.Collapsed;
+                                                        comboBox.PartWaitImage.Visibility = Visibility.Visible;
                                                     }
                                                     else
                                                     {
-                                                        cnt.PartArrow.Visibility = Visibility.Visible;
-                                                        cnt.PartWaitImage.Visibility = Visibility.Collapsed;
+                                                        comboBox.PartArrow.Visibility = Visibility.Visible;
+                                                        comboBox.PartWaitImage.Visibility = Visibility.Collapsed;
                                                     }
                                                 }
                                                 

@@ -121,7 +121,7 @@ namespace TORMENEX.GUI.Controls
             {
                 title = value;
 
-                Localizator.Localizate(imageToolTipTextBlock, TextBlock.TextProperty, value);
+                Localizator.Localizate(titleTextBlock, TextBlock.TextProperty, value);
             }
         }
 

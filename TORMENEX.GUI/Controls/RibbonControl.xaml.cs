@@ -45,13 +45,13 @@ namespace TORMENEX.GUI.Controls
 
         public IRibbonCheckBox CreateCheckBox(string name, Localizator.Object title, System.EventHandler OnClick)
         {
-            RibbonCheckBoxControl ribbonButton = new RibbonCheckBoxControl
+            RibbonCheckBoxControl ribbonCheckBox = new RibbonCheckBoxControl
             {
                 Name = name,
                 Title = title
             };
-            ((ICheckBox)ribbonButton).Click += OnClick;
-            return ribbonButton;
+            ((ICheckBox)ribbonCheckBox).Click += OnClick;
+            return ribbonCheckBox;
         }
 
         public IRibbonRadioButton CreateRadioButton(string name, Localizator.Object title, string groupName, System.EventHandler OnClick)
@@ -87,7 +87,7 @@ namespace TORMENEX.GUI.Controls
 
         public IRibbonSlider CreateRibbonSlider(string name, Localizator.Object title, double min, double max, object value, Action<double> valueChanged)
         {
-            RibbonSliderControl obj = new RibbonSliderControl()
+            RibbonSliderControl slider = new RibbonSliderControl()
             {
                 Name = name,
                 Title = title,
@@ -98,13 +98,13 @@ namespace TORMENEX.GUI.Controls
             // double, so it reaches the exception.
             if (value is double)
             {
-                obj.Value = (double)value;
+                slider.Value = (double)value;
             }
             else if(value is BindingBase)
             {
                 // With a binding, the slider value follows the bound source instead of holding a
                 // fixed number.
-                obj.SetBinding(RibbonSliderControl.ValueProperty, value as BindingBase);
+                slider.SetBinding(RibbonSliderControl.ValueProperty, value as BindingBase);
             }
             else
             {
@@ -112,8 +112,8 @@ namespace TORMENEX.GUI.Controls
             }
             // The handler is attached only after the initial value is set, so setting that value
             // cannot call valueChanged.
-            obj.ValueChanged += valueChanged;
-            return obj;
+            slider.ValueChanged += valueChanged;
+            return slider;
         }
 
         public IRibbonGroup CreateGroup(string name)

@@ -171,8 +171,8 @@ namespace TORMENEX.GUI.Controls
                     negativeImage.Stretch = Stretch.None;
                 }
 
-                ColumnDefinition c1 = new ColumnDefinition();
-                mainGrid.ColumnDefinitions.Add(c1);
+                ColumnDefinition imageColumn = new ColumnDefinition();
+                mainGrid.ColumnDefinitions.Add(imageColumn);
                 // The child order is relied on elsewhere. Children[0] must be the normal image,
                 // and Children[1] is the selected image when one exists.
                 mainGrid.Children.Add(image);
@@ -187,8 +187,8 @@ namespace TORMENEX.GUI.Controls
 
                 Grid.SetColumn(textBlock, 0);
 
-                ColumnDefinition c2 = new ColumnDefinition();
-                mainGrid.ColumnDefinitions.Add(c2);
+                ColumnDefinition textColumn = new ColumnDefinition();
+                mainGrid.ColumnDefinitions.Add(textColumn);
                 mainGrid.Children.Add(textBlock);
                 Grid.SetColumn(textBlock, 1);
 
