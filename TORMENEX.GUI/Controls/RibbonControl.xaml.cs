@@ -39,7 +39,7 @@ namespace TORMENEX.GUI.Controls
                 Name = name,
                 Title = title
             };
-            ((IButton)ribbonButton).Click += OnClick;
+            ribbonButton.Click += OnClick;
             return ribbonButton;
         }
 
@@ -50,7 +50,7 @@ namespace TORMENEX.GUI.Controls
                 Name = name,
                 Title = title
             };
-            ((ICheckBox)ribbonCheckBox).Click += OnClick;
+            ribbonCheckBox.Click += OnClick;
             return ribbonCheckBox;
         }
 
@@ -62,7 +62,7 @@ namespace TORMENEX.GUI.Controls
                 Text = title,                
                 GroupName = groupName
             };
-            ((IRadioButton)ribbonRadioButton).OnClick += OnClick;
+            ribbonRadioButton.OnClick += OnClick;
             return ribbonRadioButton;
         }
 

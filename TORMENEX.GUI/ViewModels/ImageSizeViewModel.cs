@@ -66,7 +66,7 @@ namespace TORMENEX.GUI.ViewModels
       /// </summary>
       private static int CorrectDimensionAccordingToTheResolution(int dimension)
       {
-         return (int) (dimension * (Math.Max((double) resolutionWidth / 1920d, (double) resolutionHeight / 1280d)));
+         return (int) (dimension * (Math.Max(resolutionWidth / 1920d, resolutionHeight / 1280d)));
       }
 
       /// <summary>

@@ -32,7 +32,7 @@ namespace TORMENEX.GUI.ViewModels
             {
                 // Compares references, so any Equals override is ignored. Assigning the same
                 // instance raises no change notification.
-                bool isSelectedItemChanged = ((object)this.selectedItem != (object)value);
+                bool isSelectedItemChanged = (this.selectedItem != value);
 
                 this.selectedItem = value;
 
