@@ -119,11 +119,10 @@ namespace TORMENEX.GUI.Controls
                 if (column.DisplayMemberPath != null)
                     gridColumn.DisplayMemberBinding = new Binding(column.DisplayMemberPath);
                 SetHeader(gridColumn, column.Title);
-                var limits = column;
                 ((INotifyPropertyChanged)gridColumn).PropertyChanged += (s, e) =>
                 {
-                    if (e.PropertyName == "ActualWidth" && (gridColumn.ActualWidth < limits.MinWidth || gridColumn.ActualWidth > limits.MaxWidth))
-                        gridColumn.Width = Math.Max(limits.MinWidth, Math.Min(limits.MaxWidth, gridColumn.ActualWidth));
+                    if (e.PropertyName == "ActualWidth" && (gridColumn.ActualWidth < column.MinWidth || gridColumn.ActualWidth > column.MaxWidth))
+                        gridColumn.Width = Math.Max(column.MinWidth, Math.Min(column.MaxWidth, gridColumn.ActualWidth));
                 };
                 view.Columns.Add(gridColumn);
             }

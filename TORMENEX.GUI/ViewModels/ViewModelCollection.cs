@@ -262,7 +262,6 @@ namespace TORMENEX.GUI.ViewModels
 
             using (BlockReentrancy())
             {
-                int countOfOldItems = Count;
                 // The old items are copied before Clear so that their PropertyChanged handlers can
                 // be detached afterwards.
                 List<ViewModelCollectionItem> oldItems = new List<ViewModelCollectionItem>();
