@@ -136,7 +136,7 @@ namespace TORMENEX.GUI
 			{
 				try
 				{
-					res = value.UseSelectedImage ? AppResources[value.ImageName + "Selected"] as BitmapImage : AppResources[value.ImageName] as BitmapImage;
+					res = value.UseSelectedImage ? AppResources[value.ImageName + Object.SelectedSuffix] as BitmapImage : AppResources[value.ImageName] as BitmapImage;
 				}
 				catch (Exception ex)
 				{

@@ -33,10 +33,10 @@ namespace TORMENEX.GUI.ViewModels
                 {
                     isChanged = value;
 
-                    LogPropertyChanging("IsChanged");
+                    LogPropertyChanging(ViewModel.IsChangedPropertyName);
                     if (PropertyChanged != null)
-                        PropertyChanged(this, new PropertyChangedEventArgs("IsChanged"));
-                    LogPropertyChanged("IsChanged");
+                        PropertyChanged(this, new PropertyChangedEventArgs(ViewModel.IsChangedPropertyName));
+                    LogPropertyChanged(ViewModel.IsChangedPropertyName);
                 }
             }
         }
@@ -444,7 +444,7 @@ namespace TORMENEX.GUI.ViewModels
             {
                 if (ViewModel.IsChangedProperty(e.PropertyName))
                 {
-                    RaisePropertyChanged("IsChanged");
+                    RaisePropertyChanged(ViewModel.IsChangedPropertyName);
                 }
             }
         }
