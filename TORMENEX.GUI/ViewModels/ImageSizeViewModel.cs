@@ -27,8 +27,8 @@ namespace TORMENEX.GUI.ViewModels
 
       public event Action<int> WidthChanged;
 
-      public const double MinMultipierForThumbnailSize = 0.7d;
-      public const double MaxMultipierForThumbnailSize = 1.0d;
+      public const double MinMultiplierForThumbnailSize = 0.7d;
+      public const double MaxMultiplierForThumbnailSize = 1.0d;
 
       private const int defaultWidth = 195;
       private int? width;
@@ -66,7 +66,7 @@ namespace TORMENEX.GUI.ViewModels
       /// </summary>
       private static int CorrectDimensionAccordingToTheResolution(int dimension)
       {
-         return (int) (dimension * (Math.Max((double) resolutionWidth / 1920d, (double) resolutionHeight / 1280d)));
+         return (int) (dimension * (Math.Max(resolutionWidth / 1920d, resolutionHeight / 1280d)));
       }
 
       /// <summary>

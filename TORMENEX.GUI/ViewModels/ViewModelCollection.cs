@@ -33,10 +33,10 @@ namespace TORMENEX.GUI.ViewModels
                 {
                     isChanged = value;
 
-                    LogPropertyChanging("IsChanged");
+                    LogPropertyChanging(ViewModel.IsChangedPropertyName);
                     if (PropertyChanged != null)
-                        PropertyChanged(this, new PropertyChangedEventArgs("IsChanged"));
-                    LogPropertyChanged("IsChanged");
+                        PropertyChanged(this, new PropertyChangedEventArgs(ViewModel.IsChangedPropertyName));
+                    LogPropertyChanged(ViewModel.IsChangedPropertyName);
                 }
             }
         }
@@ -262,7 +262,6 @@ namespace TORMENEX.GUI.ViewModels
 
             using (BlockReentrancy())
             {
-                int countOfOldItems = Count;
                 // The old items are copied before Clear so that their PropertyChanged handlers can
                 // be detached afterwards.
                 List<ViewModelCollectionItem> oldItems = new List<ViewModelCollectionItem>();
@@ -445,7 +444,7 @@ namespace TORMENEX.GUI.ViewModels
             {
                 if (ViewModel.IsChangedProperty(e.PropertyName))
                 {
-                    RaisePropertyChanged("IsChanged");
+                    RaisePropertyChanged(ViewModel.IsChangedPropertyName);
                 }
             }
         }
