@@ -19,7 +19,7 @@ namespace TORMENEX.VideoDownloader.Abstract
         /// <summary>
         /// The program's one kernel, which holds the single view models and presenters.
         /// </summary>
-        protected IKernel serviceReceiver
+        protected IKernel kernel
         {
             get { return Connector.Kernel; }
         }
@@ -109,23 +109,23 @@ namespace TORMENEX.VideoDownloader.Abstract
                 {
                     // The size matches the number of stale entries only when each ID appears once
                     // in both lists, since every model ID has a view entry after the loop above.
-                    var intarray = new int[viewModelCollection.Count - modelIDCollection.IDs.Count];
+                    var staleIndices = new int[viewModelCollection.Count - modelIDCollection.IDs.Count];
                     int i = 0;
 
                     for (var index = 0; index < viewModelCollection.Count; index++)
                     {
                         if (modelIDCollection.Contains(ValueID(viewModelCollection[index]))) continue;
-                        intarray[i] = index;
+                        staleIndices[i] = index;
                         i++;
                     }
 
-                    for (var index = 0; index < intarray.Count(); index++)
+                    for (var index = 0; index < staleIndices.Count(); index++)
                     {
                         // Indices were collected in ascending order, and each removal shifts later
                         // entries down by one, so subtracting the count already removed keeps the
                         // targets right: stale 1, 3, 4 become RemoveAt(1), RemoveAt(2),
                         // RemoveAt(2).
-                        viewModelCollection.RemoveAt(intarray[index] - index);
+                        viewModelCollection.RemoveAt(staleIndices[index] - index);
                     }
                 }
             }

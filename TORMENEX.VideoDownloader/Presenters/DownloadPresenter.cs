@@ -55,7 +55,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void Init()
         {
-            downloadViewModel = serviceReceiver.Get<DownloadViewModel>();
+            downloadViewModel = kernel.Get<DownloadViewModel>();
             downloadViewModel.Items = new ViewModelCollection();
             downloadViewModel.Settings = new DownloadSettingsViewModel(settingsModule);
 
@@ -103,7 +103,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         }
         public void CreateDownloadFromUrl(string url)
         {
-            var processingFiles = serviceReceiver.Get<DownloadTaskPresenter>().CreateProcessingFiles(DownloadTaskSourceType.URL, url);
+            var processingFiles = kernel.Get<DownloadTaskPresenter>().CreateProcessingFiles(DownloadTaskSourceType.URL, url);
 
             Download(processingFiles);
         }
@@ -116,7 +116,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         {
             Status = Localizator.GetInstance()["DownloadStatusAnalyzing"];
             var extractResult = businessLogic.YoutubeModule.DetectDownloadTaskSourceForText(batchUrl, out batchUrl);
-            var processingFiles = serviceReceiver.Get<DownloadTaskPresenter>().CreateProcessingFiles(extractResult.SourceType, batchUrl);
+            var processingFiles = kernel.Get<DownloadTaskPresenter>().CreateProcessingFiles(extractResult.SourceType, batchUrl);
             Status = String.Empty;
 
             Download(processingFiles);
@@ -141,7 +141,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void LoadUserSettings()
         {
-            var settingsPresenter = serviceReceiver.Get<SettingsPresenter>();
+            var settingsPresenter = kernel.Get<SettingsPresenter>();
 
             settingsPresenter.SaveIfNeed();
         }

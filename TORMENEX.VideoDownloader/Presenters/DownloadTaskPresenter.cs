@@ -104,7 +104,7 @@ namespace TORMENEX.VideoDownloader.Presenters
             while (result == true && processingFiles.Length == 0);
 
             downloadTaskViewModel = null;
-            serviceReceiver.Get<DownloadPresenter>().Download(processingFiles);
+            kernel.Get<DownloadPresenter>().Download(processingFiles);
         }
 
         /// <summary>

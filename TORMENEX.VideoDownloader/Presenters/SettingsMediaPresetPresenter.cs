@@ -37,7 +37,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void Init()
         {
-            viewModel = serviceReceiver.Get<SettingsMediaPresetViewModel>();
+            viewModel = kernel.Get<SettingsMediaPresetViewModel>();
             viewModel.OKCommand = new SaveMediaPresetCommand();
             viewModel.CancelCommand = new LoadMediaPresetCommand();
             viewModel.PropertyChanged += SettingsMediaPresetViewModel_PropertyChanged;
@@ -48,9 +48,9 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// the preset only when its properties pass validation; otherwise the dialog closes and
         /// nothing is saved.
         /// </summary>
-        public void EditOrAdd(TORMENEX.GUI.Localizator.Object title, MediaFormatViewModel mediaFormatViewModel, MediaPresetViewModel mediaPresetViewModel, bool isEnabled)
+        public void EditOrAdd(TORMENEX.GUI.Localizator.Object title, MediaFormatViewModel mediaFormatViewModel, MediaPresetViewModel mediaPresetViewModel, bool isEditing)
         {
-            if (Show(title, isEnabled) == true)
+            if (Show(title, isEditing) == true)
             {
                 InitCollections(mediaFormatViewModel, mediaPresetViewModel);
 
@@ -108,12 +108,12 @@ namespace TORMENEX.VideoDownloader.Presenters
         }
 
         /// <summary>
-        /// The isEnabled flag picks the warning text: true means modifying an existing preset,
+        /// The isEditing flag picks the warning text: true means modifying an existing preset,
         /// false means creating one. The question is asked either way, and only OK returns true.
         /// </summary>
-        private bool Show(TORMENEX.GUI.Localizator.Object title, bool isEnabled)
+        private bool Show(TORMENEX.GUI.Localizator.Object title, bool isEditing)
         {
-            return MessageBoxView.ShowQuestion(isEnabled == true ? Localizator.CreateString("ModifyMediaPresetWarning") :
+            return MessageBoxView.ShowQuestion(isEditing == true ? Localizator.CreateString("ModifyMediaPresetWarning") :
                                                                    Localizator.CreateString("CreateMediaPresetWarning"));
         }
 

@@ -25,7 +25,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void Init()
         {
-            settingsViewModel = serviceReceiver.Get<SettingsViewModel>();
+            settingsViewModel = kernel.Get<SettingsViewModel>();
             settingsViewModel.OKCommand = new SaveSettingsCommand();
             settingsViewModel.CancelCommand = new LoadSettingsCommand();
             settingsViewModel.TestInternetConnectionCommand = new TestInternetConnectionCommand();
@@ -37,7 +37,7 @@ namespace TORMENEX.VideoDownloader.Presenters
             settingsViewModel.MoveDownPresetCommand = new MoveDownPresetCommand();
             settingsViewModel.ResetPresetCommand = new ResetPresetCommand();
             settingsViewModel.ResetAllPresetCommand = new ResetAllPresetCommand();
-            serviceReceiver.Get<SettingsMediaPresetPresenter>().Init();
+            kernel.Get<SettingsMediaPresetPresenter>().Init();
 
             settingsViewModel.CancelCommand.Execute(null);
         }
@@ -59,7 +59,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         {
             if (settingsViewModel == null)
             {
-                settingsViewModel = serviceReceiver.Get<SettingsViewModel>();
+                settingsViewModel = kernel.Get<SettingsViewModel>();
                 return;
             }
 

@@ -42,7 +42,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void Init()
         {
-            youtubeViewModel = serviceReceiver.Get<YoutubeViewModel>();
+            youtubeViewModel = kernel.Get<YoutubeViewModel>();
 
             youtubeViewModel.YoutubeDownloadCommand = new YoutubeDownloadCommand();
             youtubeViewModel.YoutubeDoubleClickCommand = new DelegateCommand(DoubleClick, null);
@@ -153,9 +153,9 @@ namespace TORMENEX.VideoDownloader.Presenters
                     var callerScheduler = System.Threading.SynchronizationContext.Current != null ? TaskScheduler.FromCurrentSynchronizationContext() : TaskScheduler.Default;
                     extractingTask = Task.Factory.StartNew(() =>
                     {
-                        var m = ExtractMediaInfo(text);
+                        var mediaInfo = ExtractMediaInfo(text);
 
-                        mediaInfoForDownloading.Update(m);
+                        mediaInfoForDownloading.Update(mediaInfo);
                         mediaInfoForDownloading.IsMediaInfoSourceExtracted = true;
                     },
                      System.Threading.CancellationToken.None,

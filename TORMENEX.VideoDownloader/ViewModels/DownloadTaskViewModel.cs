@@ -27,7 +27,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
         bool _ShouldConvertToFormat;
         ViewModelSelector _TargetFormat;
         ViewModelSelector _TargetPreset;
-        string _DestinationFolder;
+        string _TargetFolder;
         bool _ShouldDownloadLater;
         string _Error;
         DownloadTaskUriViewModel[] _DetectedUris;
@@ -117,8 +117,8 @@ namespace TORMENEX.VideoDownloader.ViewModels
         /// </summary>
         public string TargetFolder
         {
-            get { return _DestinationFolder; }
-            set { _DestinationFolder = value; }
+            get { return _TargetFolder; }
+            set { _TargetFolder = value; }
         }
 
         /// <summary>

@@ -272,7 +272,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
         /// <summary>
         /// There is something to search for: text in the search box, or a channel.
         /// </summary>
-        public bool SearchParameters
+        public bool HasSearchParameters
         {
             get { return !String.IsNullOrWhiteSpace(ActiveWatchHint.Text) || !String.IsNullOrEmpty(ActiveChannel.SelectedItemIDValue); }
         }
@@ -327,8 +327,8 @@ namespace TORMENEX.VideoDownloader.ViewModels
             SyncRoot = new object();
             MediaInfoSourceHelperForDownloading = new MediaInfoSourceHelperForDownloading();
 
-            // Clear and Search are enabled only while SearchParameters is true.
-            YoutubeClearCommand = new DelegateCommand(() => Clear(), () => SearchParameters);
+            // Clear and Search are enabled only while HasSearchParameters is true.
+            YoutubeClearCommand = new DelegateCommand(() => Clear(), () => HasSearchParameters);
             YoutubeSearchCommand = new DelegateCommand(
                 () =>
                 {
@@ -337,7 +337,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                     DoesSupportPagingForTheSelectedFilters = false;
                     Search();
                 },
-                () => SearchParameters);
+                () => HasSearchParameters);
             
             YoutubeBrowseCommand = new DelegateCommand(
                 () => ResumeBrowse(),
@@ -531,18 +531,18 @@ namespace TORMENEX.VideoDownloader.ViewModels
                 // PropertyChanged, the hint handler runs and rebuilds WatchesHintList too.
                 ActiveWatchHint.Text = newText;
 
-                // Any running search is stopped before the new provider is built and the shared
+                // Any running search is stopped before the new cancellation is built and the shared
                 // collections are cleared.
                 AbortSearch(false);
                 
-                CancellationTokenSource provider;
+                CancellationTokenSource cancellation;
 
                 // SyncRoot is also taken by the background task when it finishes. Clearing Watches
                 // and Pages and resetting the paging flag here keeps a finishing search from
                 // mixing its end state into the new one.
                 lock (SyncRoot)
                 {
-                    provider = searchCancellation = new CancellationTokenSource();
+                    cancellation = searchCancellation = new CancellationTokenSource();
                     FillModelFilters();
 
                     Watches.Clear();
@@ -569,11 +569,11 @@ namespace TORMENEX.VideoDownloader.ViewModels
                         bool failed = false;
                         try
                         {
-                            youtubeModule.Search(provider.Token);
+                            youtubeModule.Search(cancellation.Token);
 
                             // Checked once the page is read, so an abort takes effect before its
                             // results are added.
-                            if (provider.IsCancellationRequested)
+                            if (cancellation.IsCancellationRequested)
                             {
                                 return;
                             }
@@ -589,11 +589,11 @@ namespace TORMENEX.VideoDownloader.ViewModels
                             // The thumbnails come in as they are read; those read after the last
                             // batch are shown here.
                             var screenShots = watches.Where(w => w.ScreenShot != null).Select(w => w.ScreenShot).ToArray();
-                            youtubeModule.LoadThumbnailsForWatches(watches.Where(w => w.ScreenShot != null), provider.Token);
-                            ThumbnailsGUIUpdater(screenShots, provider.Token);
+                            youtubeModule.LoadThumbnailsForWatches(watches.Where(w => w.ScreenShot != null), cancellation.Token);
+                            ThumbnailsGUIUpdater(screenShots, cancellation.Token);
 
                             LoadWatchesProgress =
-                                provider.IsCancellationRequested
+                                cancellation.IsCancellationRequested
                                     ? string.Format(
                                         "The search preview has been interrupted with {0} items fetched so far", Watches.Count
                                         )
@@ -607,7 +607,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                             {
                                 // Only a search that ran to the end lists the pages. An aborted
                                 // search leaves Pages as it was.
-                                if (!provider.IsCancellationRequested)
+                                if (!cancellation.IsCancellationRequested)
                                 {
                                     Fill(Pages, youtubeModule.Youtube.Pages);
                                 }
@@ -641,7 +641,7 @@ namespace TORMENEX.VideoDownloader.ViewModels
                             {
                                 //the whole search operation can be interrupted by user browse command
                                 IsSearching = false;
-                                DoesSupportPagingForTheSelectedFilters = !failed && !provider.IsCancellationRequested && youtubeModule.Youtube.DoesSupportPagingForTheSelectedFilters;
+                                DoesSupportPagingForTheSelectedFilters = !failed && !cancellation.IsCancellationRequested && youtubeModule.Youtube.DoesSupportPagingForTheSelectedFilters;
                             }
                         }
                     });

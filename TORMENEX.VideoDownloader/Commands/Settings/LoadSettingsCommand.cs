@@ -126,7 +126,7 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
             var viewModel = this.viewModel;
 
             // First throws unless the stored period's ID is one of the listed periods'.
-            viewModel.CheckForUpdatePeriod = viewModel.CheckForUpdatePeriods.Cast<UpdatePeriodViewModel>().First(aup => ((UpdatePeriod)aup.Value).ID == model.CheckForUpdatePeriod.ID);
+            viewModel.CheckForUpdatePeriod = viewModel.CheckForUpdatePeriods.Cast<UpdatePeriodViewModel>().First(period => ((UpdatePeriod)period.Value).ID == model.CheckForUpdatePeriod.ID);
         }
 
         #region library load
@@ -146,19 +146,19 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
         {
             viewModel.Clear();
 
-            foreach (var m in model.MediaFormatCategories.Items)
+            foreach (var category in model.MediaFormatCategories.Items)
             {
-                var vm = new MediaFormatCategoryViewModel(m);
+                var categoryViewModel = new MediaFormatCategoryViewModel(category);
 
-                foreach (var mf in m.Formats.Items.Where(f => f.IsActive))
+                foreach (var format in category.Formats.Items.Where(f => f.IsActive))
                 {
-                    var mfvm = new MediaFormatViewModel(mf);
-                    LoadSettingsCommand.LoadMediaFormat(model, mfvm);
+                    var formatViewModel = new MediaFormatViewModel(format);
+                    LoadSettingsCommand.LoadMediaFormat(model, formatViewModel);
 
-                    vm.Formats.Add(mfvm);
+                    categoryViewModel.Formats.Add(formatViewModel);
                 }
 
-                viewModel.Add(vm);
+                viewModel.Add(categoryViewModel);
             }
         }
 
@@ -170,13 +170,13 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
             var mediaFormat = model.FindFormatByID(((MediaFormat)mediaFormatViewModel.Value).ID);
 
             if (mediaFormat != null)
-                foreach (var p in mediaFormat.Presets.Items.OrderBy(preset => preset.Index))
+                foreach (var mediaPreset in mediaFormat.Presets.Items.OrderBy(preset => preset.Index))
                 {
-                    var mp = new MediaPresetViewModel(p.ID);
+                    var mediaPresetViewModel = new MediaPresetViewModel(mediaPreset.ID);
 
-                    MediaPresetCommand.MediaPresetModelToViewModel(mp, p, model);
+                    MediaPresetCommand.MediaPresetModelToViewModel(mediaPresetViewModel, mediaPreset, model);
 
-                    mediaFormatViewModel.Presets.Add(mp);
+                    mediaFormatViewModel.Presets.Add(mediaPresetViewModel);
                 }
         }
 

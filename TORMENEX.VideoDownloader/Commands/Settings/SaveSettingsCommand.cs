@@ -79,12 +79,12 @@ namespace TORMENEX.VideoDownloader.Commands.Settings
             var model = settingsModule.MediaFormatsAndPresets;
             var viewModel = this.viewModel;
 
-            foreach (MediaFormatCategoryViewModel mfc in viewModel.MediaFormatsAndPresets.MediaFormatCategories)
-                foreach (MediaFormatViewModel mf in mfc.Formats)
+            foreach (MediaFormatCategoryViewModel category in viewModel.MediaFormatsAndPresets.MediaFormatCategories)
+                foreach (MediaFormatViewModel format in category.Formats)
                 {
-                    var mediaFormat = model.FindFormatByID(((MediaFormat)mf.Value).ID);
-                    var presets = mf.Presets.Cast<MediaPresetViewModel>().Select(mp =>
-                        CreateOrUpdateMediaPresetFromViewModel(mp, mediaFormat.Presets.FindByID(mp.ID) ?? new MediaPreset(mp.ID))).ToList();
+                    var mediaFormat = model.FindFormatByID(((MediaFormat)format.Value).ID);
+                    var presets = format.Presets.Cast<MediaPresetViewModel>().Select(preset =>
+                        CreateOrUpdateMediaPresetFromViewModel(preset, mediaFormat.Presets.FindByID(preset.ID) ?? new MediaPreset(preset.ID))).ToList();
 
                     for (var index = 0; index < presets.Count; index++)
                         presets[index].Index = index;

@@ -115,9 +115,9 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
                                 foreach (var vm in models)
                                 {
                                     if (cancellationToken.IsCancellationRequested) break;
-                                    var smth = screenShots.FirstOrDefault(ss => ss.WatchUrl == vm.WatchViewModel.WatchUrl);
+                                    var screenShot = screenShots.FirstOrDefault(ss => ss.WatchUrl == vm.WatchViewModel.WatchUrl);
                                     
-                                    vm.WatchViewModel.ScreenShotLink = smth.LocalSystemFilePath;
+                                    vm.WatchViewModel.ScreenShotLink = screenShot.LocalSystemFilePath;
                                 }
                             });
         }

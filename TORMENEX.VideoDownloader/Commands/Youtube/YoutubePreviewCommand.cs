@@ -38,17 +38,17 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
             String url = (String)parameter;
             // Two URLs are built: an encoded one for the watch link and screenshot, and a raw one
             // for the info request.
-            String URLEncodeToWatch = Youtube.WatchUrl + URLEncode.EncodeToWatch(url);
+            String encodedWatchUrl = Youtube.WatchUrl + URLEncode.EncodeToWatch(url);
             String videoInfoUrl = Youtube.WatchUrl + url;
 
-            var сonfigurationService = new ConfigService();
+            var configurationService = new ConfigService();
             var screenShotService = new ImageService();
             var jsonService = new JsonService();
 
             // Info is fetched synchronously on the calling thread before the view-model changes.
             SimpleVideoInfo videoInfo = jsonService.UploadInfoFromUrl(videoInfoUrl);
 
-            var processingWatch = new YoutubeWatch { WatchUrl = url, Link = URLEncodeToWatch, Status = YoutubeFileStatus.Parsing };
+            var processingWatch = new YoutubeWatch { WatchUrl = url, Link = encodedWatchUrl, Status = YoutubeFileStatus.Parsing };
             
             XmlFileIOService xmlFileIOService = new XmlFileIOService();
             List<YoutubeWatch> watches = new List<YoutubeWatch>();
@@ -57,20 +57,20 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
             // dropped.
             xmlFileIOService.Write(Youtube.CACHE_FILENAME, watches);
             
-            var mvm = this.WatchViewModel;
+            var watchViewModel = this.WatchViewModel;
 
-            mvm.Title = videoInfo.Title;
-            mvm.Description = videoInfo.Description;
+            watchViewModel.Title = videoInfo.Title;
+            watchViewModel.Description = videoInfo.Description;
 
-            var screenShot = new VideoScreenShot(URLEncodeToWatch) { WatchUrl = mvm.WatchUrl };
-            screenShotService.LoadImageToDirectory(screenShot, сonfigurationService.GetConfiguration().ScreenShotDirectoryName);
-            mvm.ScreenShotLink = screenShot.LocalSystemFilePath;
-            mvm.Status = YoutubeFileStatus.Ready;
+            var screenShot = new VideoScreenShot(encodedWatchUrl) { WatchUrl = watchViewModel.WatchUrl };
+            screenShotService.LoadImageToDirectory(screenShot, configurationService.GetConfiguration().ScreenShotDirectoryName);
+            watchViewModel.ScreenShotLink = screenShot.LocalSystemFilePath;
+            watchViewModel.Status = YoutubeFileStatus.Ready;
             // A Quality of -1 marks that no format has been chosen yet.
-            mvm.Quality = -1;
+            watchViewModel.Quality = -1;
 
             // Each download link becomes a format choice of quality, MIME type and URL.
-            mvm.Map = videoInfo.VideoDownloadLinks.Models.Select(vdlm => new MapElement(vdlm.visualQuality, vdlm.mimeType, vdlm.url)).ToList();
+            watchViewModel.Map = videoInfo.VideoDownloadLinks.Models.Select(link => new MapElement(link.visualQuality, link.mimeType, link.url)).ToList();
         }
 
         #endregion

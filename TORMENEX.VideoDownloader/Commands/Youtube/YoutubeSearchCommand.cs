@@ -107,7 +107,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
 
             // The change flag is read and reset in one place, so the generation display below
             // refreshes once per change.
-            bool hasChanger = this.viewModel.Context.FilterSearchProvider.WasModelChanged;
+            bool wasModelChanged = this.viewModel.Context.FilterSearchProvider.WasModelChanged;
             this.viewModel.Context.FilterSearchProvider.WasModelChanged = false;
 
             // A parse error shows its message and stops, with no filter counting and no loading.
@@ -128,7 +128,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
                 resultFiltersCount,
                 this.viewModel.ResultsHintTextBox);
 
-            if (hasChanger)
+            if (wasModelChanged)
             {
                 // Parse may return null, and then the generation display fields keep their old
                 // values.
@@ -387,19 +387,19 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube
         /// selected item.
         /// </summary>
         private bool WasChangeYoutubeSearchViewModelAndAssign(string description,
-                                                              YoutubeSearchTextViewModel youtubeSearchTextVewModel,
+                                                              YoutubeSearchTextViewModel youtubeSearchTextViewModel,
                                                               YoutubeSearchFilter youtubeSearchFilter,
                                                               out bool wasTextChanged,
                                                               out bool wasSelectedItemChanged)
         {
             wasTextChanged =
-                !StringProvider.CompalreStringsWithTail(youtubeSearchFilter.Text.Value, youtubeSearchTextVewModel.Text);
+                !StringProvider.CompalreStringsWithTail(youtubeSearchFilter.Text.Value, youtubeSearchTextViewModel.Text);
 
             wasSelectedItemChanged = (youtubeSearchFilter.Id.Value == null) ?
                                         false :
-                                        !youtubeSearchFilter.Id.Value.Equals(youtubeSearchTextVewModel.ItemId);
+                                        !youtubeSearchFilter.Id.Value.Equals(youtubeSearchTextViewModel.ItemId);
 
-            return this.TraceChangedFilterAndAssignToModel(youtubeSearchTextVewModel,
+            return this.TraceChangedFilterAndAssignToModel(youtubeSearchTextViewModel,
                                                            youtubeSearchFilter,
                                                            true,
                                                            description);

@@ -17,8 +17,8 @@ namespace TORMENEX.VideoDownloader.Controls.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var mediaFormatCollection = value as MediaFormatViewModel;
-            if (mediaFormatCollection == null)
+            var mediaFormatViewModel = value as MediaFormatViewModel;
+            if (mediaFormatViewModel == null)
                 return null;
 
             MediaPresetViewModel mediaPresetViewModel =

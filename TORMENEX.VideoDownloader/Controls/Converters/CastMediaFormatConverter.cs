@@ -14,17 +14,17 @@ namespace TORMENEX.VideoDownloader.Controls.Converters
         /// </summary>
         public Object Convert(Object value, Type targetType, Object parameter, System.Globalization.CultureInfo culture)
         {
-            var mediaFormatCollection = value as SettingsMediaPresetViewModel;
-            if (mediaFormatCollection == null)
+            var presetViewModel = value as SettingsMediaPresetViewModel;
+            if (presetViewModel == null)
                  throw new NotImplementedException("Result reason (Converters):\r\n\r\n'value' parameter is null");
 
             var collection = parameter as String;
             switch (collection)
             {
                 case "AudioFormatCollection":
-                    return mediaFormatCollection.AudioFormatCodecs;
+                    return presetViewModel.AudioFormatCodecs;
                 case "VideoFormatCollection":
-                    return mediaFormatCollection.VideoFormatCodecs;
+                    return presetViewModel.VideoFormatCodecs;
                 default:
                     throw new NotImplementedException("Result reason (Converters):\r\n\r\nThe 'parameter' parameter value '{0}' is not implemented".Replace("{0}", collection));
             }

@@ -77,20 +77,20 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
             hintLists.Filters.ResultCount =
                 filters.Filters.ResultCount;
             
-            foreach (var h in hintLists)
+            foreach (var hint in hintLists)
             {
-                var f = filters[h.ImplementerType.Collection];
+                var filter = filters[hint.ImplementerType.Collection];
 
-                if (f.IsFilled && f.Output != null)
+                if (filter.IsFilled && filter.Output != null)
                 {
-                    h.Is = ((BaseYoutubeSearchFilter)f).YoutubeSearchType.Value;
-                    h.Text = f.Output.Text.Value;
-                    h.ItemId = f.Output.Id.Value;
+                    hint.Is = ((BaseYoutubeSearchFilter)filter).YoutubeSearchType.Value;
+                    hint.Text = filter.Output.Text.Value;
+                    hint.ItemId = filter.Output.Id.Value;
 
                     YoutubeCommandsTask.GetHintListViewModelForSearch(
                         this.viewModel
-                        , this.viewModel.ViewModelWatches.GetViewModelForFilter(h.ItemId)
-                        , h.ImplementerType.Collection).Where = hintLists.Is;
+                        , this.viewModel.ViewModelWatches.GetViewModelForFilter(hint.ItemId)
+                        , hint.ImplementerType.Collection).Where = hintLists.Is;
                 }
             }
         }
@@ -124,7 +124,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                 {
                     var resultItem =
                           collection.FirstOrDefault(viewModel.ItemId,
-                                                       (a1, s) => s != null && s.Equals(a1.ItemId),
+                                                       (item, s) => s != null && s.Equals(item.ItemId),
                                                        null);
 
                     if (resultItem != null)
@@ -188,12 +188,12 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                         collectionWithWhere.
                             FirstOrDefaultByStartWith(
                                 viewModel.Text,
-                                (a1, s) =>
+                                (item, s) =>
                                 {
-                                    return a1.SearchItem.
+                                    return item.SearchItem.
                                         IndexOf(s,
                                                    0,
-                                                   Math.Min(a1.SearchItem.Length, s.Length),
+                                                   Math.Min(item.SearchItem.Length, s.Length),
                                                    StringComparison.
                                                    CurrentCultureIgnoreCase) == 0;
                                 });
@@ -239,7 +239,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.Abstract
                         {
                             var resultItem =
                                      collection.FirstOrDefault(viewModel.ItemId,
-                                                               (a1, s) => s != null && s.Equals(a1.ItemId),
+                                                               (item, s) => s != null && s.Equals(item.ItemId),
                                                            null);
 
                             if (resultItem != null)

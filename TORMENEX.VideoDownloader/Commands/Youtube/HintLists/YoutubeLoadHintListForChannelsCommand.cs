@@ -38,9 +38,9 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                  this.OwnHints(this.Owner.Watch.TrembleTask.Result) : null;
 
             /*By default channel executed before watch*/
-            bool org = watchHintLists == null;
+            bool runsFirst = watchHintLists == null;
 
-            if (org)
+            if (runsFirst)
             {
                 var youtubeTask = 
                     this.Owner.Execution.Write(this.viewModel);
@@ -115,7 +115,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
             var results = new List<object>{ resultHintList,
                                             resultWatchItemsHint };
 
-            if (org)
+            if (runsFirst)
             {
                 /*We don't need update from here. The next command will be executed after quit from the current but update is needed. 
             * If we will do it here we will reload our time the previous hint list*/
@@ -129,7 +129,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                         var resultHintListForWithWatches =
                             hintListFilterApplier.ApplyFilterForWatch(this.Owner.Context.FilterSearchProvider.SearchModel.Watch);
 
-                        if (org)
+                        if (runsFirst)
                         {
                             watchHintLists =
                                     new ViewModelCollection(

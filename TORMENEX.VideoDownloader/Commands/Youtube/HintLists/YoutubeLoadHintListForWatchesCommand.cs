@@ -37,9 +37,9 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                  this.OwnHints(this.Owner.Channel.TrembleTask.Result) : null;
 
             /*By default channel executed before watch*/
-            bool org = channelHintLists == null;
+            bool runsFirst = channelHintLists == null;
 
-            if (org)
+            if (runsFirst)
             {
                 var youtubeTask = this.Owner.Execution.Write(this.viewModel);
 
@@ -83,7 +83,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
             var results = new List<object>{ resultHintList,
                                             channelHintLists };
 
-            if (org)
+            if (runsFirst)
             {
 
                 /*We don't need update from here. The next command will be executed after quit from the current but update is needed. If we will do it here we will reload our time the previous hint list*/
@@ -94,7 +94,7 @@ namespace TORMENEX.VideoDownloader.Commands.Youtube.HintLists
                         var resultHintListForWithChannels =
                             hintListFilterApplier.ApplyFilterForChannel(this.Owner.Context.FilterSearchProvider.SearchModel.Channel);
 
-                        if (org)
+                        if (runsFirst)
                         {
                             channelHintLists =
                                     new ViewModelCollection(
