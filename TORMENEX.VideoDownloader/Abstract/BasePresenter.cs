@@ -150,12 +150,10 @@ namespace TORMENEX.VideoDownloader.Abstract
         /// </summary>
         public static ViewModelCollectionItem CreateViewModelCollectionItem(BaseDomainModelCollectionItem item)
         {
-            string valueType = item.GetType().Name;
-
             return new ViewModelCollectionItem
             {
                 Value = item,
-                ValueType = valueType
+                ValueType = item.GetType().Name
             };
         }
 

@@ -141,9 +141,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void LoadUserSettings()
         {
-            var settingsPresenter = kernel.Get<SettingsPresenter>();
-
-            settingsPresenter.SaveIfNeed();
+            kernel.Get<SettingsPresenter>().SaveIfNeed();
         }
         public void SaveUserSettings()
         {
@@ -184,9 +182,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         private bool DoesExistFile(ProcessingFile processingFile)
         {
-            var filePath = processingFile.GetTargetFile();
-
-            return File.Exists(filePath);
+            return File.Exists(processingFile.GetTargetFile());
         }
         /// <summary>
         /// The dialog always opens in My Videos, not in the processing file's folder. Cancelling

@@ -50,8 +50,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         {
             try
             {
-                var filter = loaderFilter;
-                return GetViewModelFormats(filter);
+                return GetViewModelFormats(loaderFilter);
             }
             catch (Exception ex)
             {

@@ -49,8 +49,7 @@ namespace TORMENEX.VideoDownloader.RemoteControl
             // control.
             try
             {
-                ExternalCommandService eService = new ExternalCommandService();
-                host = new ServiceHost(eService, new Uri(baseAddress));
+                host = new ServiceHost(new ExternalCommandService(), new Uri(baseAddress));
                 host.AddServiceEndpoint(typeof(IExternalCommandService), new NetNamedPipeBinding(), "Local");
                 host.Open();
             }

@@ -21,10 +21,7 @@ namespace TORMENEX.VideoDownloader.Controls.Converters
             if (mediaFormatViewModel == null)
                 return null;
 
-            MediaPresetViewModel mediaPresetViewModel =
-                new MediaPresetViewModel(ObjectID.GenerateNewID());
-
-            return mediaPresetViewModel;
+            return new MediaPresetViewModel(ObjectID.GenerateNewID());
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

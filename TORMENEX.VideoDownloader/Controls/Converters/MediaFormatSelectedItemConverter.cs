@@ -18,9 +18,7 @@ namespace TORMENEX.VideoDownloader.Controls.Converters
             if (value == null)
                 return null;
 
-            Object selectedItem = value;
-
-            return ((BaseDomainModel)((ViewModelCollectionItem)selectedItem).Value).ID;
+            return ((BaseDomainModel)((ViewModelCollectionItem)value).Value).ID;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
