@@ -55,7 +55,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void Init()
         {
-            downloadViewModel = serviceReceiver.Get<DownloadViewModel>();
+            downloadViewModel = kernel.Get<DownloadViewModel>();
             downloadViewModel.Items = new ViewModelCollection();
             downloadViewModel.Settings = new DownloadSettingsViewModel(settingsModule);
 
@@ -103,7 +103,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         }
         public void CreateDownloadFromUrl(string url)
         {
-            var processingFiles = serviceReceiver.Get<DownloadTaskPresenter>().CreateProcessingFiles(DownloadTaskSourceType.URL, url);
+            var processingFiles = kernel.Get<DownloadTaskPresenter>().CreateProcessingFiles(DownloadTaskSourceType.URL, url);
 
             Download(processingFiles);
         }
@@ -116,7 +116,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         {
             Status = Localizator.GetInstance()["DownloadStatusAnalyzing"];
             var extractResult = businessLogic.YoutubeModule.DetectDownloadTaskSourceForText(batchUrl, out batchUrl);
-            var processingFiles = serviceReceiver.Get<DownloadTaskPresenter>().CreateProcessingFiles(extractResult.SourceType, batchUrl);
+            var processingFiles = kernel.Get<DownloadTaskPresenter>().CreateProcessingFiles(extractResult.SourceType, batchUrl);
             Status = String.Empty;
 
             Download(processingFiles);
@@ -141,9 +141,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         public void LoadUserSettings()
         {
-            var settingsPresenter = serviceReceiver.Get<SettingsPresenter>();
-
-            settingsPresenter.SaveIfNeed();
+            kernel.Get<SettingsPresenter>().SaveIfNeed();
         }
         public void SaveUserSettings()
         {
@@ -184,9 +182,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// </summary>
         private bool DoesExistFile(ProcessingFile processingFile)
         {
-            var filePath = processingFile.GetTargetFile();
-
-            return File.Exists(filePath);
+            return File.Exists(processingFile.GetTargetFile());
         }
         /// <summary>
         /// The dialog always opens in My Videos, not in the processing file's folder. Cancelling

@@ -50,8 +50,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         {
             try
             {
-                var filter = loaderFilter;
-                return GetViewModelFormats(filter);
+                return GetViewModelFormats(loaderFilter);
             }
             catch (Exception ex)
             {
@@ -104,7 +103,7 @@ namespace TORMENEX.VideoDownloader.Presenters
             while (result == true && processingFiles.Length == 0);
 
             downloadTaskViewModel = null;
-            serviceReceiver.Get<DownloadPresenter>().Download(processingFiles);
+            kernel.Get<DownloadPresenter>().Download(processingFiles);
         }
 
         /// <summary>

@@ -17,14 +17,11 @@ namespace TORMENEX.VideoDownloader.Controls.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var mediaFormatCollection = value as MediaFormatViewModel;
-            if (mediaFormatCollection == null)
+            var mediaFormatViewModel = value as MediaFormatViewModel;
+            if (mediaFormatViewModel == null)
                 return null;
 
-            MediaPresetViewModel mediaPresetViewModel =
-                new MediaPresetViewModel(ObjectID.GenerateNewID());
-
-            return mediaPresetViewModel;
+            return new MediaPresetViewModel(ObjectID.GenerateNewID());
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
