@@ -86,7 +86,7 @@ namespace TORMENEX.VideoDownloader.Presenters
             downloadViewModel.DownloadControlCopyAllToFolderCommand = new DownloadControlCopyAllToFolderCommand();
 
             downloadsModule.ProgressDataCallback += DownloadsModule_ProgressBagStateCallback;
-            downloadsModule.CheckingFileExisting = DownloadsModuleCheckingFileExisiting;
+            downloadsModule.CheckingFileExisting = DownloadsModuleCheckingFileExisting;
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace TORMENEX.VideoDownloader.Presenters
         /// answers Yes to overwriting it; a No offers to save it under another name. The question
         /// is asked on the screen's thread, as the downloads run on others.
         /// </summary>
-        private bool DownloadsModuleCheckingFileExisiting(ProcessingFile processingFile)
+        private bool DownloadsModuleCheckingFileExisting(ProcessingFile processingFile)
         {
             bool isAccepted = !DoesExistFile(processingFile);
             if (!isAccepted)
