@@ -93,6 +93,7 @@ namespace TORMENEX.Tests
 
             presenter.Download(new[] { youtube });
             WebTests.WaitUntil(() => logic.DownloadsModule.IsProcessingFileCompleted(youtube.ID));
+            WebTests.WaitUntil(() => Row(0).Progress == 100 && Row(0).Status == "Completed");
             Assert.Equal("video 720;audio", WebTests.Probe(Path.Combine(folder, Row(0).FileName)));
         }
 
