@@ -156,6 +156,22 @@ namespace TORMENEX.Tests
         }
 
         [Fact]
+        public void FileDownloadCancelledByItsTokenEndsWithoutAnError()
+        {
+            var cancellation = new CancellationTokenSource();
+            string target = Path.Combine(folder, "cancelled.mp4");
+            var parameters = TORMENEX.VideoDownloader.WEB.Model.Core.DownloaderSessionParameters.CreateForFile(new Uri(sites.Site.BaseUrl + "media/clip.mp4"), null, cancellation.Token, System.Text.Encoding.UTF8, target, null);
+            var session = new TORMENEX.VideoDownloader.WEB.Model.Core.DownloaderSession(parameters);
+            session.ProgressOfDownloading = s => cancellation.Cancel();
+
+            session.Start().WaitOne();
+            WaitUntil(() => CanOpenAlone(target));
+            Thread.Sleep(200);
+
+            Assert.True(string.IsNullOrEmpty(session.DownloadedResult.Error), session.DownloadedResult.Error);
+        }
+
+        [Fact]
         public void DirectDownloadOverALongerFileStartsAgainAfterTheRangeIsRefused()
         {
             File.WriteAllBytes(Path.Combine(folder, "thumb.jpg"), new byte[100000]);

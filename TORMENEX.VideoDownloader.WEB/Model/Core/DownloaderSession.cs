@@ -295,7 +295,7 @@ namespace TORMENEX.VideoDownloader.WEB.Model.Core
 
             try
             {
-                if (e.Error != null)
+                if (e.Error != null && !userToken.IsCancellationRequested)
                 {
                     // Walks down to the innermost exception so Error holds the root cause rather
                     // than the wrapper message.
