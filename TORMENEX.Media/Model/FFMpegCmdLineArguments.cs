@@ -299,7 +299,6 @@ namespace TORMENEX.Media.Model
 
 			if (string.IsNullOrEmpty(mediaFormatID)) throw new Exception("mediaFormatID cannot be null");
 			if (string.IsNullOrEmpty(mediaFormatFileExtension)) throw new Exception("mediaFormatFileExtension cannot be null");
-			if (string.IsNullOrEmpty(mediaFormatFileExtension)) throw new Exception("fileExtension cannot be null");
 			// The extension must include its leading dot, matching the keys of FileExtensions such
 			// as ".mp4".
 			if (!mediaFormatFileExtension.StartsWith(".")) throw new Exception("fileExtension has to be started from '.'");
