@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using TORMENEX.Model.DomainModels.Abstract;
 using TORMENEX.Model.DomainModels.Common;
@@ -16,6 +17,7 @@ using TORMENEX.VideoDownloader.Model.DomainModels.DownloadParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.DownloadTaskParts;
 using TORMENEX.VideoDownloader.Model.DomainModels.YoutubeParts;
 using TORMENEX.VideoDownloader.WEB;
+using TORMENEX.VideoDownloader.WEB.Model.Core;
 using VideoSites;
 using Xunit;
 
@@ -160,8 +162,8 @@ namespace TORMENEX.Tests
         {
             var cancellation = new CancellationTokenSource();
             string target = Path.Combine(folder, "cancelled.mp4");
-            var parameters = TORMENEX.VideoDownloader.WEB.Model.Core.DownloaderSessionParameters.CreateForFile(new Uri(sites.Site.BaseUrl + "media/clip.mp4"), null, cancellation.Token, System.Text.Encoding.UTF8, target, null);
-            var session = new TORMENEX.VideoDownloader.WEB.Model.Core.DownloaderSession(parameters);
+            var parameters = DownloaderSessionParameters.CreateForFile(new Uri(sites.Site.BaseUrl + "media/clip.mp4"), null, cancellation.Token, Encoding.UTF8, target, null);
+            var session = new DownloaderSession(parameters);
             session.ProgressOfDownloading = s => cancellation.Cancel();
 
             session.Start().WaitOne();
